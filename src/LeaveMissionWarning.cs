@@ -1,0 +1,53 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+
+/// <summary>
+/// Leaving a running mission costs 500 soft currency.
+/// </summary>
+public class LeaveMissionWarning : MonoBehaviour {
+
+    public MenuMediationLayer menuMediationLayer;
+
+
+    public event Action OnAccept;
+
+    void OnEnable()
+    {
+        // Outside a running game, enabling the warning goes straight back to the main menu with no
+        // charge.
+        if (!GameData.instance.GameStarted)
+        {
+            menuMediationLayer.BackToMainMenu();
+        }
+    }
+
+    public void GoToHomeMenu()
+    {
+        // RemoveMoney runs before the GameStarted check, so the coins are spent even when the game
+        // has not started.
+        if (RemoveMoney(500) && GameData.instance.GameStarted)
+            menuMediationLayer.BackToMainMenu();
+        else if(!RemoveMoney(500))
+        {
+            Debug.LogWarning("not enough money!");
+        }
+    }
+
+    private bool RemoveMoney(int amount)
+    {
+        // The check and the deduction always use 500, whatever amount is passed.
+        if(Account.instance.SoftCurrency >= 500)
+        {
+            Account.instance.SoftCurrency -= 500;
+            Account.instance.Save();
+            return true;
+        }
+        return false;
+    }
+
+    void OnDisable()
+    {
+        OnAccept = null;
+    }
+}

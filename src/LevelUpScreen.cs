@@ -1,0 +1,31 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class LevelUpScreen : MonoBehaviour
+{
+    public Text LevelText;
+    public Text RewardText;
+
+    /// <summary>
+    /// Levels are stored zero-based; level 0 shows as "Level 1".
+    /// </summary>
+    public void ShowLevelUp(int level, int reward)
+    {
+        gameObject.SetActive(true);
+        LevelText.text = "Level " + (level+1);
+        RewardText.text = "+" + reward;
+    }
+
+    public void CloseLevelUp()
+    {
+        FadeManager.instance.DoFade(GetComponent<CanvasGroup>(), null, null);
+        if (Account.instance.PlayerLevel < Account.instance.MaxLevel)
+        {
+            // Looks up the experience entry for the level before the current one, PlayerLevel - 1,
+            // so a PlayerLevel of 0 would index -1.
+            int Amount = Constants.instance.ExperienceRequired[Account.instance.PlayerLevel-1];
+            Account.instance.CheckExperience(Amount);
+        }
+        MenuManager.instance.topBar.UpdateTopBar();
+    }
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class TruckHook : MonoBehaviour {
+    private bool connected = false;
+
+    void OnTriggerEnter(Collider other) {     
+        Debug.Log("IK RIJ ERUIT");
+        if(GameData.instance.curTrailer == null) {
+            connected = false;
+        }
+        // The entering collider must have a parent. Its Trailer component may be null and is
+        // passed on as is.
+        Trailer trailer = other.transform.parent.GetComponent<Trailer>();
+        connected = true;
+        // Shows the coupling buttons for the trailer that entered the hitch trigger.
+        InterfaceManager.instance.TrailerButtons(trailer, connected);
+    }
+
+    void OnTriggerExit(Collider other) {
+        if(GameData.instance.curTrailer == null) {
+            connected = false;
+        }
+        connected = false;
+        // Leaving the trigger always hides the coupling buttons.
+        InterfaceManager.instance.TrailerButtons(null, connected);
+    }
+}

@@ -1,0 +1,6 @@
+namespace WelbeVel.Audio.Radio.UI {
+
+    public class Image : BaseImage {
+    }
+
+}

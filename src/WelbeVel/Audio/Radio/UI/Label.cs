@@ -1,0 +1,7 @@
+namespace WelbeVel.Audio.Radio.UI {
+
+    public class Label : BaseLabel {
+
+    }
+
+}

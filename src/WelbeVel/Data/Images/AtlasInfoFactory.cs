@@ -1,0 +1,17 @@
+using WelbeVel.Data.Common;
+using UnityEngine;
+
+namespace WelbeVel.Data.Images {
+    public class AtlasInfoFactory : IAtlasInfoFactory {
+
+        public AtlasInfoFactory() {
+        }
+
+        public IAtlasInfo GetAtlasInfo() {
+            IAtlasInfo atlasInfo = null;
+
+            return atlasInfo;
+        }
+    }
+
+}
