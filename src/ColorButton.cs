@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using WelbeVel.TruckControls;
 
 public class ColorButton : MonoBehaviour 
 {

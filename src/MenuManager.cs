@@ -413,7 +413,7 @@ public class MenuManager : MonoBehaviour
     public void CheckCurrentScreen()
     {
         if (MenuManager.instance.christmasPopup.gameObject.activeSelf)
-            MenuManager.instance.christmasPopup.CloseEvent();
+            MenuManager.instance.christmasPopup.Close();
         else if (hub.gameObject.activeSelf)
             hub.CloseHub();
         else if (garage.gameObject.activeSelf)

@@ -62,8 +62,8 @@ public class WatchVideoHalfTank : MonoBehaviour
             return;
 
         // Both tanks gain half of tank 1's capacity; tank 0's own capacity is not used.
-        GameData.instance.curPlayer.myDriveTrain.fuelTanks[0].currentFuel += GameData.instance.curPlayer.myDriveTrain.fuelTanks[1]._tankCapacity / 2;
-        GameData.instance.curPlayer.myDriveTrain.fuelTanks[1].currentFuel += GameData.instance.curPlayer.myDriveTrain.fuelTanks[1]._tankCapacity / 2;
+        GameData.instance.curPlayer.myDriveTrain.fuelTanks[0].currentFuel += GameData.instance.curPlayer.myDriveTrain.fuelTanks[1].tankCapacity / 2;
+        GameData.instance.curPlayer.myDriveTrain.fuelTanks[1].currentFuel += GameData.instance.curPlayer.myDriveTrain.fuelTanks[1].tankCapacity / 2;
 
         // The UI total is the sum of both tanks after the refill.
         GameData.instance.UpdateFuel(GameData.instance.curPlayer.myDriveTrain.fuelTanks[0].currentFuel + GameData.instance.curPlayer.myDriveTrain.fuelTanks[1].currentFuel);

@@ -25,7 +25,7 @@ namespace WelbeVel.Missions
     {
         public MissionsDatabase Database;
         public LocationCollection Collection;
-        public MissionManager MissionManager;
+        public WelbeVel.Missions.Impl.MissionManager MissionManager;
         public Spawner Spawner;
         public ParkingSpotScreen ParkingSpotScreen;
         public LocationDatabase locDatabase;
@@ -361,9 +361,9 @@ namespace WelbeVel.Missions
             skipped = true;
             MissionManager.EndMission(MissionResult.Win);
 
-            // parkingSpot is only set by SetParkSpot; before that call this line throws after the
-            // mission has already ended.
-            this.parkingSpot.OnParked -= WinNoSkip;
+            // parkingSpot is only set by SetParkSpot; a skip before that has no spot to release.
+            if (this.parkingSpot != null)
+                this.parkingSpot.OnParked -= WinNoSkip;
         }
 
         private ParkingSpot parkingSpot;
@@ -443,6 +443,8 @@ namespace WelbeVel.Missions
             if (this.MissionManager == null) throw new NullReferenceException("Mission");
 
             Debug.Log("Length off locationData : " + data.Locations.Length);
+            // A new run starts unskipped, so its parking bonus counts again.
+            skipped = false;
             string type = missionInfo.MissionCategory;
 
             this.Collection.Instantiation(data);

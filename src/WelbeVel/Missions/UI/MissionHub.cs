@@ -123,6 +123,19 @@ namespace WelbeVel.Missions.UI {
             gameObject.SetActive(false);
         }
 
+        /// <summary>
+        /// Hides the board; in the menu the main menu comes back, in a game the drive goes on.
+        /// </summary>
+        public void CloseHub() {
+            gameObject.SetActive(false);
+            if (OnDisableBanner != null) {
+                OnDisableBanner();
+            }
+            if (!GameData.instance.GameStarted && MenuManager.instance != null) {
+                MenuManager.instance.MainMenu.SetActive(true);
+            }
+        }
+
         public void CancelMission() {
             if (OnCancelMission != null) {
                 OnCancelMission.Invoke();

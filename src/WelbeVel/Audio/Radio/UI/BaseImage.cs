@@ -6,7 +6,7 @@ namespace WelbeVel.Audio.Radio.UI
     /// <summary>
     /// Awake finds its Image with GetComponent, so the attribute makes sure one exists.
     /// </summary>
-    [RequireComponent(typeof(Image))]
+    [RequireComponent(typeof(UnityEngine.UI.Image))]
     public abstract class BaseImage : MonoBehaviour
     {
         #region Private Variables
@@ -14,7 +14,7 @@ namespace WelbeVel.Audio.Radio.UI
         /// <summary>
         /// Reference to the image component.
         /// </summary>
-        protected Image _image;
+        protected UnityEngine.UI.Image _image;
 
         #endregion
 
@@ -26,7 +26,7 @@ namespace WelbeVel.Audio.Radio.UI
         /// </summary>
         protected virtual void Awake()
         {
-            _image = GetComponent<Image>();
+            _image = GetComponent<UnityEngine.UI.Image>();
         }
 
         #endregion

@@ -1,0 +1,5 @@
+public enum TweenRotationDirection
+{
+    Clockwise,
+    CounterClockwise
+}

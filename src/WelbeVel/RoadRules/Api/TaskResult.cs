@@ -1,0 +1,11 @@
+namespace WelbeVel.RoadRules.Api
+{
+    /// <summary>
+    /// Outcome of one road-rule check, e.g. passing a traffic light.
+    /// </summary>
+    public enum TaskResult
+    {
+        Succes,
+        Failed
+    }
+}

@@ -1,0 +1,81 @@
+// Stand-in for UnityEngine.Input (keys, touches, accelerometer) with InputHost, the host side that feeds it and sends pointer clicks.
+using System.Collections.Generic;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine
+{
+    public enum KeyCode { None = 0, Escape = 27 }
+    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 deltaPosition { get; set; }
+        public TouchPhase phase { get; set; }
+    }
+
+    public static class Input
+    {
+        public static bool GetKey(KeyCode key) => InputHost.Frame(key) == 0;
+        public static bool GetKeyDown(KeyCode key) => InputHost.Frame(key) == 0;
+        public static bool GetKeyUp(KeyCode key) => InputHost.Frame(key) == 1;
+        public static int touchCount => InputHost.Touches.Length;
+        public static Touch GetTouch(int index) => InputHost.Touches[index];
+        public static Vector3 acceleration => InputHost.Acceleration;
+    }
+
+    public static class InputHost
+    {
+        static readonly Dictionary<KeyCode, int> _pressed = new Dictionary<KeyCode, int>();
+        public static Touch[] Touches { get; private set; } = new Touch[0];
+        public static Vector3 Acceleration { get; set; }
+
+        // The key is down (and held) during the next frame and up during the frame after.
+        public static void Press(KeyCode key) => _pressed[key] = Time.frameCount + 1;
+        internal static int Frame(KeyCode key)
+        {
+            if (!_pressed.TryGetValue(key, out var f)) return -1;
+            if (Time.frameCount - f < -1) _pressed.Remove(key); // left from before EngineHost.Reset
+            return Time.frameCount - f;
+        }
+        // The touches stay as given (phases too) until set again; SetTouches() with none lifts every finger.
+        public static void SetTouches(params Touch[] touches) => Touches = touches ?? new Touch[0];
+        public static void Clear() { _pressed.Clear(); Touches = new Touch[0]; Acceleration = default; }
+
+        // A tap on a UI object as the EventSystem delivers it: down, up and click go to the nearest object
+        // (itself or a parent) that has a handler of each kind, to its active and enabled components only.
+        public static bool Click(GameObject target)
+        {
+            var e = new PointerEventData(EventSystem.current);
+            Send<IPointerDownHandler>(target, h => h.OnPointerDown(e));
+            Send<IPointerUpHandler>(target, h => h.OnPointerUp(e));
+            return Send<IPointerClickHandler>(target, h => h.OnPointerClick(e));
+        }
+
+        // A drag by delta (screen pixels) in one step: begin, drag and end drag.
+        public static bool Drag(GameObject target, Vector2 delta)
+        {
+            var e = new PointerEventData(EventSystem.current) { delta = delta, position = delta };
+            Send<IPointerDownHandler>(target, h => h.OnPointerDown(e));
+            Send<IBeginDragHandler>(target, h => h.OnBeginDrag(e));
+            bool any = Send<IDragHandler>(target, h => h.OnDrag(e));
+            Send<IEndDragHandler>(target, h => h.OnEndDrag(e));
+            Send<IPointerUpHandler>(target, h => h.OnPointerUp(e));
+            return any;
+        }
+
+        public static bool Send<T>(GameObject target, System.Action<T> call) where T : class, IEventSystemHandler
+        {
+            for (var t = target == null ? null : target.transform; t != null; t = t.parent)
+            {
+                if (!t.gameObject.activeInHierarchy) continue;
+                bool found = false;
+                foreach (var c in t.GetComponents<T>())
+                    if (!(c is Behaviour b) || b.enabled) { call(c); found = true; }
+                if (found) return true;
+            }
+            return false;
+        }
+    }
+}
