@@ -34,10 +34,11 @@ namespace Example
     /// <summary>
     /// Fills what the scene file leaves empty: strings, arrays, lists and serializable values as Unity
     /// deserialises them, and each empty object reference with the scene's one instance of its type or,
-    /// for an engine type (or a project type with no instance), a blank child object named after the field.
+    /// for an engine type or a project type with no instance, a blank child object named after the field.
     /// Fields named in <paramref name="keepEmpty"/> ("Type.field") stay null: they are run-time state.
+    /// Without <paramref name="projectTypes"/> (in a prefab) no game component is made for a field.
     /// </summary>
-    public static void Wire(IEnumerable<GameObject> roots, params string[] keepEmpty)
+    public static void Wire(IEnumerable<GameObject> roots, bool projectTypes, params string[] keepEmpty)
     {
       var skip = new HashSet<string>(keepEmpty);
       var queue = new Queue<Component>(roots.SelectMany(r => r.GetComponentsInChildren<Component>(true)));
@@ -50,13 +51,13 @@ namespace Example
           foreach (var f in type.GetFields(Fields | BindingFlags.DeclaredOnly))
           {
             if (!Serialized(f) || f.GetValue(c) != null || skip.Contains(type.Name + "." + f.Name)) continue;
-            var value = Blank(f.FieldType, f.Name, c.transform, queue);
+            var value = Blank(f.FieldType, f.Name, c.transform, queue, projectTypes);
             if (value != null) f.SetValue(c, value);
           }
       }
     }
 
-    static object Blank(Type t, string name, Transform parent, Queue<Component> queue)
+    static object Blank(Type t, string name, Transform parent, Queue<Component> queue, bool projectTypes)
     {
       if (t == typeof(string)) return "";
       if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
@@ -65,9 +66,10 @@ namespace Example
       if (typeof(Component).IsAssignableFrom(t))
       {
         if (t.IsAbstract || t.IsInterface) return null;
-        var all = EngineHost.AllObjects().SelectMany(g => g.GetComponents(t)).ToArray();
+        bool engine = t.Assembly == typeof(Component).Assembly;
+        var all = engine ? new Component[0] : EngineHost.AllObjects().SelectMany(g => g.GetComponents(t)).ToArray();
         if (all.Length == 1) return all[0];
-        if (all.Length > 1) return null;
+        if (all.Length > 1 || !projectTypes && !engine) return null;
         var go = Make(name, parent);
         var made = t == typeof(Transform) ? go.transform : go.AddComponent(t);
         queue.Enqueue(made);

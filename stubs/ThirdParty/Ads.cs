@@ -49,7 +49,7 @@ namespace UnityEngine.Advertisements
     public static class Advertisement
     {
         // For tests only: the result the next videos report. Left null, no ad network answers and the result is Failed.
-        public static ShowResult? TestOnlyResult;
+        internal static ShowResult? TestOnlyResult;
 
         public static void Show(string placementId, ShowOptions options)
         {

@@ -21,7 +21,7 @@ public class PurchasableItem
 public static class Unibiller
 {
     // For tests only: when true, initiatePurchase completes the purchase. Nothing in the game or the host sets it.
-    public static bool TestOnlyPaid;
+    internal static bool TestOnlyPaid;
     public static event Action<Unibill.PurchaseEvent> onPurchaseCompleteEvent;
     static readonly Dictionary<string, PurchasableItem> items = new Dictionary<string, PurchasableItem>();
 
