@@ -29,7 +29,6 @@ namespace Example
 
     static void Prefabs()
     {
-      if (EngineHost.FindAsset("Truck 0", typeof(GameObject)) != null) return;
       Truck(0, "Truck 0", 0, 0, Account.LicenseType.ClassA, true);
       Truck(1, "Truck 1", 25000, 0, Account.LicenseType.ClassA, false);
       Truck(2, "Truck 2", 60000, 0, Account.LicenseType.ClassB, false);

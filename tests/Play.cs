@@ -14,6 +14,7 @@ public static class Play
   /// <summary>A fresh engine and save folder, then the "Menu" scene as at launch.</summary>
   public static void Start(Action<string> beforeLaunch = null)
   {
+    EngineHost.Reset();   // what is still running saves into the last test's folder, not the new one
     var dir = Path.Combine(Path.GetTempPath(), "truckgame-tests", Guid.NewGuid().ToString("N"));
     Directory.CreateDirectory(dir);
     Application.persistentDataPath = dir;
@@ -44,7 +45,7 @@ public static class Play
   /// <summary>The text shown by an object, by name or path.</summary>
   public static string Text(string path) => Commands.Find(path).GetComponent<UnityEngine.UI.Text>().text;
 
-  public static void Click(string path) => Run("click " + path);
+  public static void Click(string path) => Run("click \"" + path + "\"");
 
   public static void Load(string scene) { SceneManager.LoadScene(scene); EngineHost.Step(3); }
 }

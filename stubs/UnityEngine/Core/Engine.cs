@@ -305,7 +305,8 @@ namespace UnityEngine
             EngineHost.QuitRequested = false;
             SceneManager.Clear();
         }
-        internal static void Quit() { foreach (var c in LiveComponents()) if (c.awoken) Send(c, "OnApplicationQuit"); EngineHost.QuitRequested = true; }
+        // As on a device: OnApplicationQuit to all, then every object is torn down (OnDisable, OnDestroy).
+        internal static void Quit() { foreach (var c in LiveComponents()) if (c.awoken) Send(c, "OnApplicationQuit"); Reset(); EngineHost.QuitRequested = true; }
         internal static void LevelLoaded(SceneData s)
         {
             foreach (var c in LiveComponents()) if (c.awoken && c.go.activeInHierarchy && (c is not Behaviour b || b.enabledField)) Send(c, "OnLevelWasLoaded", s.buildIndex);

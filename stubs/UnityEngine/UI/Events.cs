@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Events: UnityAction delegates and UnityEvent with runtime listeners.
+// Stand-in for UnityEngine.Events: UnityAction delegates and UnityEvent with runtime listeners and
+// persistent (editor-wired) calls, which are copied with their object by Instantiate.
 using System;
 using System.Collections.Generic;
 
@@ -19,6 +20,28 @@ namespace UnityEngine.Events
         protected void Remove(Delegate d) => L.RemoveAll(x => x.Equals(d));
         public void RemoveAllListeners() => L.Clear();
         protected Delegate[] Calls() => L.ToArray();
+
+        [Serializable] public class PersistentCall { public Object target; public string method; public string argument; }
+        [SerializeField] List<PersistentCall> _persistent = new List<PersistentCall>();
+
+        // What the editor's event list holds: a call of a method by name on an object, with the event's
+        // arguments or with one fixed argument.
+        public void AddPersistentListener(Object target, string method, string argument = null) =>
+            _persistent.Add(new PersistentCall { target = target, method = method, argument = argument });
+
+        protected void InvokePersistent(params object[] args)
+        {
+            foreach (var p in _persistent.ToArray())
+            {
+                if (p.target == null) continue;
+                var a = p.argument != null ? new object[] { p.argument } : args;
+                var m = Array.Find(p.target.GetType().GetMethods(), x => x.Name == p.method && x.GetParameters().Length == a.Length);
+                if (m == null) continue;
+                var ps = m.GetParameters();
+                if (p.argument != null) a = new[] { ps[0].ParameterType.IsEnum ? Enum.Parse(ps[0].ParameterType, p.argument) : Convert.ChangeType(p.argument, ps[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) };
+                m.Invoke(p.target, a);
+            }
+        }
     }
 
     [Serializable]
@@ -26,7 +49,7 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction call) => Add(call);
         public void RemoveListener(UnityAction call) => Remove(call);
-        public void Invoke() { foreach (UnityAction c in Calls()) c(); }
+        public void Invoke() { InvokePersistent(); foreach (UnityAction c in Calls()) c(); }
     }
 
     [Serializable]
@@ -34,7 +57,7 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
         public void RemoveListener(UnityAction<T0> call) => Remove(call);
-        public void Invoke(T0 a) { foreach (UnityAction<T0> c in Calls()) c(a); }
+        public void Invoke(T0 a) { InvokePersistent(a); foreach (UnityAction<T0> c in Calls()) c(a); }
     }
 
     [Serializable]
@@ -42,7 +65,7 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0, T1> call) => Add(call);
         public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
-        public void Invoke(T0 a, T1 b) { foreach (UnityAction<T0, T1> c in Calls()) c(a, b); }
+        public void Invoke(T0 a, T1 b) { InvokePersistent(a, b); foreach (UnityAction<T0, T1> c in Calls()) c(a, b); }
     }
 
     [Serializable]
@@ -50,7 +73,7 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0, T1, T2> call) => Add(call);
         public void RemoveListener(UnityAction<T0, T1, T2> call) => Remove(call);
-        public void Invoke(T0 a, T1 b, T2 c) { foreach (UnityAction<T0, T1, T2> f in Calls()) f(a, b, c); }
+        public void Invoke(T0 a, T1 b, T2 c) { InvokePersistent(a, b, c); foreach (UnityAction<T0, T1, T2> f in Calls()) f(a, b, c); }
     }
 
     [Serializable]
@@ -58,6 +81,6 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0, T1, T2, T3> call) => Add(call);
         public void RemoveListener(UnityAction<T0, T1, T2, T3> call) => Remove(call);
-        public void Invoke(T0 a, T1 b, T2 c, T3 d) { foreach (UnityAction<T0, T1, T2, T3> f in Calls()) f(a, b, c, d); }
+        public void Invoke(T0 a, T1 b, T2 c, T3 d) { InvokePersistent(a, b, c, d); foreach (UnityAction<T0, T1, T2, T3> f in Calls()) f(a, b, c, d); }
     }
 }

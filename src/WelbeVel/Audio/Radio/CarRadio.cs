@@ -255,6 +255,8 @@ namespace WelbeVel.Audio.Radio
 		public void TurnOn()
 		{
 			ChangeDeviceState(true);
+			// Turning on tunes in again: the station's song where its clock is now.
+			if (_stations.Length > 0) ChangeStation(_stationIndex);
 		}
 
 		/// <summary>
@@ -273,7 +275,7 @@ namespace WelbeVel.Audio.Radio
 		{
 			// Turning on first starts PlayRoutine, so songs advance after the switch.
 			if (!_isOn)
-				TurnOn();
+				ChangeDeviceState(true);
 
 			// ValidateStationIndex clamps the index or wraps it, depending on _wrapStationList.
 			_stationIndex = index;
@@ -287,7 +289,7 @@ namespace WelbeVel.Audio.Radio
 		public void NextStation()
 		{
 			if (!_isOn)
-				TurnOn();
+				ChangeDeviceState(true);
 
 			// With 3 stations at index 2, the next index is 3. That becomes 0 with wrapping and
 			// stays 2 without it.
@@ -300,7 +302,7 @@ namespace WelbeVel.Audio.Radio
 		public void PrevStation()
 		{
 			if (!_isOn)
-				TurnOn();
+				ChangeDeviceState(true);
 
 			SwitchStation(_stationIndex - 1);
 		}
@@ -381,9 +383,9 @@ namespace WelbeVel.Audio.Radio
 			//Should this device play songs automatically.
 			if (_playAutomatic)
 			{
-				TurnOn(); //Turn radio on.
-				// Only the station and song events are skipped; TurnOn has already raised
-				// OnRadioStateChanged.
+				ChangeDeviceState(true); //Turn radio on.
+				// Only the station and song events are skipped; OnRadioStateChanged is already
+				// raised.
 				ChangeStation(0, false); //Switch to first station, don't trigger events.
 			}
 		}
@@ -503,6 +505,7 @@ namespace WelbeVel.Audio.Radio
 			SongPlayInfo currentSongAndPlayTime = _currentStation.GetSongCurrentlyPlaying();
 			var song = currentSongAndPlayTime == null ? null : currentSongAndPlayTime.Song;
 			float playTime = currentSongAndPlayTime == null ? 0 : currentSongAndPlayTime.PlayTime;
+			_songIndex = Array.IndexOf(_currentStation.Songs, song);
 
 			if (currentSongAndPlayTime == null)
 			{
@@ -577,10 +580,10 @@ namespace WelbeVel.Audio.Radio
 		{
 			while (_isOn)
 			{
-				// Checked once per frame and only while audio is playing; a song with no clip has
-				// length 0 and is skipped at once.
-				if (_audioSource.isPlaying)
-					if (_audioSource.time >= _currentSong.Length)
+				// Checked once per frame. A clip that reached its end stops by itself, so a stopped
+				// source means the song is over; a song with no clip never plays and is skipped at once.
+				if (_currentSong != null)
+					if (!_audioSource.isPlaying || _audioSource.time >= _currentSong.Length)
 						NextSong();
 
 				yield return null;

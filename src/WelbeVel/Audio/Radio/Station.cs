@@ -157,21 +157,19 @@ namespace WelbeVel.Audio.Radio
 			float totalSongPlayTime = 0;
 
 			// Returns the first song whose running end time is at or past the station time.
-			// Example: lengths 120 and 180 at time 150 pick the second song, with offset 300 - 120
-			// - 150 = 30.
+			// Example: lengths 120 and 180 at time 150 pick the second song, with offset 150 - (300
+			// - 180) = 30.
 			for (var index = 0; index < _songs.Length; index++)
 			{
 				var song = _songs[index];
-				var prevSong = index == 0 ? null : _songs[index - 1];
 				float songLength = song.Length;
-				var prevSongLength = prevSong == null ? 0 : prevSong.Length;
 
 				totalSongPlayTime += songLength;
 
 				if (totalSongPlayTime >= _currentPlayTime)
 				{
 					// A station time of exactly 0 always starts the chosen song at 0.
-					float playTime = _currentPlayTime == 0 ? 0 : totalSongPlayTime - prevSongLength - _currentPlayTime;
+					float playTime = _currentPlayTime == 0 ? 0 : _currentPlayTime - (totalSongPlayTime - songLength);
 
 					return new SongPlayInfo(song, playTime);
 				}

@@ -1,0 +1,163 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class EmpireTests
+{
+  // The business lesson is over, the empire view is open on the employees window.
+  static void OpenEmployees()
+  {
+    Play.Start(dir => PlayerPrefs.SetInt("EmpTutorialCompleted", 1));
+    Play.Click("Empire");
+    EngineHost.Wait(1f);
+    UIManager.instance.OpenSpecific(UIManager.instance.EmployeesWindow);
+  }
+
+  static TruckerSlot HireOne()
+  {
+    EmployeeManager.instance.AddEployeeSlots();
+    var slot = EmployeeManager.instance.OwnedTruckers.Last();
+    Play.Click("Hire");
+    EngineHost.Step(2);
+    return slot;
+  }
+
+  [Fact]
+  public void EmpireViewOpensFromTheMenuAndCloses()
+  {
+    OpenEmployees();
+    Assert.True(MenuManager.instance.mainCanvas.gameObject.activeSelf);
+    Assert.EndsWith("days left", EmpireManager.instance.monthTimeText.text);
+    Play.Click("EmpireCanvas/Back");
+    EngineHost.Wait(1f);
+    Assert.False(MenuManager.instance.mainCanvas.gameObject.activeSelf);
+  }
+
+  [Fact]
+  public void UnlockButtonsOpenByLevelAndBuyingOnePaysAndSaves()
+  {
+    OpenEmployees();
+    var button = EmpireManager.instance.unlockButtons[0];
+    Assert.True(button.LOCK.activeSelf);
+    Account.instance.PlayerLevel = 1;
+    EmpireManager.instance.UnlockButtons();
+    Assert.False(button.LOCK.activeSelf);
+
+    Play.Click("BuyTruckerSlot");
+    Assert.Empty(EmployeeManager.instance.OwnedTruckers);
+    Assert.True(ConfirmPurchase.instance.NotEnoughCurrencyScreen.activeSelf);
+
+    Account.instance.SoftCurrency = 6000;
+    Play.Click("BuyTruckerSlot");
+    Assert.Equal(1000, Account.instance.SoftCurrency);
+    Assert.Single(EmployeeManager.instance.OwnedTruckers);
+    Assert.Equal(1, PlayerPrefs.GetInt("EmpireButton0"));
+    Assert.False(button.gameObject.activeSelf);
+  }
+
+  [Fact]
+  public void HeadquartersIsPlacedLevelledAndRemoved()
+  {
+    OpenEmployees();
+    EmpireManager.instance.OnLevelHq();
+    Assert.Equal(1, Account.instance.EmpireStage);
+    Assert.Equal("Midland", EmpireManager.instance.HeadquarterLocation.cityName);
+    Assert.True(EmpireManager.instance.hqMarker.gameObject.activeSelf);
+    EmpireManager.instance.removeHeadquarters();
+    Assert.Null(EmpireManager.instance.HeadquarterLocation);
+    Assert.Equal(0, PlayerPrefs.GetInt("EmpireStageLevel"));
+  }
+
+  [Fact]
+  public void HiredTruckerGetsANameATruckAndThreeOffersAndIsSaved()
+  {
+    OpenEmployees();
+    var slot = HireOne();
+    Assert.Equal(SlotState.Hired, slot.state);
+    Assert.False(string.IsNullOrEmpty(slot.nameText.text));
+    Assert.Equal(3, slot.myData.myCustomJobs.Count);
+    var job = slot.myData.myCustomJobs[0];
+    Assert.Equal("Midland", job.locA.cityName);
+    Assert.True(job.distanceAmount > 0 && job.timeAmount > 0 && job.moneyAmount > 0 && job.xpAmount > 0);
+
+    Play.Click("AssignTruck");
+    Play.Click("TrucksView/Truck 1");            // not bought: refused
+    Assert.Equal(-1, slot.myData.truckIndex);
+    Play.Click("TrucksView/Truck 0");
+    Assert.Equal(0, slot.myData.truckIndex);
+    Assert.True(Database.instance.AllTrucks[0].myStats.inUse);
+
+    var name = slot.myData.humanName;
+    Play.Relaunch();
+    var loaded = EmployeeManager.instance.OwnedTruckers.Single();
+    Assert.Equal(name, loaded.myData.humanName);
+    Assert.Equal(SlotState.Hired, loaded.state);
+    Assert.Equal(0, loaded.myData.truckIndex);
+  }
+
+  [Fact]
+  public void TruckerSentOnAJobIsBusyUntilItEndsThenCollectingPaysHim()
+  {
+    OpenEmployees();
+    var slot = HireOne();
+    Play.Click("AssignJob");
+    var job = slot.myData.myCustomJobs[0];
+    job.timeAmount = 120;
+    job.mySlot.AssignTrucker();
+    EngineHost.Step(2);
+    Assert.NotEqual(-1, slot.myData.onJob);
+    Assert.False(slot.AssignJobRect.GetComponent<UnityEngine.UI.Button>().interactable);
+    Assert.Single(JobManager.instance.jobExecutions);
+
+    var money = Account.instance.SoftCurrency;
+    EngineHost.Wait(125f);
+    var running = JobManager.instance.jobExecutions.Single();
+    Assert.True(running.popUp.gameObject.activeInHierarchy);
+    Assert.Contains(NativeNotification.Notifications, n => n.Title.StartsWith("A trucker has finshed"));
+    Assert.Equal(slot.myData.humanName, running.truckerName.text);
+    Play.Click("Collect");
+    EngineHost.Step(2);
+    Assert.Equal(money + job.moneyAmount, Account.instance.SoftCurrency);
+    Assert.Equal(-1, slot.myData.onJob);
+    Assert.Equal(job.locB, slot.myData.CurrentLocation);
+    Assert.Equal(3, slot.myData.myCustomJobs.Count);
+    Assert.Empty(JobManager.instance.jobExecutions);
+  }
+
+  [Fact]
+  public void RunningJobIsRestoredAtTheNextStartAndEndsWhenItsTimeHasPassed()
+  {
+    OpenEmployees();
+    var slot = HireOne();
+    Play.Click("AssignJob");
+    slot.myData.myCustomJobs[0].mySlot.AssignTrucker();
+    EngineHost.Step(2);
+
+    Play.Relaunch();
+    var restored = JobManager.instance.jobExecutions.Single();
+    Assert.False(restored.popUp.gameObject.activeSelf);
+    Assert.NotEqual(-1, EmployeeManager.instance.OwnedTruckers.Single().myData.onJob);
+
+    // The end time lies in the past at the next start: the job ends at once.
+    EngineHost.Reset();
+    PlayerPrefs.SetInt("endTime0", 0);
+    Play.Relaunch();
+    Assert.True(JobManager.instance.jobExecutions.Single().popUp.gameObject.activeSelf);   // shown in the empire view
+  }
+
+  [Fact]
+  public void MapAvatarStandsAtTheShareOfTheRouteThatTheJobsTimeHasRun()
+  {
+    OpenEmployees();
+    var slot = HireOne();
+    Play.Click("AssignJob");
+    var job = slot.myData.myCustomJobs[0];
+    job.mySlot.AssignTrucker();
+    EngineHost.Step(2);
+    var running = JobManager.instance.jobExecutions.Single();
+    running.startTime -= (int)(job.timeAmount / 2);
+    running.ShowJobProgress();
+    var half = Vector3.Lerp(job.locA.myNode.transform.position, job.locB.myNode.transform.position, 0.5f);
+    Assert.True(Vector3.Distance(half, running.myAvatar.position) < 2f);
+  }
+}
