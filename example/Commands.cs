@@ -44,7 +44,7 @@ namespace Example
           case "set": Member(Component(a[1], a[2]), a[3], a[4]); break;
           case "move": Find(a[1]).transform.position = new Vector3(F(a[2]), F(a[3]), F(a[4])); EngineHost.Step(1); break;
           case "key": InputHost.Press((KeyCode)Enum.Parse(typeof(KeyCode), a[1], true)); EngineHost.Step(1); break;
-          case "menu": ContextMenu(Find(a[1]), string.Join(" ", a.Skip(2))); EngineHost.Step(1); break;
+          case "menu": ContextMenu(a[1], string.Join(" ", a.Skip(2))); EngineHost.Step(1); break;
           case "prefs": output.WriteLine(File.ReadAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"))); break;
           case "quit": Application.Quit(); return false;
           default: output.WriteLine("unknown command: " + a[0]); break;
@@ -125,12 +125,15 @@ namespace Example
       return Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
     }
 
-    static void ContextMenu(GameObject go, string item)
+    /// <summary>A context-menu command of an object's components, or of a data asset (a Resources path).</summary>
+    static void ContextMenu(string path, string item)
     {
-      foreach (var c in go.GetComponents<MonoBehaviour>())
+      var targets = EngineHost.AllObjects().Any(g => g.name == path.Split('/')[0])
+        ? Find(path).GetComponents<MonoBehaviour>().Cast<object>() : new object[] { Resources.Load(path) };
+      foreach (var c in targets.Where(t => t != null))
         foreach (var m in c.GetType().GetMethods(All))
           if (m.GetCustomAttributes<ContextMenu>().Any(x => x.menuItem == item)) { m.Invoke(c, null); return; }
-      throw new ArgumentException($"{go.name} has no menu item {item}");
+      throw new ArgumentException($"{path} has no menu item {item}");
     }
 
     /// <summary>Prints the shown UI: texts, buttons, toggles, sliders and filled images.</summary>

@@ -61,8 +61,8 @@ namespace Example
       var ui = root.AddComponent<UIManager>();
       ui.PopupParent = Add<RectTransform>("Popups", canvas.transform);
       ui.allMainWindows.Add(ui.MainMenuWindow = Add<StandardWindow>("EmpireMain", canvas.transform));
-      ui.allMainWindows.Add(ui.EmployeesWindow = Add<StandardWindow>("Employees", canvas.transform, false));
       ui.allMainWindows.Add(ui.WorldmapWindow = Add<StandardWindow>("Worldmap", canvas.transform, false));
+      ui.allMainWindows.Add(ui.EmployeesWindow = Add<StandardWindow>("Employees", canvas.transform, false));
       Pressed(canvas.transform, "Back", menu, "SetEmpire", "false");
       Pressed(menu.MainMenu.transform, "Empire", menu, "SetEmpire", "true");
 

@@ -33,7 +33,7 @@ namespace Example
       Truck(1, "Truck 1", 25000, 0, Account.LicenseType.ClassA, false);
       Truck(2, "Truck 2", 60000, 0, Account.LicenseType.ClassB, false);
       Truck(3, "Truck 3", 0, 500, Account.LicenseType.ClassC, false);
-      for (int i = 0; i < 3; i++)
+      for (int i = 0; i < 9; i++)
         EngineHost.Prefab("Trailer " + i, go => {
           var t = go.AddComponent<Trailer>();
           t.Health = 200;
@@ -68,7 +68,7 @@ namespace Example
         Add<DashboardManager>("Dashboard", go.transform);
         var player = go.AddComponent<Player>();
         player.myStats = stats;
-        for (int c = 0; c < 4; c++) player.CarCamerasPositions.Add(Make("Camera " + c, go.transform).transform);
+        for (int c = 0; c < 5; c++) player.CarCamerasPositions.Add(Make("Camera " + c, go.transform).transform);
         Wire(new[] { go }, false);
         foreach (var axle in new[] { axles.frontAxle, axles.rearAxle })
         {
@@ -88,7 +88,7 @@ namespace Example
       m.AddComponent<GameData>();
       var db = m.AddComponent<Database>();
       for (int i = 0; i < 4; i++) db.AllTrucks.Add(((GameObject)EngineHost.FindAsset("Truck " + i, typeof(GameObject))).GetComponent<Player>());
-      for (int i = 0; i < 3; i++) db.AllTrailers.Add((GameObject)EngineHost.FindAsset("Trailer " + i, typeof(GameObject)));
+      for (int i = 0; i < 9; i++) db.AllTrailers.Add((GameObject)EngineHost.FindAsset("Trailer " + i, typeof(GameObject)));
       m.AddComponent<Constants>();
       m.AddComponent<AnalyticsManager>();
       m.AddComponent<AchievementManager>();
@@ -129,7 +129,7 @@ namespace Example
       var hud = Add<InterfaceManager>("HUD", root.transform);
       game.interfaceManager = hud;
       for (int c = 0; c < 4; c++) hud.CameraButtons.Add(Add<Image>("Camera " + c, hud.transform));
-      for (int c = 0; c < 4; c++) game.CarCameras.Add(Add<TruckControls.CarCameras>("Camera preset " + c, root.transform));
+      for (int c = 0; c < 5; c++) game.CarCameras.Add(Add<TruckControls.CarCameras>("Camera preset " + c, root.transform));
       GameSession(game); GameMissions(game); GameCareer(game); GameWorld(game); GameTraffic(game); GameRadio(game); GameTutorial(game);
       Wire(new[] { root }, true, RunTimeState);
     }

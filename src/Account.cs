@@ -148,8 +148,8 @@ public class Account : MonoBehaviour
         PlayerPrefs.SetInt("CurrentTruck", CurrentTruck);
 
         // The in-game clock is saved as minutes since midnight and read back into
-        // lastRecordedTime.
-        PlayerPrefs.SetInt("CurrentTime", GameData.instance.Hour * 60 + GameData.instance.Minute);
+        // lastRecordedTime; outside a session the clock is the one last recorded.
+        PlayerPrefs.SetInt("CurrentTime", GameData.instance.GameStarted ? GameData.instance.Hour * 60 + GameData.instance.Minute : lastRecordedTime);
 
         PlayerPrefs.SetInt("SoundMuted", SoundMuted);
         PlayerPrefs.SetInt("TutorialCompleted", TutorialCompleted);

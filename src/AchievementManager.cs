@@ -117,7 +117,7 @@ public class AchievementManager : MonoBehaviour
 
             if (GameData.instance.GameStarted)
             {
-                MenuManager.instance.NewAchievement = true;
+                MenuManager.NewAchievement = true;
             }
             else
             {

@@ -18,11 +18,12 @@ public static class BannerAdHandler
 
     /// <summary>
     /// Marks the handler ready without touching the allow list, so any previously added locations
-    /// stay.
+    /// stay, and loads the banner, hidden unless DefaultAutoShow.
     /// </summary>
     public static void Instantiation()
     {
         _isInstantiated = true;
+        LoadBannerAd(AdmobAd.BannerAdType.Banner, AdmobAd.AdLayout.Top_Centered, !DefaultAutoShow);
     }
 
     /// <summary>
@@ -32,7 +33,7 @@ public static class BannerAdHandler
     public static void Instantiation(Dictionary<BannerLocation, bool> allowed)
     {
         _allowed = allowed;
-        _isInstantiated = true;
+        Instantiation();
     }
 
     #endregion

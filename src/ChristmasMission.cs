@@ -103,6 +103,7 @@ public class ChristmasMission : MonoBehaviour {
         else
         {
             MissionManager.instance.StartChristmasMission();
+            PlayedMission();
         }
     }
     

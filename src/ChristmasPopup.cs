@@ -8,6 +8,11 @@ public class ChristmasPopup : MonoBehaviour
 {
     public UnibillPack TruckPack;
 
+    void Start()
+    {
+        CheckPopup();
+    }
+
     /// <summary>
     /// Shown once per pack. Before the marker key is set, a notification is scheduled for 30
     /// minutes later and the popup is destroyed.

@@ -20,13 +20,14 @@ public class Destructible : MonoBehaviour {
     {
         rigidBody.isKinematic = true;
         rigidBody.useGravity = false;
+        isDestroyed = false;
         DestrObject.transform.position = transform.position;
         DestrObject.transform.localEulerAngles = new Vector3(-90, 0, 0);
     }
 
     public void SetLight(bool state)
     {
-        // Once destroyed, the light cannot be switched back on.
+        // While knocked over, the light cannot be switched back on.
         if (isDestroyed && state == true)
             return;
 

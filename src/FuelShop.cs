@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Fuel shop panel of the game scene; it starts each session hidden until a stop for fuel opens it.
+/// Emergency fuel panel of the game scene (the out-of-fuel popup); it starts each session hidden
+/// until running dry opens it.
 /// </summary>
 public class FuelShop : MonoBehaviour
 {

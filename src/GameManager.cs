@@ -107,6 +107,10 @@ public class GameManager : MonoBehaviour {
       TimeManager.instance.InitSun();
     }
 
+    // The truck in the scene gets its bought upgrades before the HUD is set for it.
+    if(GameData.instance.curPlayer != null) {
+      GameData.instance.curPlayer.SetValues();
+    }
     InterfaceManager.instance.SetInterface();
     // Restores normal speed in case the session starts from a paused state with timeScale 0.
     Time.timeScale = 1f;
@@ -195,12 +199,13 @@ public class GameManager : MonoBehaviour {
   }
   public void OpenEmergencyFuel() {
     AnalyticsManager.instance.CreateEvent("Fuel", "Out of Fuel");
+    interfaceManager.ShowFuelPopup();
   }
 
   #endregion
   #region GET DAMAGE  ---------------------------------------------------------------------------------------------------------------------------
   public void GetDamage(float damage) {
-    float roll, pitch;
+    GameData.instance.UpdateHealth(GameData.instance.Health - damage);
   }
   #endregion
   #region GetHookedTrailer ---------------------------------------------------------------------------------------------------------------------------

@@ -44,6 +44,7 @@ public class GameMediationLayer : MonoBehaviour
 		fuelShop.SetActive(false);
         _gameManager.CloseFuelShop();
 		_wantToTank = false;
+        EnableIgnitionButton();
     }
 
 	public void TruckEngineTurnedOn () {

@@ -394,6 +394,7 @@ public class Garage : MonoBehaviour {
                     IAPPack.myPack = ContainedPack;
                     IAPPack.SetPack();
                     IAPPack.gameObject.SetActive(true);
+                    EquipButton.SetActive(false);
                 }
                 else
                 {

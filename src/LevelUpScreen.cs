@@ -21,9 +21,7 @@ public class LevelUpScreen : MonoBehaviour
         FadeManager.instance.DoFade(GetComponent<CanvasGroup>(), null, null);
         if (Account.instance.PlayerLevel < Account.instance.MaxLevel)
         {
-            // Looks up the experience entry for the level before the current one, PlayerLevel - 1,
-            // so a PlayerLevel of 0 would index -1.
-            int Amount = Constants.instance.ExperienceRequired[Account.instance.PlayerLevel-1];
+            int Amount = Constants.instance.ExperienceRequired[Account.instance.PlayerLevel];
             Account.instance.CheckExperience(Amount);
         }
         MenuManager.instance.topBar.UpdateTopBar();

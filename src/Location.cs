@@ -12,16 +12,23 @@ public class Location : MonoBehaviour
     public Transform TrailerSpawn;
 
     /// <summary>
-    /// Prepares this stop for the current mission: the drop-off stays closed until a trailer is
-    /// hooked (Player and GameManager open the end's), and the cargo location gets the trailer.
+    /// Prepares this stop for the current mission: the cargo location gets the trailer and opens its
+    /// zone as the pickup (a DropOff without a Location hooks the trailer); the end's zone delivers
+    /// and stays closed until a trailer is hooked (Player and GameManager open it).
     /// </summary>
     public void SetLocation()
     {
-        SetDropOff(false);
+        MissionManager.Mission mission = GameData.instance.curMission;
+        if (myDropOff != null)
+            myDropOff.myLocation = mission != null && mission.endLocation == this ? this : null;
+        SetDropOff(mission != null && mission.cargoLocation == this);
         if (myBlock != null)
             myBlock.myLocation = this;
+        // The truck starts the mission here.
+        Spawner spawner = FindObjectOfType<Spawner>();
+        if (mission != null && mission.startLocation == this && spawner != null)
+            spawner.SpawnOrTeleport(transform.position, transform.eulerAngles, false);
 
-        MissionManager.Mission mission = GameData.instance.curMission;
         if (mission != null && mission.cargoLocation == this && mission.curTrailer == null && TrailerSpawn != null)
         {
             int index = Mathf.Clamp(mission.CargoClass, 0, Database.instance.AllTrailers.Count - 1);

@@ -19,6 +19,12 @@ public class LocationManager : MonoBehaviour
 
     public List<Location> Locations = new List<Location>();
 
+    // The session's stops are set for the current mission as the scene starts.
+    void Start()
+    {
+        SetLocations();
+    }
+
     /// <summary>
     /// Applies SetLocation to every Location in the list in order.
     /// </summary>

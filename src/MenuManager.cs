@@ -54,7 +54,8 @@ public class MenuManager : MonoBehaviour
 
     public bool AskToRate;
 
-    public bool NewAchievement;
+    // Set in the game scene, read when the menu shows again.
+    public static bool NewAchievement;
 
     public AudioSource AchievementSound;
 
@@ -77,7 +78,10 @@ public class MenuManager : MonoBehaviour
         topBar.Init();
         garage.Init();
         hub.Init();
+        missionScreen.Init();
         confirmPurchase.Init();
+        licenseUpgrade.Init();
+        achievementMenu.Init();
         VideoError.SetActive(false);
         MenuTrucks.SetActive(false);
         FindObjectOfType<FadeManager>().Init();
@@ -275,6 +279,10 @@ public class MenuManager : MonoBehaviour
 
     public void OpenAchievementPopup()
     {
+        NewAchievement = false;
+        FadeManager.instance.DoFade(null, AchievementPopup.GetComponent<CanvasGroup>());
+        AchievementSound.Play();
+        Invoke("CloseAchievementPopup", 3f);
     }
 
     public void CloseAchievementPopup()
@@ -412,7 +420,8 @@ public class MenuManager : MonoBehaviour
     /// </summary>
     public void CheckCurrentScreen()
     {
-        if (MenuManager.instance.christmasPopup.gameObject.activeSelf)
+        // The popup destroys itself when closed.
+        if (MenuManager.instance.christmasPopup != null && MenuManager.instance.christmasPopup.gameObject.activeSelf)
             MenuManager.instance.christmasPopup.Close();
         else if (hub.gameObject.activeSelf)
             hub.CloseHub();

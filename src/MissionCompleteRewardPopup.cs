@@ -53,6 +53,7 @@ public class MissionCompleteRewardPopup : MonoBehaviour {
             stats[truckID].Unlocked = true;
             Debug.Log("Unlocked and Saved: " + stats[truckID].Name);
             Database.Save();
+            global::Database.instance.Save();
 
             GameData.instance.SetCatReward(truckID);
         }

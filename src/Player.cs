@@ -210,7 +210,7 @@ public class Player : MonoBehaviour {
 
         // MaxFuel is taken from the tanks only in FreeRide and Arcade.
         if (GameData.instance.gameState == GameData.GameState.FreeRide || GameData.instance.gameState == GameData.GameState.Arcade) {
-            GameData.instance.MaxFuel = GetMaxFuel();
+            GameData.instance.UpdateMaxFuel(GetMaxFuel());
         }
 
         //Horn setup

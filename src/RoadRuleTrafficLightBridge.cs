@@ -31,6 +31,8 @@ public class RoadRuleTrafficLightBridge : MonoBehaviour
         {
             _detector = detect;
             _detector.OnDetection += OnDetection;
+            // The detector may raise this player's Enter before this subscription in the same step.
+            _isEnabled = true;
         }
 
         if (traffic != null)

@@ -86,10 +86,10 @@ public class StatContainerGroup : MonoBehaviour {
 		acceleration = currentStats.EngineInertiaStart + ((currentStats.EngineInertiaEnd - currentStats.EngineInertiaStart) / 5f * currentStats.ExhaustUpgradeCounter);
 		brake = currentStats.TiresStart + ((currentStats.TiresEnd - currentStats.TiresStart) / 5f * currentStats.TiresUpgradeCounter);
 
-		amountHorsePowerText.text = Mathf.Round(horsePower).ToString();
-		// The handling label shows the acceleration value and the weight label the brake value,
-		// matching which counter drives each price row.
-		amountHandlingText.text = Mathf.Round(acceleration).ToString();
+		// Each label follows the counter that drives its row's price and blocks: the handling row the
+		// engine, the horsepower row the exhaust.
+		amountHorsePowerText.text = Mathf.Round(acceleration).ToString();
+		amountHandlingText.text = Mathf.Round(horsePower).ToString();
 		amountWeightText.text = Mathf.Round(brake).ToString();
 		SetBlocks();
 	}

@@ -26,6 +26,7 @@ public class TopBar : MonoBehaviour {
 			return;
 		}
 		instance = this;
+		MenuManager.instance.OnRefresh += UpdateTopBar;
 	}
 
 	void OnEnable()
@@ -91,7 +92,8 @@ public class TopBar : MonoBehaviour {
 
 	/// <summary>
 	/// Closes the innermost open screen first: customization back to the garage, then the garage,
-	/// then missions; with nothing open it asks to quit. Ignored while a fade is running.
+	/// then missions, then the hub or Christmas popup; with nothing open it asks to quit. Ignored
+	/// while a fade is running.
 	/// </summary>
 	public void Back()
 	{
@@ -114,11 +116,14 @@ public class TopBar : MonoBehaviour {
 		{
 			MissionScreen.instance.GoBack();
 		}
+		else if (MenuManager.instance.christmasPopup != null && MenuManager.instance.christmasPopup.gameObject.activeSelf || MenuManager.instance.hub.gameObject.activeSelf)
+		{
+			MenuManager.instance.CheckCurrentScreen();
+		}
 		else
 		{
 			MenuManager.instance.OpenQuitConfirm();
 		}
-		MenuManager.instance.CheckCurrentScreen();
 	}
 
 	public void UpgradeLicense()

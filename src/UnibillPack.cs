@@ -68,6 +68,7 @@ public class UnibillPack : MonoBehaviour
 			// The company values index the campaign categories and must be in range.
 			campaignDatabase.CampaignContainer.Categories[unlockMultipleCompanies[i]].IsLocked = false;
 		}
+		campaignDatabase.Save();
 		for (int i = 0; i < unlockMultipleTrucks.Length; i++)
 		{
 			Garage.instance.SetTruckTo(unlockMultipleTrucks[i]);

@@ -160,6 +160,10 @@ public class WorldManager : MonoBehaviour {
         if (!GameData.instance.curPlayer) {
             return;
         }
+        // The world is set once the session runs with a truck.
+        if (GameData.instance.curBlock == null) {
+            SetWorld();
+        }
         
 		if (!spawningNPCs && !GameData.instance.IsTutorial && curNPCs < Density) {
 			StartCoroutine ("SpawnNPCs");

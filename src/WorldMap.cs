@@ -216,6 +216,7 @@ public class WorldMap : MonoBehaviour {
             img.SetActive(true);
         }
         Location.gameObject.SetActive(false);
+        GasStation.gameObject.SetActive(false);
     }
 
 

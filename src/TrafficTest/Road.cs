@@ -81,8 +81,6 @@ namespace TrafficTest
                 return;
             }
 
-            // _cachedMeshFilters is never assigned in this class, so unless it is set elsewhere
-            // this returns before anything is destroyed.
             if (_cachedMeshFilters == null || _cachedMeshFilters.Length == 0)
             {
                 return;
@@ -119,6 +117,7 @@ namespace TrafficTest
             Connect();
 
             _cachedRenderers = GetComponentsInChildren<MeshRenderer>();
+            _cachedMeshFilters = GetComponentsInChildren<MeshFilter>();
             _cachedTrafficPieces = GetComponentsInChildren<TrafficSystemPiece>();
 
             SetSpeedLimit(_speedLimit);

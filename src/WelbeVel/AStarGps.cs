@@ -81,9 +81,10 @@ namespace WelbeVel {
         }
 
         //---------------------------------------------------------------------------
-        //return the progress of the current navigation
+        //return the progress of the current navigation: the first path's steps less those left on the current one
         public override Progress Progress() {
-            return new Progress(0, _totalSteps, _currentWaypointIndex);
+            int left = _path == null ? _totalSteps : _path.vectorPath.Count - 1 - _currentWaypointIndex;
+            return new Progress(0, _totalSteps, _totalSteps - left);
         }
         //---------------------------------------------------------------------------
         //advance the waypoint index and show the progress in the inspector
@@ -176,8 +177,9 @@ namespace WelbeVel {
 
 
 
-            // Reset some variables
+            // Reset some variables; each new path starts at the truck
             _targetReached = false;
+            _currentWaypointIndex = 0;
 
             Vector3 prev = Time.time - _lastFoundWaypointTime < 0.3f ? _lastFoundWaypointPosition : (_path as ABPath).originalStartPoint;
             Vector3 cur = transform.position;
@@ -211,7 +213,7 @@ namespace WelbeVel {
             var list = _path.vectorPath;
 
             for (var i = 0; i < count; i++) {
-                path1[i] = list[i == 0 ? 0 : i - 1];
+                path1[i] = list[i];
             }
 
             UpdatePositions(path1);

@@ -52,11 +52,23 @@ namespace WelbeVel
             _target = target;
 
             _targetPosition = target.position;
+            SetArrow();
         }
 
         public virtual void SetTargetPosition(Vector3 pos)
         {
             _targetPosition = pos;
+            SetArrow();
+        }
+
+        // The arrow this GPS carries points at the same target.
+        private void SetArrow()
+        {
+            GPSArrow arrow = GetComponentInChildren<GPSArrow>();
+            if (arrow != null)
+            {
+                arrow.SetTargetPosition(_targetPosition);
+            }
         }
 
         public virtual Progress Progress()

@@ -1,4 +1,5 @@
-// Stand-ins for the loading-screen packages: WelnoliaLoadingScreen (loads the named scene; fake load calls back after a short wait) and SidarLoadingScreen.
+// Stand-ins for the loading-screen packages: WelnoliaLoadingScreen (covers the game, then loads the named scene
+// or, for a fake load, calls back, after a short wait) and SidarLoadingScreen.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -12,6 +13,9 @@ namespace WelnoliaLoadingScreen
         public float FakeSeconds = 0.5f;
         readonly List<KeyValuePair<float, Action>> pending = new List<KeyValuePair<float, Action>>();
         float clock;
+        public GameObject Screen; // shown while a load runs
+        int shownFrame;
+        void Cover() { if (Screen != null) { Screen.SetActive(true); shownFrame = Time.frameCount; } }
 
         public static LoadingScreen Instance
         {
@@ -32,11 +36,14 @@ namespace WelnoliaLoadingScreen
         public void Load(string sceneName)
         {
             Debug.Log("LoadingScreen: load " + sceneName);
-            SceneManager.LoadScene(sceneName);
+            Cover();
+            // The screen covers the game first; the scene loads once it is shown.
+            pending.Add(new KeyValuePair<float, Action>(clock + FakeSeconds, () => SceneManager.LoadScene(sceneName)));
         }
 
         public void LoadFake(Action onCovered)
         {
+            Cover();
             pending.Add(new KeyValuePair<float, Action>(clock + FakeSeconds, onCovered));
         }
 
@@ -49,6 +56,7 @@ namespace WelnoliaLoadingScreen
                 pending.RemoveAt(0);
                 cb?.Invoke();
             }
+            if (Screen != null && pending.Count == 0 && Time.frameCount > shownFrame) Screen.SetActive(false);
         }
     }
 }

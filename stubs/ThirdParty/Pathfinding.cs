@@ -47,6 +47,7 @@ namespace Pathfinding
     {
         static readonly List<Vector3> nodes = new List<Vector3>();
         static float link;
+        public static int Count => nodes.Count;
 
         public static void SetPoints(IList<Vector3> points, float linkDistance)
         {

@@ -332,9 +332,9 @@ namespace WelbeVel.Missions
                 locations[1] = endLOcation;
             }
 
-            // Must be assigned by LoadMission beforehand; null here leaves the new route without a
-            // start.
-            locations[0] = _curEndLocationData; // We're at the destination, so that's the new start location.
+            // We're at the destination, so that's the new start location: the same place as a Begin
+            // location, so the leg starts rather than ends when the truck is there.
+            locations[0] = Array.Find(locDatabase.BeginLocations, l => l.Name == next) ?? _curEndLocationData;
             LocationCollectionData newCollection = new LocationCollectionData(locations);
             return newCollection;
         }
@@ -486,6 +486,10 @@ namespace WelbeVel.Missions
             }
             compID = int.Parse(comp[comp.Length-1]);
 
+            // Both delayed calls fire after one second in this order: the begin target first, then
+            // the end target through the trailer call.
+            DOVirtual.DelayedCall(1f, SetGPSToBeginLocation, false);
+
             if (setTrailers)
             {
                 // Delayed one second, likely so freshly spawned location objects exist when looked
@@ -495,10 +499,6 @@ namespace WelbeVel.Missions
                     SpawnTrailers(compID);
                 }, false);
             }
-
-            // Both delayed calls fire after one second; the end target set via the trailer call
-            // and the begin target race in scheduling order.
-            DOVirtual.DelayedCall(1f, SetGPSToBeginLocation, false);
         }
 
         public void TrailerHooked()

@@ -74,8 +74,8 @@ namespace WelbeVel.TruckControls
 		
 		float GetGallonleft()
 		{ 
-			// Also stores the result in fuelleft.
-			return fuelleft = GameData.instance.Fuel*2*0.264172f; //0.264172
+			// Also stores the result in fuelleft. GameData.Fuel is already the sum of both tanks.
+			return fuelleft = GameData.instance.Fuel*0.264172f; //0.264172
 		}
 
 		float BoughtGallons()
@@ -155,11 +155,12 @@ namespace WelbeVel.TruckControls
 				// Converts gallons to litres, e.g. 10 gallons gives 37.85.
 				temp *= 3.78541f; // Per gallons
 
-				// Both tanks receive the full bought amount.
-				FuelTank1.currentFuel += temp;
-				FuelTank2.currentFuel += temp;
+				// The bought amount is shared between both tanks.
+				FuelTank1.currentFuel += temp / 2;
+				FuelTank2.currentFuel += temp / 2;
 
 				GameData.instance.UpdateFuel(FuelTank1.currentFuel+FuelTank2.currentFuel);
+				AchievementManager.instance.IncrementAchievement(AchievementManager.AchievementType.Refuel, 1);
 
 				// Reset comes before Text so the screen shows zero request and the new balance.
 				Reset ();

@@ -11,6 +11,7 @@ namespace UnityEngine
         public bool enabled = true;
         public Material[] sharedMaterials = new Material[0];
         public bool isVisible => enabled && gameObject && gameObject.activeInHierarchy;
+        internal bool seen;
         public Material sharedMaterial
         {
             get => sharedMaterials.Length > 0 ? sharedMaterials[0] : null;

@@ -64,8 +64,8 @@ namespace WelbeVel.Locations.Impl
                 location.OnTriggered += LocationOnTriggered;
             }
 
-            // CurrentIndex is not reset here, so a nonzero index carried over from a previous
-            // route picks that entry instead of the first.
+            // A new route starts at its first location, also when the previous one was left midway.
+            this.CurrentIndex = 0;
             this.ChangeCurrentLocation(this.CurrentIndex);
         }
 

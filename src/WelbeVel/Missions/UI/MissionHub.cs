@@ -420,6 +420,7 @@ namespace WelbeVel.Missions.UI {
             if (value == 1) {
                 if (ID + 1 < campaignCats.Count) {
                     campaignCats[ID + 1].IsLocked = false;
+                    campaigns[ID + 1].missionCards.ForEach(card => card.SetLockedState(false));
                 }
                 if (!GameData.instance.GetCatReward(ID)) {
                     missionRewardPopup.SetPopup(ID);

@@ -112,20 +112,20 @@ namespace WelbeVel.Traffic.Lights
         [ContextMenu("Set all timers")]
         void SetAllTimers()
         {
-            // Applies the default enter and exit affectors to every collection.
             foreach (var item in _collections)
             {
-                item.SetAffectorTypes(_enterAffector, _exitAffector);
+                // Applies the default green/orange and orange/red times to every collection.
+                item.SetTimers(_timeBetweenGreenAndOrange, _timeBetweenOrangeAndRed);
             }
         }
 
         [ContextMenu("Set All Affectors")]
         void SetAllAffectors()
         {
+            // Applies the default enter and exit affectors to every collection.
             foreach (var item in _collections)
             {
-                // Applies the default green/orange and orange/red times to every collection.
-                item.SetTimers(_timeBetweenGreenAndOrange, _timeBetweenOrangeAndRed);
+                item.SetAffectorTypes(_enterAffector, _exitAffector);
             }
         }
 

@@ -16,7 +16,7 @@ namespace WelbeVel.Traffic.Lights.Impl
 
         protected virtual void Stop()
         {
-            
+            IsMoving = false;
         }
 
         protected virtual void SlowDown()

@@ -100,8 +100,8 @@ namespace WelbeVel.Traffic.Lights.Impl
 
         private void Update()
         {
-            // This skips only when both flags are set, so the cycle keeps running while disabled.
-            if(!_isEnabled && _isSwitchingSide)
+            // The cycle pauses while no affector is inside the detector and while a side switches.
+            if(!_isEnabled || _isSwitchingSide)
             {
                 return;
             }

@@ -1,0 +1,164 @@
+// The game scene's driving session: the HUD's controls and gauges, the ignition, the out-of-fuel popup,
+// the fuel shop and a gas station, pause and reset; the truck and trailer parts the session uses; and
+// the vehicle package's link to GameData (input in, speed, RPM, gear and fuel out).
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Audio;
+using TruckControls;
+using WelbeVel.TruckControls;
+using static Example.SceneKit;
+
+namespace Example
+{
+  public static partial class Scenes
+  {
+    static bool Driven(Drivetrain d) => GameData.instance != null && GameData.instance.curPlayer != null && GameData.instance.curPlayer.myDriveTrain == d;
+
+    static void SetPrivate(object o, string field, object value) =>
+      o.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(o, value);
+
+    static RectTransform Rect(string name, Transform parent) => Make(name, parent).AddComponent<RectTransform>();
+
+    /// <summary>The truck and trailer prefab parts the session's scripts use, added once.</summary>
+    static void SessionPrefabs()
+    {
+      var first = (GameObject)EngineHost.FindAsset("Truck 0", typeof(GameObject));
+      if (first.GetComponent<EngineController>() != null) return;
+      var mixer = new AudioMixer();
+      for (int i = 0; i < 4; i++)
+      {
+        var go = (GameObject)EngineHost.FindAsset("Truck " + i, typeof(GameObject));
+        go.GetComponent<Drivetrain>().fuelTanks = go.GetComponents<FuelTank>();
+        var beeper = go.GetComponent<Player>().ReverseBeeping;
+        beeper.clip = AudioClip.Create("Beep", 22050, 1, 44100, false);
+        beeper.loop = true;
+        var engine = go.AddComponent<EngineController>();
+        SetPrivate(engine, "_rigidBody", go.GetComponent<Rigidbody>());
+        SetPrivate(engine, "_soundMixerGroup", new AudioMixerGroup { audioMixer = mixer });
+        SetPrivate(engine, "_onSnapshot", new AudioMixerSnapshot { name = "On", audioMixer = mixer });
+        SetPrivate(engine, "_offSnapshot", new AudioMixerSnapshot { name = "Off", audioMixer = mixer });
+        go.AddComponent<Damage>();
+        var hook = Add<BoxCollider>("Hook", go.transform);
+        hook.isTrigger = true; hook.size = Vector3.one; hook.transform.localPosition = new Vector3(0, 0, -5f);
+        hook.gameObject.AddComponent<TruckHook>();
+        go.GetComponent<Player>().TrailerLocation.localPosition = new Vector3(0, 0, -12f);
+        Wire(new[] { go }, false);
+      }
+      for (int i = 0; i < 3; i++)
+      {
+        var trailer = ((GameObject)EngineHost.FindAsset("Trailer " + i, typeof(GameObject))).GetComponent<Trailer>();
+        trailer.DamagePerHit = 10;
+        trailer.gameObject.AddComponent<Damage>();
+        var hitch = trailer.TruckCollider.AddComponent<BoxCollider>();
+        hitch.isTrigger = true; hitch.size = Vector3.one; hitch.transform.localPosition = new Vector3(0, 0, 7f);
+      }
+    }
+
+    static Toggle Switch(string name, Transform parent, UnityEngine.Events.UnityAction<bool> changed)
+    {
+      var t = Add<Toggle>(name, parent);
+      t.onValueChanged.AddListener(changed);
+      return t;
+    }
+
+    static partial void GameSession(GameManager game)
+    {
+      SessionPrefabs();
+      // The vehicle package reads the pedals from GameData before its step and reports after it.
+      Drivetrain.ReadInput = d => { if (Driven(d)) { d.throttle = GameData.instance.Throttle; d.brake = GameData.instance.Brake; } };
+      Drivetrain.Report = d => {
+        if (!Driven(d)) return;
+        var data = GameData.instance;
+        data.UpdateSpeed(d.speed);
+        data.UpdateRPM(d.rpm);
+        data.UpdateRawRPM(d.rpm);
+        if (data.Gear != d.gear) data.UpdateGear(d.gear);
+        if (data.Fuel != d.TotalFuel) data.UpdateFuel(d.TotalFuel);
+      };
+      var db = Object.FindObjectOfType<Database>();
+      if (db.HornSounds.Count == 0) db.HornSounds.Add(AudioClip.Create("Horn", 44100, 1, 44100, false));
+
+      var root = game.transform;
+      var hud = game.interfaceManager;
+      var h = hud.transform;
+      Add<TimeManager>("Clock", root).Sun = Add<Light>("Sun", root);
+      Add<TruckResetter>("TruckResetter", root);
+
+      // HUD: toggles and buttons as the scene wires them.
+      Switch("Lights", h, hud.LightPressed);
+      hud.IndicatorLeftToggle = Switch("IndicatorLeft", h, hud.IndicatorLeftPressed);
+      hud.IndicatorRightToggle = Switch("IndicatorRight", h, hud.IndicatorRightPressed);
+      Switch("Hazard", h, hud.WarningLightsPressed);
+      hud.MuteSound = Switch("Mute", h, hud.MutePressed);
+      hud.HornButton = Button("Horn", h, hud.PlayHorn).gameObject;
+      hud.CoupleTrailer = Button("Couple", h, hud.Coupletrailer);
+      hud.DeCoupleTrailer = Button("Decouple", h, hud.Eject);
+      hud.CoupleTrailer.gameObject.SetActive(false);
+      hud.DeCoupleTrailer.gameObject.SetActive(false);
+      Button("PauseButton", h, hud.OpenPause);
+      var reset = Add<Button>("Reset", h);
+      reset.onClick.AddPersistentListener(reset.gameObject.AddComponent<TruckReset>(), "ResetState");
+      for (int c = 0; c < hud.CameraButtons.Count; c++)
+      {
+        hud.CameraButtons[c].gameObject.AddComponent<Button>();
+        hud.CameraButtons[c].gameObject.AddComponent<CameraSwitchButton>().camType = (CameraSwitchButton.CamViewType)c;
+      }
+      var speed = Add<Needle>("SpeedNeedle", h);
+      speed.myNeedleType = Needle.NeedleType.Speed; speed.maxValue = 120; speed.maxRotation = -240;
+      var rpm = Add<Needle>("RPMNeedle", h);
+      rpm.myNeedleType = Needle.NeedleType.RPM; rpm.maxValue = 3000; rpm.maxRotation = -240;
+      Add<SideBar>("SideBar", h);
+      hud.missionJournal = Add<MissionJournalScreen>("MissionJournal", h, false);
+
+      // Pause panel.
+      game.Pause = Make("Pause", root);
+      game.Pause.AddComponent<CanvasGroup>();
+      Button("Resume", game.Pause.transform, game.ClosePause);
+      Button("Quit", game.Pause.transform, game.QuitGame);
+
+      // Ignition key, outside the HUD, which stays hidden while the engine is off.
+      var layer = Add<GameMediationLayer>("GameMediation", root);
+      var ignition = Add<Ignition>("Ignition", root);
+      ignition.gameObject.AddComponent<Button>();
+      ignition.gameObject.AddComponent<IgnitionClick>().ignition = ignition;
+      ignition.mediationLayer = layer;
+      var hint = Add<IgnitionAnimation>("IgnitionHint", ignition.transform);
+      hint.startAnimImage = Rect("Start", hint.transform).gameObject;
+      hint.stopAnimImage = Rect("Stop", hint.transform).gameObject;
+      hint.startImage = hint.startAnimImage.AddComponent<Image>();
+      hint.stopImage = hint.stopAnimImage.AddComponent<Image>();
+      ignition.hint = hint;
+      layer.IgnitionButton = hud.ignition = ignition;
+
+      // Out-of-fuel popup: a video refill, or back to the menu.
+      var empty = Make("OutOfFuel", root, false);
+      game.emergencyFuel = empty.AddComponent<FuelShop>();
+      var popup = empty.AddComponent<OutOfFuelPopup>();
+      Button("WatchVideo", empty.transform, popup.WatchvideoAD);
+      Button("BackToMenu", empty.transform, popup.LoadMainMenu);
+      hud.fuelEmpty = empty;
+
+      // Fuel shop of the gas stations: hold Tank to add gallons, Buy pays, Close leaves.
+      var shop = Make("FuelShop", root, false);
+      var refuel = shop.AddComponent<Refuel>();
+      refuel.TankButton = Add<Button>("Tank", shop.transform);
+      refuel.TankButton.gameObject.AddComponent<Image>();
+      Add<Text>("Label", refuel.TankButton.transform);
+      refuel.BuyButton = Button("Buy", shop.transform, refuel.BuyFuel);
+      Add<Text>("Label", refuel.BuyButton.transform);
+      Button("Close", shop.transform, layer.CloseFuelShop);
+      Add<Button>("HalfTank", shop.transform).gameObject.AddComponent<WatchVideoHalfTank>();
+      layer.fuelShop = shop;
+
+      // A gas station by the road, its zone opening it once the truck stands in it.
+      var station = Add<GasStation>("Gas Station");
+      station.transform.position = new Vector3(40, 0, 0);
+      var zone = Add<DropOff>("Gas Station Zone");
+      zone.transform.position = station.transform.position;
+      zone.HelpersRequired = 1;
+      zone.myGasStation = station;
+      var area = zone.gameObject.AddComponent<BoxCollider>();
+      area.isTrigger = true; area.size = new Vector3(10, 5, 10);
+    }
+  }
+}
