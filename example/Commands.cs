@@ -128,8 +128,9 @@ namespace Example
     /// <summary>A context-menu command of an object's components, or of a data asset (a Resources path).</summary>
     static void ContextMenu(string path, string item)
     {
-      var targets = EngineHost.AllObjects().Any(g => g.name == path.Split('/')[0])
-        ? Find(path).GetComponents<MonoBehaviour>().Cast<object>() : new object[] { Resources.Load(path) };
+      object[] targets;
+      try { targets = Find(path).GetComponents<MonoBehaviour>(); }
+      catch (ArgumentException) { targets = new object[] { Resources.Load(path) }; }
       foreach (var c in targets.Where(t => t != null))
         foreach (var m in c.GetType().GetMethods(All))
           if (m.GetCustomAttributes<ContextMenu>().Any(x => x.menuItem == item)) { m.Invoke(c, null); return; }
