@@ -108,6 +108,7 @@ namespace Example
 
       var map = root.AddComponent<MapManager>();
       map.myWindow = ui.WorldmapWindow;
+      (ui.WorldmapWindow.onOpen = new UnityEngine.Events.UnityEvent()).AddPersistentListener(map, "FindType");
       map.mapInspector = Add<CityInspector>("CityInspector", ui.WorldmapWindow.transform);
 
       // The buttons that the level or the empire stage unlock: a new trucker slot and the next stage.

@@ -156,8 +156,29 @@ public class EmpireTests
     EngineHost.Step(2);
     var running = JobManager.instance.jobExecutions.Single();
     running.startTime -= (int)(job.timeAmount / 2);
-    running.ShowJobProgress();
+    UIManager.instance.OpenSpecific(UIManager.instance.WorldmapWindow);   // the map shows the work in progress
+    EngineHost.Step(2);
     var half = Vector3.Lerp(job.locA.myNode.transform.position, job.locB.myNode.transform.position, 0.5f);
     Assert.True(Vector3.Distance(half, running.myAvatar.position) < 2f);
+  }
+
+  [Fact]
+  public void AFinishedVideoAtTheJobsEndAddsHalfAndAFailedOneAddsNothing()
+  {
+    OpenEmployees();
+    var slot = HireOne();
+    Play.Click("AssignJob");
+    var job = slot.myData.myCustomJobs[0];
+    job.timeAmount = 60;
+    job.mySlot.AssignTrucker();
+    EngineHost.Wait(65f);
+    Play.Click("Video");
+    Assert.Equal(1f, slot.myData.multiplier);
+    UnityEngine.Advertisements.Advertisement.TestOnlyResult = UnityEngine.Advertisements.ShowResult.Finished;
+    Play.Click("Video");
+    var money = Account.instance.SoftCurrency;
+    Play.Click("Collect");
+    Assert.Equal(money + (int)(job.moneyAmount * 1.5f), Account.instance.SoftCurrency);
+    Assert.Equal((int)(job.xpAmount * 1.5f), slot.myData.myXP);
   }
 }
