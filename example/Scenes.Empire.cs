@@ -66,6 +66,14 @@ namespace Example
       Pressed(canvas.transform, "Back", menu, "SetEmpire", "false");
       Pressed(menu.MainMenu.transform, "Empire", menu, "SetEmpire", "true");
 
+      // The slide-out side panel of the empire view; a tap on its tab opens or closes it.
+      var side = Add<SideWindow>("SidePanel", ui.MainMenuWindow.transform);
+      side.myParent = side.gameObject.AddComponent<RectTransform>();
+      side.myParent.anchoredPosition = new Vector2(side.min = -300, 0);
+      side.moveSpeed = 600;
+      side.hint = Add<RectTransform>("Hint", side.transform);
+      Add<Button>("Tab", side.transform).onClick.AddPersistentListener(side, "WindowClick");
+
       var empire = root.AddComponent<EmpireManager>();
       var employees = root.AddComponent<EmployeeManager>();
       employees.TruckerSlotPrefab = (GameObject)EngineHost.FindAsset("TruckerSlot", typeof(GameObject));

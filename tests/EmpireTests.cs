@@ -34,6 +34,23 @@ public class EmpireTests
   }
 
   [Fact]
+  public void SidePanelSlidesOpenAndShutFromItsTab()
+  {
+    OpenEmployees();
+    UIManager.instance.OpenSpecific(UIManager.instance.MainMenuWindow);
+    var side = Object.FindObjectOfType<SideWindow>();
+    Play.Click("SidePanel/Tab");
+    EngineHost.Wait(1f);
+    Assert.True(side.isOpened);
+    Assert.Equal(0f, side.myParent.anchoredPosition.x);
+    Play.Click("SidePanel/Tab");
+    EngineHost.Wait(1f);
+    Assert.False(side.isOpened);
+    Assert.Equal(-300f, side.myParent.anchoredPosition.x);
+    Assert.Equal(180f, side.hint.eulerAngles.z, 1);
+  }
+
+  [Fact]
   public void UnlockButtonsOpenByLevelAndBuyingOnePaysAndSaves()
   {
     OpenEmployees();
