@@ -67,7 +67,7 @@ public class CareerTests
   [Fact]
   public void TheCargoIsPickedUpAtItsLocationAndDeliveredAtTheEndForTheRewardAndTheEndScreen()
   {
-    Play.Start();
+    Play.Start(dir => PlayerPrefs.SetInt(GameData.Tutorial_Save_key, 1));
     OpenCareer();
     var job = AcceptFirst("DeliveryMissionDay");
     Assert.Equal(job.startLocation.transform.position, GameData.instance.curPlayer.transform.position);

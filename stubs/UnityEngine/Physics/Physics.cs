@@ -16,6 +16,9 @@ namespace UnityEngine
         public const int IgnoreRaycastLayer = 4, DefaultRaycastLayers = ~IgnoreRaycastLayer, AllLayers = ~0;
         public static Vector3 gravity = new(0, -9.81f, 0);
         public static bool queriesHitTriggers = true;
+        static readonly HashSet<int> ignoredLayers = new();
+        static int LayerPair(int a, int b) => Math.Min(a, b) * 32 + Math.Max(a, b);
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { if (ignore) ignoredLayers.Add(LayerPair(layer1, layer2)); else ignoredLayers.Remove(LayerPair(layer1, layer2)); }
 
         static IEnumerable<Collider> Live() => Object.FindObjectsOfType<Collider>().Where(c => c.enabled && (!c.attachedRigidbody || c.attachedRigidbody.detectCollisions));
         static IEnumerable<Collider> Query(int mask, QueryTriggerInteraction q) =>
@@ -84,6 +87,7 @@ namespace UnityEngine
                     var (a, ba) = cols[i]; var (b, bb) = cols[j];
                     Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
                     if (ra && ra == rb) continue;
+                    if (ignoredLayers.Contains(LayerPair(a.gameObject.layer, b.gameObject.layer))) continue;
                     bool trigger = a.isTrigger || b.isTrigger;
                     if (trigger ? !ra && !rb : !(ra && !ra.isKinematic) && !(rb && !rb.isKinematic)) continue;
                     if (!Overlap(a, ba, b, bb)) continue;
