@@ -54,7 +54,6 @@ namespace Example
 
     static partial void MenuEmpire(MenuManager menu)
     {
-      EmpirePrefabs();
       menu.topCanvas = menu.GetComponent<Canvas>();
       var canvas = menu.mainCanvas = Add<Canvas>("EmpireCanvas", menu.transform, false);
       var root = Make("EmpireManagers", menu.transform);

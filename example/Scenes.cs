@@ -29,6 +29,7 @@ namespace Example
 
     static void Prefabs()
     {
+      EmpirePrefabs();
       Truck(0, "Truck 0", 0, 0, Account.LicenseType.ClassA, true);
       Truck(1, "Truck 1", 25000, 0, Account.LicenseType.ClassA, false);
       Truck(2, "Truck 2", 60000, 0, Account.LicenseType.ClassB, false);
