@@ -92,6 +92,8 @@ namespace Example
     public static void Click(GameObject go)
     {
       if (!go.activeInHierarchy) throw new InvalidOperationException(go.name + " is not shown");
+      var hit = InputHost.Hit(go);
+      if (hit != go) throw new InvalidOperationException(go.name + " is covered by " + hit.name);
       InputHost.Click(go);
     }
 

@@ -114,7 +114,9 @@ namespace Example
       game.Pause = Make("Pause", root);
       game.Pause.AddComponent<CanvasGroup>();
       Button("Resume", game.Pause.transform, game.ClosePause);
-      Button("Quit", game.Pause.transform, game.QuitGame);
+      // The menu's CloseToMenu is the session's quit (the report of what was quit, the end of a rental,
+      // then GameManager.QuitGame); the menu's instance outlives its scene, as in the single-scene layout.
+      Button("Quit", game.Pause.transform, () => MenuManager.instance.CloseToMenu());
 
       // Ignition key, outside the HUD, which stays hidden while the engine is off.
       var layer = Add<GameMediationLayer>("GameMediation", root);

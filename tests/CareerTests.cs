@@ -209,6 +209,26 @@ public class CareerTests
   }
 
   [Fact]
+  public void QuittingARentedPickupFromThePauseReportsItsCategoryAndEndsTheRental()
+  {
+    Play.Start(dir => PlayerPrefs.SetInt(GameData.Tutorial_Save_key, 1));
+    OpenCareer();
+    Tap("PickUpTrailer");
+    Tap("MissionDescription/Accept");
+    Tap("RentATruck/Rent");
+    EngineHost.Wait(4f);                              // the loading screen, then the ignition's hint
+    Play.Click("Ignition");
+    Play.Click("HUD/PauseButton");
+    EngineHost.Wait(1f);
+    GoogleAnalyticsV3.Logged.Clear();
+    Play.Click("World/Pause/Quit");
+    Assert.Contains("Analytics event Mission/Quit: PickUpTrailer", GoogleAnalyticsV3.Logged);
+    Assert.Equal(0, PlayerPrefs.GetInt("CurrentTruck"));
+    EngineHost.Wait(1f);
+    Assert.Equal("Menu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+  }
+
+  [Fact]
   public void DailiesNeedTheirLicenceAndAPlayedOneCoolsDownForAnHourWithACountdown()
   {
     Play.Start(dir => {

@@ -247,8 +247,8 @@ public class ProfileTests
     Assert.Equal("ClassB License", Play.Text("TopBar/License"));
     Assert.False(Shown("LicenseRequired"));
     Assert.Equal(1, Achievement("Licensed").curAmount);
-    Play.Click("CLicense/BuySoft");
-    Assert.True(Shown("NotEnoughCurrency"));
+    Assert.Contains("covered by Locked", Play.Run("click CLicense/BuySoft"));   // level 5 of the 15 it needs
+    Assert.False(Shown("NotEnoughCurrency"));
     Assert.Equal(Account.LicenseType.ClassB, Account.instance.License);
     Play.Click("LicenseUpgrade/Close");
     EngineHost.Wait(1f);

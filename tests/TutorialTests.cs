@@ -59,13 +59,11 @@ public class TutorialTests
     slot.myData.myCustomJobs[0].mySlot.AssignTrucker();
     EngineHost.Wait(1f);
     Assert.True(Shown("Empire lesson 6"));
-    Assert.False(FadeManager.instance.inTransition);
-    Assert.Equal("", Play.Run("click \"Empire lesson 6/Next\""));
-    EngineHost.Wait(1f);
+    Next("Empire lesson 6");
     Assert.Equal(1, Account.instance.empireUnlocked);
     Assert.Equal(1, Account.instance.EmpireStage);
     Assert.True(Shown("Empire lesson 7"));
-    Assert.Equal("", Play.Run("click \"Empire lesson 7/Next\""));
+    Next("Empire lesson 7");
     Assert.Equal(1, Account.instance.EmpireTutorialCompleted);
     Assert.Equal(1, PlayerPrefs.GetInt("EmpTutorialCompleted"));
 

@@ -47,6 +47,7 @@ namespace UnityEngine
         // (itself or a parent) that has a handler of each kind, to its active and enabled components only.
         public static bool Click(GameObject target)
         {
+            target = Hit(target);
             var e = new PointerEventData(EventSystem.current);
             Send<IPointerDownHandler>(target, h => h.OnPointerDown(e));
             Send<IPointerUpHandler>(target, h => h.OnPointerUp(e));
@@ -56,6 +57,7 @@ namespace UnityEngine
         // A drag by delta (screen pixels) in one step: begin, drag and end drag.
         public static bool Drag(GameObject target, Vector2 delta)
         {
+            target = Hit(target);
             var e = new PointerEventData(EventSystem.current) { delta = delta, position = delta };
             Send<IPointerDownHandler>(target, h => h.OnPointerDown(e));
             Send<IBeginDragHandler>(target, h => h.OnBeginDrag(e));
@@ -63,6 +65,22 @@ namespace UnityEngine
             Send<IEndDragHandler>(target, h => h.OnEndDrag(e));
             Send<IPointerUpHandler>(target, h => h.OnPointerUp(e));
             return any;
+        }
+
+        // What a tap on the target lands on: a shown graphic that stretches over its parent and is drawn
+        // after the target or one of its parents (a later sibling) covers it and takes the tap.
+        public static GameObject Hit(GameObject target)
+        {
+            for (var t = target == null ? null : target.transform; t != null && t.parent != null; t = t.parent)
+                for (int i = t.GetSiblingIndex() + 1; i < t.parent.childCount; i++)
+                {
+                    var over = t.parent.GetChild(i);
+                    var g = over.GetComponent<UI.Graphic>();
+                    if (over.gameObject.activeInHierarchy && g != null && g.raycastTarget && over is RectTransform r
+                        && r.anchorMin == Vector2.zero && r.anchorMax == Vector2.one)
+                        return over.gameObject;
+                }
+            return target;
         }
 
         public static bool Send<T>(GameObject target, System.Action<T> call) where T : class, IEventSystemHandler

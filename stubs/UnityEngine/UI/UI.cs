@@ -20,6 +20,7 @@ namespace UnityEngine.UI
     {
         [SerializeField] Color _color = Color.white;
         public virtual Color color { get => _color; set => _color = value; }
+        public bool raycastTarget = true;
         public RectTransform rectTransform => (transform as RectTransform) ?? GetComponent<RectTransform>();
     }
     public abstract class MaskableGraphic : Graphic { }
