@@ -128,7 +128,10 @@ namespace Example
       garage.BuySoftPrice = Label("Price", Tap(garage.BuyButton.transform, "BuySoft", garage, "BuyTruck", "true").transform);
       garage.BuyHardPrice = Label("Price", Tap(garage.BuyButton.transform, "BuyHard", garage, "BuyTruck", "false").transform);
       garage.EquipButton = Tap(notEquipped.transform, "Equip", garage, "EquipTruck").gameObject;
-      garage.LicenseRequired = Make("LicenseRequired", notEquipped.transform);
+      // The licence notice is drawn over the buy buttons, which stay in sight under it.
+      garage.LicenseRequired = Add<Image>("LicenseRequired", notEquipped.transform).gameObject;
+      var notice = garage.LicenseRequired.AddComponent<RectTransform>();
+      notice.anchorMin = Vector2.zero; notice.anchorMax = Vector2.one;
       garage.LicenseText = Label("Text", garage.LicenseRequired.transform);
       garage.IAPbutton = Make("StoreOnly", notEquipped.transform);
       Label("Text", garage.IAPbutton.transform, "Not for sale");

@@ -236,6 +236,7 @@ public class ProfileTests
     Play.Click("MainMenu/Garage");
     Garage.instance.SetTruckTo(2);
     Assert.True(Shown("LicenseRequired"));
+    Assert.Contains("covered by LicenseRequired", Play.Run("click Buy/BuySoft"));
     Play.Click("TopBar/LicenseBtn");
     Assert.False(Shown("BLicense/Locked") || Shown("BLicense/Purchased"));
     Assert.True(Shown("CLicense/Locked"));
