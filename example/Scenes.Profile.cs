@@ -26,6 +26,14 @@ namespace Example
 
     static Text Label(string name, Transform parent, string text = "") { var t = Add<Text>(name, parent); t.text = text; return t; }
 
+    /// <summary>A graphic stretched over its parent: drawn after its siblings, it takes their taps.</summary>
+    static GameObject Cover(Graphic graphic)
+    {
+      var rect = graphic.gameObject.AddComponent<RectTransform>();
+      rect.anchorMin = Vector2.zero; rect.anchorMax = Vector2.one;
+      return graphic.gameObject;
+    }
+
     // An inspector value of a private serialized field.
     static void Inspector(object target, string field, object value) =>
       target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
@@ -129,9 +137,7 @@ namespace Example
       garage.BuyHardPrice = Label("Price", Tap(garage.BuyButton.transform, "BuyHard", garage, "BuyTruck", "false").transform);
       garage.EquipButton = Tap(notEquipped.transform, "Equip", garage, "EquipTruck").gameObject;
       // The licence notice is drawn over the buy buttons, which stay in sight under it.
-      garage.LicenseRequired = Add<Image>("LicenseRequired", notEquipped.transform).gameObject;
-      var notice = garage.LicenseRequired.AddComponent<RectTransform>();
-      notice.anchorMin = Vector2.zero; notice.anchorMax = Vector2.one;
+      garage.LicenseRequired = Cover(Add<Image>("LicenseRequired", notEquipped.transform));
       garage.LicenseText = Label("Text", garage.LicenseRequired.transform);
       garage.IAPbutton = Make("StoreOnly", notEquipped.transform);
       Label("Text", garage.IAPbutton.transform, "Not for sale");
@@ -199,9 +205,7 @@ namespace Example
         var soft = Label("Price", Tap(row, "BuySoft", licence, "Buy" + c + "License", "true").transform);
         var hard = Label("Price", Tap(row, "BuyHard", licence, "Buy" + c + "License", "false").transform);
         // The lock is drawn over the whole row, its buy buttons too.
-        var locked = Label("Locked", row, "Level " + (c == "B" ? 5 : 15) + " required").gameObject;
-        var cover = locked.AddComponent<RectTransform>();
-        cover.anchorMin = Vector2.zero; cover.anchorMax = Vector2.one;
+        var locked = Cover(Label("Locked", row, "Level " + (c == "B" ? 5 : 15) + " required"));
         if (c == "B") { licence.BLocked = locked; licence.BPurchased = owned; licence.BSoftPrice = soft; licence.BHardPrice = hard; }
         else { licence.CLocked = locked; licence.CPurchased = owned; licence.CSoftPrice = soft; licence.CHardPrice = hard; }
       }
