@@ -4,12 +4,12 @@ using System.Linq;
 using Example;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class CareerTests
 {
   static MissionScreen Screen => MissionScreen.instance;
   static GameObject Obj(string path) => Commands.Find(path);
-  static bool Shown(string path) => Obj(path).activeInHierarchy;
   static void Tap(string path) { Commands.Click(Obj(path)); EngineHost.Step(1); }
   static int Now => DateTime.Now.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second;
 

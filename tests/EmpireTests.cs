@@ -22,6 +22,16 @@ public class EmpireTests
     return slot;
   }
 
+  /// <summary>Opens the trucker's job offers and sends him on the first, made to last the given seconds.</summary>
+  static JobData SendOnFirstJob(TruckerSlot slot, float seconds = 0)
+  {
+    Play.Click("AssignJob");
+    var job = slot.myData.myCustomJobs[0];
+    if (seconds > 0) job.timeAmount = seconds;
+    job.mySlot.AssignTrucker();
+    return job;
+  }
+
   [Fact]
   public void EmpireViewOpensFromTheMenuAndCloses()
   {
@@ -117,10 +127,7 @@ public class EmpireTests
   {
     OpenEmployees();
     var slot = HireOne();
-    Play.Click("AssignJob");
-    var job = slot.myData.myCustomJobs[0];
-    job.timeAmount = 120;
-    job.mySlot.AssignTrucker();
+    var job = SendOnFirstJob(slot, 120);
     EngineHost.Step(2);
     Assert.NotEqual(-1, slot.myData.onJob);
     Assert.False(slot.AssignJobRect.GetComponent<UnityEngine.UI.Button>().interactable);
@@ -146,8 +153,7 @@ public class EmpireTests
   {
     OpenEmployees();
     var slot = HireOne();
-    Play.Click("AssignJob");
-    slot.myData.myCustomJobs[0].mySlot.AssignTrucker();
+    SendOnFirstJob(slot);
     EngineHost.Step(2);
 
     Play.Relaunch();
@@ -167,9 +173,7 @@ public class EmpireTests
   {
     OpenEmployees();
     var slot = HireOne();
-    Play.Click("AssignJob");
-    var job = slot.myData.myCustomJobs[0];
-    job.mySlot.AssignTrucker();
+    var job = SendOnFirstJob(slot);
     EngineHost.Step(2);
     var running = JobManager.instance.jobExecutions.Single();
     running.startTime -= (int)(job.timeAmount / 2);
@@ -184,10 +188,7 @@ public class EmpireTests
   {
     OpenEmployees();
     var slot = HireOne();
-    Play.Click("AssignJob");
-    var job = slot.myData.myCustomJobs[0];
-    job.timeAmount = 60;
-    job.mySlot.AssignTrucker();
+    var job = SendOnFirstJob(slot, 60);
     EngineHost.Wait(65f);
     Play.Click("Video");
     Assert.Equal(1f, slot.myData.multiplier);

@@ -12,6 +12,7 @@ using WelbeVel.Missions.Impl;
 using WelbeVel.Missions.Persistence;
 using WelbeVel.Randomise.Impl;
 using Xunit;
+using static Play;
 
 public class MissionTests
 {
@@ -19,7 +20,6 @@ public class MissionTests
 
   static void Launch(int money = 0) => Play.Start(dir => { PlayerPrefs.SetInt(GameData.Tutorial_Save_key, 1); PlayerPrefs.SetInt("SoftCurrency", money); });
 
-  static bool Shown(string path) => Example.Commands.Find(path).activeInHierarchy;
 
   /// <summary>From the menu's hub: picks a mission's card, which loads the game scene with it.</summary>
   static void StartFromHub(string card)

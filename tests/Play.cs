@@ -45,6 +45,9 @@ public static class Play
   /// <summary>The text shown by an object, by name or path.</summary>
   public static string Text(string path) => Commands.Find(path).GetComponent<UnityEngine.UI.Text>().text;
 
+  /// <summary>Whether an object, by name or path, is shown.</summary>
+  public static bool Shown(string path) => Commands.Find(path).activeInHierarchy;
+
   public static void Click(string path) => Run("click \"" + path + "\"");
 
   public static void Load(string scene) { SceneManager.LoadScene(scene); EngineHost.Step(3); }

@@ -3,13 +3,13 @@ using UnityEngine.Audio;
 using UnityEngine.UI;
 using Example;
 using Xunit;
+using static Play;
 
 // The menu's profile jobs: level-up, garage, trucks, upgrades, paint, licences, achievements,
 // settings, top bar and Back, social buttons.
 public class ProfileTests
 {
   static string Show(string path) => Play.Run("show " + path);
-  static bool Shown(string path) => Commands.Find(path).activeInHierarchy;
   static Stats Truck(int i) => Database.instance.AllTrucks[i].myStats;
   static AchievementManager.Achievement Achievement(string name) => AchievementManager.instance.Achievements.Find(a => a.Name == name);
 

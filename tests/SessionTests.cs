@@ -3,12 +3,12 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Play;
 
 public class SessionTests
 {
   static Player Truck => GameData.instance.curPlayer;
   static GameObject Find(string path) => Example.Commands.Find(path);
-  static bool Shown(string path) => Find(path).activeInHierarchy;
   static int Achieved(AchievementManager.AchievementType type) =>
     AchievementManager.instance.Achievements.First(a => a.achievementType == type).curAmount;
 

@@ -1,10 +1,10 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class TutorialTests
 {
-  static bool Shown(string path) => Example.Commands.Find(path).activeInHierarchy;
 
   static void Next(string window)
   {
