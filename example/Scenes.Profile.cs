@@ -232,7 +232,6 @@ namespace Example
       var settings = Add<Pause>("Settings", ui, false);
       var quit = settings.menuQuit = Add<OnMainMenuQuit>("MenuQuit", ui);
       quit.QuitConfirm = menu.QuitConfirm;
-      quit.enabled = false; // the top bar's Back asks to quit in the menu
       var controls = Add<ToggleGroup>("Controls", settings.transform);
       foreach (Account.ControlType type in System.Enum.GetValues(typeof(Account.ControlType)))
       {

@@ -199,7 +199,7 @@ public class StoreTests
     var ad = AdmobAd.Instance();
     Assert.True(ad.Loaded);
     Assert.False(ad.Visible);
-    Play.Run("call MenuQuit OnMainMenuQuit ShowQuitPopUp");
+    Play.Run("key Escape");
     Assert.True(Shown("QuitConfirm"));
     Assert.True(ad.Visible);
     Click("QuitConfirm/MoreGames");
