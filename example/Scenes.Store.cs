@@ -1,8 +1,7 @@
 // The menu scene's store and services part: the shop with its packs and the gold video, the special
-// offer, the Christmas offer, the rate-me prompt, more games and the quit popup, the banner screens,
+// offer, the Christmas offer, the rate-me prompt, more games and the quit popup with its banner,
 // the house ad, and the loading screen. Set HOUSE_AD=1 to start the house-ad server stand-in here.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using WelbeVel.Common;
@@ -157,12 +156,6 @@ namespace Example
       var banner = quit.QuitConfirm.AddComponent<BannerAdHelper>();
       (quit.OnPopupShowed ??= new UnityEngine.Events.UnityEvent()).AddPersistentListener(banner, "Show");
       (quit.OnPopupHided ??= new UnityEngine.Events.UnityEvent()).AddPersistentListener(banner, "Hide");
-      // The screens that may show a banner, as the game's ad set-up gives them at start.
-      BannerAdHandler.Instantiation(new Dictionary<BannerAdHandler.BannerLocation, bool> {
-        { BannerAdHandler.BannerLocation.MainMenu, true }, { BannerAdHandler.BannerLocation.MissionHub, true },
-        { BannerAdHandler.BannerLocation.MissionJournal, false }, { BannerAdHandler.BannerLocation.Settings, false },
-        { BannerAdHandler.BannerLocation.Garage, true }, { BannerAdHandler.BannerLocation.InGame, true },
-        { BannerAdHandler.BannerLocation.MoreGames, true } });
 
       // The house ad, asked at the menu until it closes; the server stand-in starts on HOUSE_AD=1.
       if (Environment.GetEnvironmentVariable("HOUSE_AD") == "1" && houseAd == null)

@@ -116,7 +116,7 @@ public static class BannerAdHandler
     /// </summary>
     public static void RepositionBannerAd(AdmobAd.AdLayout adLayout, int top, int left) { GetInstance().RepositionBannerAd(adLayout, left, top); }
     public static void HideBannerAd() { GetInstance().HideBannerAd(); }
-    public static void ShowBannerAd() { GetInstance().ShowBannerAd(); }
+    public static void ShowBannerAd() { if (Account.instance.NoAds == 0) GetInstance().ShowBannerAd(); }
     public static void DestroyBannerAd() { GetInstance().DestroyBannerAd(); }
     public static void RefreshBannerAd() { GetInstance().RefreshBannerAd(); }
     public static bool IsAdEnabled() { return GetInstance().IsAdEnabled(); }

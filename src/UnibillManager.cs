@@ -38,6 +38,12 @@ public class UnibillManager : MonoBehaviour
 	{
         Unibiller.Initialise();
         items = Unibiller.AllPurchasableItems;
+        // The screens that may show a banner.
+        BannerAdHandler.Instantiation(new Dictionary<BannerAdHandler.BannerLocation, bool> {
+            { BannerAdHandler.BannerLocation.MainMenu, true }, { BannerAdHandler.BannerLocation.MissionHub, true },
+            { BannerAdHandler.BannerLocation.MissionJournal, false }, { BannerAdHandler.BannerLocation.Settings, false },
+            { BannerAdHandler.BannerLocation.Garage, true }, { BannerAdHandler.BannerLocation.InGame, true },
+            { BannerAdHandler.BannerLocation.MoreGames, true } });
 		Init();
 	}
 

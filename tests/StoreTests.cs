@@ -99,6 +99,9 @@ public class StoreTests
     Unibiller.TestOnlyPaid = true;
     Click("Canvas/Shop/gold_small");
     Assert.Equal(1300, Account.instance.HardCurrency);
+    // No banner with the no-ads pack: the quit popup's stays away.
+    Play.Run("key Escape");
+    Assert.True(Shown("QuitConfirm") && !AdmobAd.Instance().Visible);
   }
 
   [Fact]
