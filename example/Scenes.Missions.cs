@@ -119,6 +119,8 @@ namespace Example
       reward.stats = Enumerable.Range(1, 3).Select(i => ((GameObject)EngineHost.FindAsset("Truck " + i, typeof(GameObject))).GetComponent<Stats>()).ToArray();
       var layer = Add<MenuMediationLayer>("MenuMediationLayer", canvas);
       layer.Hub = hub;
+      layer.HubBanner = hub.gameObject.AddComponent<BannerAdHelper>();
+      Inspector(layer.HubBanner, "_bannerLocation", BannerAdHandler.BannerLocation.MissionHub);
       var start = layer.MissionPopupWarning = Add<MissionPopupWarning>("MissionPopupWarning", canvas, false);
       Button("Accept", start.transform, start.StartMission);
       start.CancelButton = Button("Cancel", start.transform, () => start.gameObject.SetActive(false));

@@ -202,6 +202,10 @@ public class StoreTests
     var ad = AdmobAd.Instance();
     Assert.True(ad.Loaded);
     Assert.False(ad.Visible);
+    Assert.Contains("Hub (BannerAdHelper) Show : MissionHub", Console(() => Click("Canvas/MainMenu/Missions")));
+    Assert.True(ad.Visible);
+    Click("Canvas/Hub/BackButton");
+    Assert.False(ad.Visible);
     Play.Run("key Escape");
     Assert.True(Shown("QuitConfirm"));
     Assert.True(ad.Visible);
