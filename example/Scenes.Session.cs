@@ -95,7 +95,7 @@ namespace Example
       hud.DeCoupleTrailer = Button("Decouple", h, hud.Eject);
       hud.CoupleTrailer.gameObject.SetActive(false);
       hud.DeCoupleTrailer.gameObject.SetActive(false);
-      Button("PauseButton", h, hud.OpenPause);
+      Button("PauseButton", h, hud.OpenPause).onClick.AddListener(game.EnableAdmobBanner);
       var reset = Add<Button>("Reset", h);
       reset.onClick.AddPersistentListener(reset.gameObject.AddComponent<TruckReset>(), "ResetState");
       for (int c = 0; c < hud.CameraButtons.Count; c++)
@@ -113,7 +113,7 @@ namespace Example
       // Pause panel.
       game.Pause = Make("Pause", root);
       game.Pause.AddComponent<CanvasGroup>();
-      Button("Resume", game.Pause.transform, game.ClosePause);
+      Button("Resume", game.Pause.transform, game.ClosePause).onClick.AddListener(game.DisableAdmobBanner);
       // The menu's CloseToMenu is the session's quit (the report of what was quit, the end of a rental,
       // then GameManager.QuitGame); the menu's instance outlives its scene, as in the single-scene layout.
       Button("Quit", game.Pause.transform, () => MenuManager.instance.CloseToMenu());

@@ -399,7 +399,9 @@ public class SessionTests
     Assert.True(Shown("World/Pause"));
     Assert.Equal(0f, Time.timeScale);
     Assert.True(AudioListener.pause);
+    Assert.True(AdmobAd.Instance().Visible && AdmobAd.Instance().Layout == AdmobAd.AdLayout.Top);
     Play.Click("World/Pause/Resume");
+    Assert.False(AdmobAd.Instance().Visible);
     Assert.Equal(1f, Time.timeScale);
     Assert.False(AudioListener.pause);
     EngineHost.Wait(0.5f);

@@ -196,7 +196,7 @@ public class StoreTests
   }
 
   [Fact]
-  public void BannerShowsOnlyOnAllowedScreensAndTheGameSceneShowsItsOwn()
+  public void BannerShowsOnlyOnAllowedScreens()
   {
     Start();
     var ad = AdmobAd.Instance();
@@ -221,13 +221,6 @@ public class StoreTests
     helper.Show();
     Assert.True(ad.Visible);
     Assert.Equal(AdmobAd.AdLayout.Top_Centered, ad.Layout);
-
-    Play.Load("GameScene");
-    Play.Run("call World GameManager DisableAdmobBanner");
-    Assert.False(ad.Visible);
-    Play.Run("call World GameManager EnableAdmobBanner");
-    Assert.True(ad.Visible);
-    Assert.Equal(AdmobAd.AdLayout.Top, ad.Layout);
   }
 
   [Fact]
