@@ -52,6 +52,9 @@ public class MissionTests
     shown = Play.Run("show Canvas/Hub/Cards");
     Assert.Contains("[button off] Cards/East Bound/button", shown);
     Assert.DoesNotContain("First Haul", shown);
+    Play.Click("Canvas/Hub/Campaigns/Lubbock Haulers");
+    var lubbock = Resources.Load<CampaignDatabase>("CampaignDatabase").GetCategory("Lubbock Haulers");
+    Assert.Equal(lubbock.Missions.Length, Play.Run("show Canvas/Hub/Cards").Split("/button").Length - 1); // a card for each mission
     Play.Click("Canvas/Hub/Campaigns/Midland Freight");
     Play.Click("Canvas/Hub/Cards/First Haul/toggle");
     Assert.True(Shown("Canvas/Hub/Start") && Shown("Canvas/Hub/Finish"));
