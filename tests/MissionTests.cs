@@ -280,6 +280,9 @@ public class MissionTests
     campaign.CampaignContainer.Categories[0].Missions[0].MissionInfo.Rewards[0].Amount = 777;
     Play.Run("menu DataTools Start transfer 1");
     Assert.Equal(777, missions.GetMissionData(0).MissionInfo.Rewards[0].Amount);
+    int count = missions.Missions.Count;
+    Play.Run("menu MissionsDatabase Generate Mission");
+    Assert.Equal(count + 1, missions.Missions.Count);
     Play.Run("menu DataTools Get All Distance");
     var tools = Object.FindObjectOfType<TestCase>();
     Assert.Equal(49, tools._distances.Count);

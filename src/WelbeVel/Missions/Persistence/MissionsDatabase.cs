@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using WelbeVel.Missions.Impl;
+using WelbeVel.Locations.Persistence;
 
 namespace WelbeVel.Missions.Persistence
 {
@@ -65,6 +66,14 @@ namespace WelbeVel.Missions.Persistence
 
 			// Returns null on a miss, unlike CampaignDatabase, which returns a sentinel.
 			return null;
+		}
+
+		//Generates a mission of a random difficulty between the locations and adds it
+		[ContextMenu("Generate Mission")]
+		public void GenerateMission ()
+		{
+			LocationDatabase locations = (LocationDatabase)Resources.Load("Settings/LocationDatabase");
+			new MissionGenerator(this, locations, new GenerationRules(GenerationRules.AllowedRewardTypes.Money), 999).GenerateMission();
 		}
 		#endregion
 	}
