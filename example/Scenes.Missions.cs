@@ -44,7 +44,11 @@ namespace Example
       journal.spriteFactory = Categories();
       journal.points = Enumerable.Range(0, 3).Select(i => Add<Image>("Point " + i, journal.transform)).ToArray();
       journal.backButton = new[] { Add<Button>("Back", journal.transform) };
-      Button("MissionJournalButton", hud.transform, hud.OpenMissionJournal);
+      // The mission hint slides in as the engine stops and the HUD hides, so it sits on the mission canvas.
+      var hints = hud.hudButtons = Add<HudButtons>("HudButtons", ui);
+      hints.missionJournal = Button("MissionJournalButton", hud.transform, hud.OpenMissionJournal);
+      hints.missionInfo = Add<Image>("MissionInfo", hints.transform);
+      hints.missionInfoText = Add<Text>("Text", hints.missionInfo.transform);
       Button("MissionsButton", ui, () => hub.gameObject.SetActive(true));
       var done = layer.missionCompleteWindow = Add<MissionCompleteWindow>("MissionCompleteWindow", ui, false);
       done.missionHub = hub;

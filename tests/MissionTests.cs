@@ -180,7 +180,9 @@ public class MissionTests
     Play.Click("HUD/MissionJournal/Back");
     Assert.Equal(1f, Time.timeScale);
     Play.Run("call GameMediation GameMediationLayer TruckEngineTurnedOff");
-    Assert.Equal("Park the bus!", InterfaceManager.instance.hudButtons.missionInfoText.text);
+    EngineHost.Wait(5f); // shown, slid in to where it was placed
+    Assert.Contains("\"Park the bus!\"", Play.Run("show MissionUI/HudButtons"));
+    Assert.InRange(InterfaceManager.instance.hudButtons.missionInfo.transform.localPosition.x, -1, 0);
   }
 
   [Fact]
