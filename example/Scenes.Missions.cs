@@ -43,6 +43,7 @@ namespace Example
       var journal = layer.missionJournalScreen = hud.missionJournal;
       journal.spriteFactory = Categories();
       journal.points = Enumerable.Range(0, 3).Select(i => Add<Image>("Point " + i, journal.transform)).ToArray();
+      journal.activeSprite = Art("Point on"); journal.inActiveSprite = Art("Point off");
       journal.backButton = new[] { Add<Button>("Back", journal.transform) };
       // The mission hint slides in as the engine stops and the HUD hides, so it sits on the mission canvas.
       var hints = hud.hudButtons = Add<HudButtons>("HudButtons", ui);

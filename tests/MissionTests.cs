@@ -183,6 +183,7 @@ public class MissionTests
     EngineHost.Wait(5f); // shown, slid in to where it was placed
     Assert.Contains("\"Park the bus!\"", Play.Run("show MissionUI/HudButtons"));
     Assert.InRange(InterfaceManager.instance.hudButtons.missionInfo.transform.localPosition.x, -1, 0);
+    Assert.Equal("Point off,Point on,Point off", string.Join(",", InterfaceManager.instance.missionJournal.points.Select(p => p.sprite.name))); // the journal's dots
   }
 
   [Fact]
