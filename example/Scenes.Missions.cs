@@ -130,6 +130,7 @@ namespace Example
       var leave = layer.LeaveMissionWarning = Add<LeaveMissionWarning>("LeaveMissionWarning", canvas, false);
       leave.menuMediationLayer = layer;
       Button("Leave", leave.transform, leave.GoToHomeMenu);
+      Button("Close", leave.transform, () => leave.gameObject.SetActive(false));
       return hub;
     }
   }

@@ -196,7 +196,10 @@ public class MissionTests
     Play.Click("MissionUI/LeaveMissionWarning/Leave");
     Assert.Equal(400, Account.instance.SoftCurrency);
     Assert.NotNull(GameManager.instance);
+    Play.Click("MissionUI/LeaveMissionWarning/Close");
+    Assert.False(Shown("MissionUI/LeaveMissionWarning"));
     Account.instance.SoftCurrency = 700;
+    Play.Click("MissionUI/Hub/HomeButton");
     Play.Click("MissionUI/LeaveMissionWarning/Leave");
     EngineHost.Wait(2f);
     Assert.Equal(200, Account.instance.SoftCurrency);
