@@ -43,8 +43,13 @@ namespace Example
       var journal = layer.missionJournalScreen = hud.missionJournal;
       journal.spriteFactory = Categories();
       journal.points = Enumerable.Range(0, 3).Select(i => Add<Image>("Point " + i, journal.transform)).ToArray();
+      journal.activeSprite = Art("Point on"); journal.inActiveSprite = Art("Point off");
       journal.backButton = new[] { Add<Button>("Back", journal.transform) };
-      Button("MissionJournalButton", hud.transform, hud.OpenMissionJournal);
+      // The mission hint slides in as the engine stops and the HUD hides, so it sits on the mission canvas.
+      var hints = hud.hudButtons = Add<HudButtons>("HudButtons", ui);
+      hints.missionJournal = Button("MissionJournalButton", hud.transform, hud.OpenMissionJournal);
+      hints.missionInfo = Add<Image>("MissionInfo", hints.transform);
+      hints.missionInfoText = Add<Text>("Text", hints.missionInfo.transform);
       Button("MissionsButton", ui, () => hub.gameObject.SetActive(true));
       var done = layer.missionCompleteWindow = Add<MissionCompleteWindow>("MissionCompleteWindow", ui, false);
       done.missionHub = hub;
@@ -127,6 +132,7 @@ namespace Example
       var leave = layer.LeaveMissionWarning = Add<LeaveMissionWarning>("LeaveMissionWarning", canvas, false);
       leave.menuMediationLayer = layer;
       Button("Leave", leave.transform, leave.GoToHomeMenu);
+      Button("Close", leave.transform, () => leave.gameObject.SetActive(false));
       return hub;
     }
   }

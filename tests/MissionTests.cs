@@ -52,6 +52,9 @@ public class MissionTests
     shown = Play.Run("show Canvas/Hub/Cards");
     Assert.Contains("[button off] Cards/East Bound/button", shown);
     Assert.DoesNotContain("First Haul", shown);
+    Play.Click("Canvas/Hub/Campaigns/Lubbock Haulers");
+    var lubbock = Resources.Load<CampaignDatabase>("CampaignDatabase").GetCategory("Lubbock Haulers");
+    Assert.Equal(lubbock.Missions.Length, Play.Run("show Canvas/Hub/Cards").Split("/button").Length - 1); // a card for each mission
     Play.Click("Canvas/Hub/Campaigns/Midland Freight");
     Play.Click("Canvas/Hub/Cards/First Haul/toggle");
     Assert.True(Shown("Canvas/Hub/Start") && Shown("Canvas/Hub/Finish"));
@@ -177,7 +180,10 @@ public class MissionTests
     Play.Click("HUD/MissionJournal/Back");
     Assert.Equal(1f, Time.timeScale);
     Play.Run("call GameMediation GameMediationLayer TruckEngineTurnedOff");
-    Assert.Equal("Park the bus!", InterfaceManager.instance.hudButtons.missionInfoText.text);
+    EngineHost.Wait(5f); // shown, slid in to where it was placed
+    Assert.Contains("\"Park the bus!\"", Play.Run("show MissionUI/HudButtons"));
+    Assert.InRange(InterfaceManager.instance.hudButtons.missionInfo.transform.localPosition.x, -1, 0);
+    Assert.Equal("Point off,Point on,Point off", string.Join(",", InterfaceManager.instance.missionJournal.points.Select(p => p.sprite.name))); // the journal's dots
   }
 
   [Fact]
@@ -190,7 +196,10 @@ public class MissionTests
     Play.Click("MissionUI/LeaveMissionWarning/Leave");
     Assert.Equal(400, Account.instance.SoftCurrency);
     Assert.NotNull(GameManager.instance);
+    Play.Click("MissionUI/LeaveMissionWarning/Close");
+    Assert.False(Shown("MissionUI/LeaveMissionWarning"));
     Account.instance.SoftCurrency = 700;
+    Play.Click("MissionUI/Hub/HomeButton");
     Play.Click("MissionUI/LeaveMissionWarning/Leave");
     EngineHost.Wait(2f);
     Assert.Equal(200, Account.instance.SoftCurrency);
@@ -277,6 +286,9 @@ public class MissionTests
     campaign.CampaignContainer.Categories[0].Missions[0].MissionInfo.Rewards[0].Amount = 777;
     Play.Run("menu DataTools Start transfer 1");
     Assert.Equal(777, missions.GetMissionData(0).MissionInfo.Rewards[0].Amount);
+    int count = missions.Missions.Count;
+    Play.Run("menu MissionsDatabase Generate Mission");
+    Assert.Equal(count + 1, missions.Missions.Count);
     Play.Run("menu DataTools Get All Distance");
     var tools = Object.FindObjectOfType<TestCase>();
     Assert.Equal(49, tools._distances.Count);
