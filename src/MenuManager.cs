@@ -416,7 +416,7 @@ public class MenuManager : MonoBehaviour
 
     /// <summary>
     /// Back-button handling. Only the topmost open screen is closed, in this priority order. If
-    /// none is open, the game is left.
+    /// none is open, a running game is left.
     /// </summary>
     public void CheckCurrentScreen()
     {
@@ -429,7 +429,7 @@ public class MenuManager : MonoBehaviour
             garage.CloseGarage();
         else if (missionScreen.gameObject.activeSelf)
             missionScreen.GoBack();
-        else
+        else if (GameData.instance.GameStarted)
             CloseToMenu();
     }
     public void CloseShop()

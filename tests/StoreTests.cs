@@ -68,9 +68,10 @@ public class StoreTests
     Assert.Equal(0, Account.instance.NoAds);
     Assert.False(PlayerPrefs.HasKey("no_ads"));
     Assert.False(Shown("Canvas/Shop/no_ads/Purchased"));
-    Play.Run("click Canvas/Shop/Close");
+    Click("Canvas/Shop/Close"); // in the menu it only closes: no quit of a game
     EngineHost.Wait(0.5f);
     Assert.False(Shown("Canvas/Shop"));
+    Assert.DoesNotContain(GoogleAnalyticsV3.Logged, l => l.Contains("Quit"));
   }
 
   [Fact]
