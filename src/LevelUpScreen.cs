@@ -18,7 +18,12 @@ public class LevelUpScreen : MonoBehaviour
 
     public void CloseLevelUp()
     {
-        FadeManager.instance.DoFade(GetComponent<CanvasGroup>(), null, null);
+        // The next level's screen may show only once the fade-out has hidden this one.
+        FadeManager.instance.DoFade(GetComponent<CanvasGroup>(), null, CheckNextLevel);
+    }
+
+    void CheckNextLevel()
+    {
         if (Account.instance.PlayerLevel < Account.instance.MaxLevel)
         {
             int Amount = Constants.instance.ExperienceRequired[Account.instance.PlayerLevel];

@@ -29,6 +29,8 @@ public class ProfileTests
     Assert.Equal("2", Play.Text("TopBar/HardCurrency"));
     Play.Click("LevelUp/Close");
     EngineHost.Wait(1f);
+    Assert.Equal("Level 3", Play.Text("LevelUp/Level"));
+    Assert.True(Shown("LevelUp"));
     Assert.Equal("Level 3", Play.Text("TopBar/Level"));
     Assert.Contains("[slider 10/200] TopBar/LevelFill", Show("TopBar"));
     Assert.Equal(2, PlayerPrefs.GetInt("PlayerLevel"));
