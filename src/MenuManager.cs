@@ -373,6 +373,8 @@ public class MenuManager : MonoBehaviour
 
     public void CheckLevelUp()
     {
+        if (Account.instance.PlayerLevel >= Account.instance.MaxLevel)
+            return;
         // Indexed by the current level, so ExperienceRequired needs an entry for every level the
         // player can reach.
         int RequiredXP = Constants.instance.ExperienceRequired[Account.instance.PlayerLevel];

@@ -49,6 +49,9 @@ public class ProfileTests
     Assert.Equal("+10", Play.Text("LevelUp/Reward"));
     Play.Click("LevelUp/Close");
     Assert.Equal(49, Account.instance.PlayerLevel); // no further check at the top level
+    Play.Relaunch(); // nor when the menu opens
+    Assert.Equal("Level 50", Play.Text("TopBar/Level"));
+    Assert.Equal(10, Account.instance.HardCurrency);
   }
 
   [Fact]
