@@ -201,10 +201,10 @@ namespace Example
       foreach (var c in new[] { "B", "C" })
       {
         var row = Make(c + "License", licence.transform).transform;
-        var owned = Label("Purchased", row, "Owned").gameObject;
         var soft = Label("Price", Tap(row, "BuySoft", licence, "Buy" + c + "License", "true").transform);
         var hard = Label("Price", Tap(row, "BuyHard", licence, "Buy" + c + "License", "false").transform);
-        // The lock is drawn over the whole row, its buy buttons too.
+        // The owned mark and the lock are drawn over the whole row, its buy buttons too.
+        var owned = Cover(Label("Purchased", row, "Owned"));
         var locked = Cover(Label("Locked", row, "Level " + (c == "B" ? 5 : 15) + " required"));
         if (c == "B") { licence.BLocked = locked; licence.BPurchased = owned; licence.BSoftPrice = soft; licence.BHardPrice = hard; }
         else { licence.CLocked = locked; licence.CPurchased = owned; licence.CSoftPrice = soft; licence.CHardPrice = hard; }

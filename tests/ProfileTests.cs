@@ -250,6 +250,7 @@ public class ProfileTests
     Assert.Equal(Account.LicenseType.ClassB, Account.instance.License);
     Assert.Equal(1, PlayerPrefs.GetInt("licenseType"));
     Assert.True(Shown("BLicense/Purchased"));
+    Assert.Contains("covered by Purchased", Play.Run("click BLicense/BuySoft"));
     Assert.Equal("ClassB License", Play.Text("TopBar/License"));
     Assert.False(Shown("LicenseRequired"));
     Assert.Equal(1, Achievement("Licensed").curAmount);
