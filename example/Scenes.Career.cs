@@ -67,7 +67,8 @@ namespace Example
       var screen = Add<MissionScreen>("MissionScreen", menu.transform);
       screen.gameObject.AddComponent<CanvasGroup>();
       menu.missionScreen = screen;
-      screen.AchievementSelection = menu.achievementMenu.gameObject; // the profile's achievement cards
+      screen.AchievementSelection = menu.achievementMenu.gameObject; // the profile's achievement cards, a tab of the screen
+      menu.achievementMenu.transform.SetParent(screen.transform, false);
       var s = screen.transform;
       screen.CategoryBar = Make("CategoryBar", s);
       var tabs = new[] { "MissionsTab", "DailiesTab", "AchievementsTab" };

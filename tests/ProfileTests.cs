@@ -272,7 +272,10 @@ public class ProfileTests
     EngineHost.Wait(4f);
     Assert.False(Shown("AchievementPopup"));
 
-    AchievementMenu.instance.OpenAchievementMenu();
+    Play.Click("TopBar/BackBtn");
+    Play.Click("Realistic");
+    EngineHost.Wait(1f);
+    Play.Click("AchievementsTab");
     var card = Show("Card0");
     Assert.Contains("Card0/Title: \"Collector I\"", card);
     Assert.Contains("Card0/Amount: \"1/1\"", card);
@@ -287,6 +290,9 @@ public class ProfileTests
     Assert.Contains("[slider 1/3] Card0/Progress", card);
     Assert.Contains("Card0/StarSlot0/Star", card);
     Assert.False(Shown("Card0/Claim"));
+    Play.Click("TopBar/BackBtn");
+    EngineHost.Wait(1f);
+    Assert.False(Shown("Card0"));
   }
 
   [Fact]
