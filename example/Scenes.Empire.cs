@@ -42,9 +42,10 @@ namespace Example
 
     static UnlockButton Unlock(string name, Transform parent, int price, bool soft, int level, string buy, Object target, string bought)
     {
-      var b = Add<UnlockButton>(name, parent);
+      var row = Make(name + "Row", parent).transform;
+      var b = Add<UnlockButton>(name, row);
       b.price = price; b.softBuy = soft; b.UnlockLevel = level;
-      b.LOCK = Make("Lock", b.transform);
+      b.LOCK = Cover(Label("Lock", row, "Locked")); // drawn over the button until unlocked
       b.onUnlock = new UnityEngine.Events.UnityEvent(); b.callbackEvent = new UnityEngine.Events.UnityEvent();
       b.onUnlock.AddPersistentListener(b.LOCK, "SetActive", "false");
       b.callbackEvent.AddPersistentListener(target, bought);

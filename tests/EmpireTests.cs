@@ -66,6 +66,7 @@ public class EmpireTests
     OpenEmployees();
     var button = EmpireManager.instance.unlockButtons[0];
     Assert.True(button.LOCK.activeSelf);
+    Assert.Contains("covered by Lock", Play.Run("click BuyTruckerSlot"));
     Account.instance.PlayerLevel = 1;
     EmpireManager.instance.UnlockButtons();
     Assert.False(button.LOCK.activeSelf);
