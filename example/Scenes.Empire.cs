@@ -36,6 +36,10 @@ namespace Example
         job.popUp = Add<RectTransform>("RewardPopup", go.transform, false);
         Pressed(job.popUp, "Video", job, "startVideo");
         Pressed(job.popUp, "Collect", job, "EndingCall");
+        job.truckerName = Label("TruckerName", job.popUp); job.xpReward = Label("XpReward", job.popUp); job.moneyReward = Label("MoneyReward", job.popUp);
+        job.xpBonus = Label("XpBonus", job.popUp); job.moneyBonus = Label("MoneyBonus", job.popUp);
+        job.lvlUp = Make("LevelUp", job.popUp, false);
+        Label("Text", job.lvlUp.transform, "Level up!");
         Wire(new[] { go }, false);
       });
     }
@@ -64,6 +68,8 @@ namespace Example
       ui.allMainWindows.Add(ui.WorldmapWindow = Add<StandardWindow>("Worldmap", canvas.transform, false));
       ui.allMainWindows.Add(ui.EmployeesWindow = Add<StandardWindow>("Employees", canvas.transform, false));
       Pressed(canvas.transform, "Back", menu, "SetEmpire", "false");
+      Button("OpenEmployees", canvas.transform, () => ui.OpenSpecific(ui.EmployeesWindow));
+      Button("OpenWorldmap", canvas.transform, () => ui.OpenSpecific(ui.WorldmapWindow));
       Pressed(menu.MainMenu.transform, "Empire", menu, "SetEmpire", "true");
 
       // The slide-out side panel of the empire view; a tap on its tab opens or closes it.

@@ -10,7 +10,7 @@ public class EmpireTests
     Play.Start(dir => PlayerPrefs.SetInt("EmpTutorialCompleted", 1));
     Play.Click("Empire");
     EngineHost.Wait(1f);
-    UIManager.instance.OpenSpecific(UIManager.instance.EmployeesWindow);
+    Play.Click("OpenEmployees");
   }
 
   static TruckerSlot HireOne()
@@ -139,7 +139,7 @@ public class EmpireTests
     var running = JobManager.instance.jobExecutions.Single();
     Assert.True(running.popUp.gameObject.activeInHierarchy);
     Assert.Contains(NativeNotification.Notifications, n => n.Title.StartsWith("A trucker has finshed"));
-    Assert.Equal(slot.myData.humanName, running.truckerName.text);
+    Assert.Contains("RewardPopup/TruckerName: \"" + slot.myData.humanName + "\"", Play.Run("show Popups"));
     Play.Click("Collect");
     EngineHost.Step(2);
     Assert.Equal(money + job.moneyAmount, Account.instance.SoftCurrency);
@@ -178,7 +178,7 @@ public class EmpireTests
     EngineHost.Step(2);
     var running = JobManager.instance.jobExecutions.Single();
     running.startTime -= (int)(job.timeAmount / 2);
-    UIManager.instance.OpenSpecific(UIManager.instance.WorldmapWindow);   // the map shows the work in progress
+    Play.Click("OpenWorldmap");   // the map shows the work in progress
     EngineHost.Step(2);
     var half = Vector3.Lerp(job.locA.myNode.transform.position, job.locB.myNode.transform.position, 0.5f);
     Assert.True(Vector3.Distance(half, running.myAvatar.position) < 2f);
