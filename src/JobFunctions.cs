@@ -42,15 +42,12 @@ public class JobFunctions : MonoBehaviour
         myTruckData = myJob.myTrucker;
         mySlot = myTruckData.mySlot;
 
-        // Times are kept as day of year plus seconds since midnight, so a job running past
-        // midnight carries into endDay.
+        // Times are kept as day of year plus seconds since that day's midnight.
         startDay = DateTime.Now.DayOfYear;
         startTime = DateTime.Now.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second;
-        // Example: starting at 82800 s (23:00) with a 7200 s job gives 90000 / 86400, floored to
-        // 1, so endDay is the next day.
-        endDay = (DateTime.Now.DayOfYear + (Mathf.FloorToInt((myJob.timeAmount + startTime) / 86400f)));
-        // endTime is not wrapped at 86400, so in the midnight example it reads 90000 while endDay
-        // is already one day later.
+        // endTime is not wrapped at 86400, so endDay stays the start day: starting at 82800 s
+        // (23:00) with a 7200 s job, endTime reads 90000, 01:00 the next day.
+        endDay = startDay;
         endTime = startTime + (int)myJob.timeAmount;
 
         // The end time is written onto the job before saving, so the saved job knows when it
@@ -61,8 +58,7 @@ public class JobFunctions : MonoBehaviour
         JobManager.instance.Save();
         EmployeeManager.instance.Save();
 
-        // waitFor counts seconds until the end. It includes a day term, so it does not depend on
-        // endTime staying below 86400.
+        // waitFor counts seconds until the end.
         float waitFor = (endTime - startTime) + ((endDay - startDay) * 86400);
         Debug.Log(waitFor);
         yield return 0;

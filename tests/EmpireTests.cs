@@ -154,8 +154,9 @@ public class EmpireTests
   {
     OpenEmployees();
     var slot = HireOne();
-    SendOnFirstJob(slot);
+    SendOnFirstJob(slot, 30 * 3600);
     EngineHost.Step(2);
+    Assert.Matches("^(30:00:00|29:59:5)", slot.timeLeftText.text);   // past midnight, no day added
 
     Play.Relaunch();
     var restored = JobManager.instance.jobExecutions.Single();
