@@ -326,6 +326,8 @@ public class JobManager : MonoBehaviour {
       	thisExe.SetAvatar();
       }
 			thisExe.GetChecked();
+			// The countdown runs on the execution: the slot may be hidden at load.
+			thisExe.StartCoroutine(thisExe.mySlot.UpdateTimeLeft(thisExe.myJob));
 
     }
 

@@ -161,7 +161,9 @@ public class EmpireTests
     Play.Relaunch();
     var restored = JobManager.instance.jobExecutions.Single();
     Assert.False(restored.popUp.gameObject.activeSelf);
-    Assert.NotEqual(-1, EmployeeManager.instance.OwnedTruckers.Single().myData.onJob);
+    var loaded = EmployeeManager.instance.OwnedTruckers.Single();
+    Assert.NotEqual(-1, loaded.myData.onJob);
+    Assert.Matches("^(30:00:00|29:59:5)", loaded.timeLeftText.text);   // counting down again
 
     // The end time lies in the past at the next start: the job ends at once.
     EngineHost.Reset();
