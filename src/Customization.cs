@@ -145,9 +145,8 @@ public class Customization : MonoBehaviour
 
 	public void ResetColor()
 	{
-		int index = PlayerPrefs.GetInt("curcolor");
-
-		SetColor(index);
+		// The truck's own saved paint; an unpainted truck (-1) takes the first.
+		SetColor(Mathf.Max(0, CurrentTruck.MetalMaterial));
 	}
 
 }

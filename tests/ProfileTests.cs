@@ -232,6 +232,10 @@ public class ProfileTests
     Play.Click("Customization/BuyHard");
     Assert.True(Shown("NotEnoughCurrency"));
     Assert.Equal(3, PlayerPrefs.GetInt("curcolor"));
+    PlayerPrefs.SetInt("curcolor", 1);   // as when another truck was painted red last
+    EngineHost.Wait(1f);
+    Play.Run("key Escape");
+    Assert.Equal("Black", Paint().name);
   }
 
   [Fact]
