@@ -150,6 +150,7 @@ public class Garage : MonoBehaviour {
         MenuManager.instance.MenuTrucks.SetActive(true);
         MenuManager.instance.MainMenu.SetActive(false);
         gameObject.SetActive(true);
+        garageManager.UpdateValues();
 		AnalyticsManager.instance.CreateScreen("Garage");
 
     }

@@ -57,8 +57,10 @@ public class ProfileTests
   [Fact]
   public void GarageBrowsesTheTrucksWithTheirButtonsAndClosesBackToTheMenu()
   {
-    OpenGarage();
+    OpenGarage(1500, 7);
     Assert.Equal("Truck 0", Play.Text("Garage/Name"));
+    Assert.Equal("1.500", Play.Text("Money/Soft"));
+    Assert.Equal("7", Play.Text("Money/Hard"));
     Assert.True(Shown("Garage/Equipped") && Shown("Garage/Upgrades"));
     Assert.Contains("Garage/Upgrades/EngineUpgrade/UpgradeSoft/Price: \"1.000\"", Show("Garage"));
     Assert.False(Shown("MainMenu"));
