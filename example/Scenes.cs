@@ -32,7 +32,7 @@ namespace Example
       EmpirePrefabs();
       Truck(0, "Truck 0", 0, 0, Account.LicenseType.ClassA, true);
       Truck(1, "Truck 1", 25000, 0, Account.LicenseType.ClassA, false);
-      Truck(2, "Truck 2", 60000, 0, Account.LicenseType.ClassB, false);
+      Truck(2, "Truck 2", 60000, 0, Account.LicenseType.ClassB, false, 1.25f, "truck2_pack"); // sold only in the store, by a pack not on sale
       Truck(3, "Truck 3", 0, 500, Account.LicenseType.ClassC, false);
       for (int i = 0; i < 9; i++)
         EngineHost.Prefab("Trailer " + i, go => {
@@ -50,11 +50,12 @@ namespace Example
         });
     }
 
-    static void Truck(int index, string name, int soft, int hard, Account.LicenseType licence, bool unlocked)
+    static void Truck(int index, string name, int soft, int hard, Account.LicenseType licence, bool unlocked, float gold = 1, string pack = "")
     {
       EngineHost.Prefab(name, go => {
         var stats = go.AddComponent<Stats>();
         stats.Name = name; stats.SoftCost = soft; stats.HardCost = hard; stats.licenseRequired = licence; stats.Unlocked = unlocked;
+        stats.GoldMultiplier = gold; stats.BoughtByIAP = pack;
         stats.MaxPowerStart = 300 + 50 * index; stats.MaxPowerEnd = 500 + 50 * index;
         stats.MaxTorqueStart = 1000; stats.MaxTorqueEnd = 1600; stats.TiresStart = 1; stats.TiresEnd = 1.5f;
         stats.EngineInertiaStart = 0.5f; stats.EngineInertiaEnd = 0.3f; stats.MaxFuel = 300;

@@ -69,10 +69,9 @@ public class ProfileTests
     Assert.Equal("25.000", Play.Text("BuySoft/Price"));
     Assert.Equal("25", Play.Text("BuyHard/Price"));
     Assert.False(Shown("Garage/Upgrades") || Shown("LicenseRequired"));
-    Play.Click("Garage/Next");
-    Assert.Equal("ClassB License required", Play.Text("LicenseRequired/Text"));
-    Play.Click("Garage/Prev"); Play.Click("Garage/Prev"); Play.Click("Garage/Prev");
+    Play.Click("Garage/Prev"); Play.Click("Garage/Prev");
     Assert.Equal("Truck 3", Play.Text("Garage/Name")); // wraps below the first
+    Assert.Equal("ClassC License required", Play.Text("LicenseRequired/Text"));
     Play.Click("Garage/Next");
     Assert.Equal("Truck 0", Play.Text("Garage/Name")); // and past the last
     Assert.True(Commands.Find("Truck 0(Clone)").activeSelf && !Commands.Find("Truck 3(Clone)").activeSelf);
@@ -91,13 +90,11 @@ public class ProfileTests
   {
     OpenGarage();
     try { StoreOnly(); }
-    finally { Truck(2).BoughtByIAP = ""; Truck(2).GoldMultiplier = 1; Truck(1).Unlocked = false; } // prefab values
+    finally { Truck(2).BoughtByIAP = "truck2_pack"; Truck(1).Unlocked = false; } // prefab values
   }
 
   static void StoreOnly()
   {
-    Truck(2).BoughtByIAP = "no_such_pack";
-    Truck(2).GoldMultiplier = 1.25f;
     Garage.instance.SetTruckTo(2);
     Assert.Equal("Not for sale", Play.Text("StoreOnly/Text"));
     Assert.Equal("25% more Cash!", Play.Text("GoldBonus/Text"));
@@ -245,7 +242,7 @@ public class ProfileTests
   {
     Play.Start(dir => { PlayerPrefs.SetInt("SoftCurrency", 20000); PlayerPrefs.SetInt("PlayerLevel", 4); });
     Play.Click("MainMenu/Garage");
-    Garage.instance.SetTruckTo(2);
+    Garage.instance.SetTruckTo(3);
     Assert.True(Shown("LicenseRequired"));
     Assert.Contains("covered by LicenseRequired", Play.Run("click Buy/BuySoft"));
     Play.Click("TopBar/LicenseBtn");
@@ -258,7 +255,7 @@ public class ProfileTests
     Assert.True(Shown("BLicense/Purchased"));
     Assert.Contains("covered by Purchased", Play.Run("click BLicense/BuySoft"));
     Assert.Equal("ClassB License", Play.Text("TopBar/License"));
-    Assert.False(Shown("LicenseRequired"));
+    Assert.True(Shown("LicenseRequired"));   // the truck needs class C
     Assert.Equal(1, Achievement("Licensed").curAmount);
     Assert.Contains("covered by Locked", Play.Run("click CLicense/BuySoft"));   // level 5 of the 15 it needs
     Assert.False(Shown("NotEnoughCurrency"));
