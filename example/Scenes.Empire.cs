@@ -36,15 +36,20 @@ namespace Example
         job.popUp = Add<RectTransform>("RewardPopup", go.transform, false);
         Pressed(job.popUp, "Video", job, "startVideo");
         Pressed(job.popUp, "Collect", job, "EndingCall");
+        job.truckerName = Label("TruckerName", job.popUp); job.xpReward = Label("XpReward", job.popUp); job.moneyReward = Label("MoneyReward", job.popUp);
+        job.xpBonus = Label("XpBonus", job.popUp); job.moneyBonus = Label("MoneyBonus", job.popUp);
+        job.lvlUp = Make("LevelUp", job.popUp, false);
+        Label("Text", job.lvlUp.transform, "Level up!");
         Wire(new[] { go }, false);
       });
     }
 
     static UnlockButton Unlock(string name, Transform parent, int price, bool soft, int level, string buy, Object target, string bought)
     {
-      var b = Add<UnlockButton>(name, parent);
+      var row = Make(name + "Row", parent).transform;
+      var b = Add<UnlockButton>(name, row);
       b.price = price; b.softBuy = soft; b.UnlockLevel = level;
-      b.LOCK = Make("Lock", b.transform);
+      b.LOCK = Cover(Label("Lock", row, "Locked")); // drawn over the button until unlocked
       b.onUnlock = new UnityEngine.Events.UnityEvent(); b.callbackEvent = new UnityEngine.Events.UnityEvent();
       b.onUnlock.AddPersistentListener(b.LOCK, "SetActive", "false");
       b.callbackEvent.AddPersistentListener(target, bought);
@@ -63,6 +68,8 @@ namespace Example
       ui.allMainWindows.Add(ui.WorldmapWindow = Add<StandardWindow>("Worldmap", canvas.transform, false));
       ui.allMainWindows.Add(ui.EmployeesWindow = Add<StandardWindow>("Employees", canvas.transform, false));
       Pressed(canvas.transform, "Back", menu, "SetEmpire", "false");
+      Button("OpenEmployees", canvas.transform, () => ui.OpenSpecific(ui.EmployeesWindow));
+      Button("OpenWorldmap", canvas.transform, () => ui.OpenSpecific(ui.WorldmapWindow));
       Pressed(menu.MainMenu.transform, "Empire", menu, "SetEmpire", "true");
 
       // The slide-out side panel of the empire view; a tap on its tab opens or closes it.

@@ -373,6 +373,8 @@ public class MenuManager : MonoBehaviour
 
     public void CheckLevelUp()
     {
+        if (Account.instance.PlayerLevel >= Account.instance.MaxLevel)
+            return;
         // Indexed by the current level, so ExperienceRequired needs an entry for every level the
         // player can reach.
         int RequiredXP = Constants.instance.ExperienceRequired[Account.instance.PlayerLevel];
@@ -416,7 +418,7 @@ public class MenuManager : MonoBehaviour
 
     /// <summary>
     /// Back-button handling. Only the topmost open screen is closed, in this priority order. If
-    /// none is open, the game is left.
+    /// none is open, a running game is left.
     /// </summary>
     public void CheckCurrentScreen()
     {
@@ -429,7 +431,7 @@ public class MenuManager : MonoBehaviour
             garage.CloseGarage();
         else if (missionScreen.gameObject.activeSelf)
             missionScreen.GoBack();
-        else
+        else if (GameData.instance.GameStarted)
             CloseToMenu();
     }
     public void CloseShop()

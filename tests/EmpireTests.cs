@@ -10,7 +10,7 @@ public class EmpireTests
     Play.Start(dir => PlayerPrefs.SetInt("EmpTutorialCompleted", 1));
     Play.Click("Empire");
     EngineHost.Wait(1f);
-    UIManager.instance.OpenSpecific(UIManager.instance.EmployeesWindow);
+    Play.Click("OpenEmployees");
   }
 
   static TruckerSlot HireOne()
@@ -66,6 +66,7 @@ public class EmpireTests
     OpenEmployees();
     var button = EmpireManager.instance.unlockButtons[0];
     Assert.True(button.LOCK.activeSelf);
+    Assert.Contains("covered by Lock", Play.Run("click BuyTruckerSlot"));
     Account.instance.PlayerLevel = 1;
     EmpireManager.instance.UnlockButtons();
     Assert.False(button.LOCK.activeSelf);
@@ -138,7 +139,7 @@ public class EmpireTests
     var running = JobManager.instance.jobExecutions.Single();
     Assert.True(running.popUp.gameObject.activeInHierarchy);
     Assert.Contains(NativeNotification.Notifications, n => n.Title.StartsWith("A trucker has finshed"));
-    Assert.Equal(slot.myData.humanName, running.truckerName.text);
+    Assert.Contains("RewardPopup/TruckerName: \"" + slot.myData.humanName + "\"", Play.Run("show Popups"));
     Play.Click("Collect");
     EngineHost.Step(2);
     Assert.Equal(money + job.moneyAmount, Account.instance.SoftCurrency);
@@ -153,13 +154,16 @@ public class EmpireTests
   {
     OpenEmployees();
     var slot = HireOne();
-    SendOnFirstJob(slot);
+    SendOnFirstJob(slot, 30 * 3600);
     EngineHost.Step(2);
+    Assert.Matches("^(30:00:00|29:59:5)", slot.timeLeftText.text);   // past midnight, no day added
 
     Play.Relaunch();
     var restored = JobManager.instance.jobExecutions.Single();
     Assert.False(restored.popUp.gameObject.activeSelf);
-    Assert.NotEqual(-1, EmployeeManager.instance.OwnedTruckers.Single().myData.onJob);
+    var loaded = EmployeeManager.instance.OwnedTruckers.Single();
+    Assert.NotEqual(-1, loaded.myData.onJob);
+    Assert.Matches("^(30:00:00|29:59:5)", loaded.timeLeftText.text);   // counting down again
 
     // The end time lies in the past at the next start: the job ends at once.
     EngineHost.Reset();
@@ -177,7 +181,7 @@ public class EmpireTests
     EngineHost.Step(2);
     var running = JobManager.instance.jobExecutions.Single();
     running.startTime -= (int)(job.timeAmount / 2);
-    UIManager.instance.OpenSpecific(UIManager.instance.WorldmapWindow);   // the map shows the work in progress
+    Play.Click("OpenWorldmap");   // the map shows the work in progress
     EngineHost.Step(2);
     var half = Vector3.Lerp(job.locA.myNode.transform.position, job.locB.myNode.transform.position, 0.5f);
     Assert.True(Vector3.Distance(half, running.myAvatar.position) < 2f);

@@ -29,6 +29,8 @@ public class ProfileTests
     Assert.Equal("2", Play.Text("TopBar/HardCurrency"));
     Play.Click("LevelUp/Close");
     EngineHost.Wait(1f);
+    Assert.Equal("Level 3", Play.Text("LevelUp/Level"));
+    Assert.True(Shown("LevelUp"));
     Assert.Equal("Level 3", Play.Text("TopBar/Level"));
     Assert.Contains("[slider 10/200] TopBar/LevelFill", Show("TopBar"));
     Assert.Equal(2, PlayerPrefs.GetInt("PlayerLevel"));
@@ -47,13 +49,18 @@ public class ProfileTests
     Assert.Equal("+10", Play.Text("LevelUp/Reward"));
     Play.Click("LevelUp/Close");
     Assert.Equal(49, Account.instance.PlayerLevel); // no further check at the top level
+    Play.Relaunch(); // nor when the menu opens
+    Assert.Equal("Level 50", Play.Text("TopBar/Level"));
+    Assert.Equal(10, Account.instance.HardCurrency);
   }
 
   [Fact]
   public void GarageBrowsesTheTrucksWithTheirButtonsAndClosesBackToTheMenu()
   {
-    OpenGarage();
+    OpenGarage(1500, 7);
     Assert.Equal("Truck 0", Play.Text("Garage/Name"));
+    Assert.Equal("1.500", Play.Text("Money/Soft"));
+    Assert.Equal("7", Play.Text("Money/Hard"));
     Assert.True(Shown("Garage/Equipped") && Shown("Garage/Upgrades"));
     Assert.Contains("Garage/Upgrades/EngineUpgrade/UpgradeSoft/Price: \"1.000\"", Show("Garage"));
     Assert.False(Shown("MainMenu"));
@@ -62,10 +69,9 @@ public class ProfileTests
     Assert.Equal("25.000", Play.Text("BuySoft/Price"));
     Assert.Equal("25", Play.Text("BuyHard/Price"));
     Assert.False(Shown("Garage/Upgrades") || Shown("LicenseRequired"));
-    Play.Click("Garage/Next");
-    Assert.Equal("ClassB License required", Play.Text("LicenseRequired/Text"));
-    Play.Click("Garage/Prev"); Play.Click("Garage/Prev"); Play.Click("Garage/Prev");
+    Play.Click("Garage/Prev"); Play.Click("Garage/Prev");
     Assert.Equal("Truck 3", Play.Text("Garage/Name")); // wraps below the first
+    Assert.Equal("ClassC License required", Play.Text("LicenseRequired/Text"));
     Play.Click("Garage/Next");
     Assert.Equal("Truck 0", Play.Text("Garage/Name")); // and past the last
     Assert.True(Commands.Find("Truck 0(Clone)").activeSelf && !Commands.Find("Truck 3(Clone)").activeSelf);
@@ -84,13 +90,11 @@ public class ProfileTests
   {
     OpenGarage();
     try { StoreOnly(); }
-    finally { Truck(2).BoughtByIAP = ""; Truck(2).GoldMultiplier = 1; Truck(1).Unlocked = false; } // prefab values
+    finally { Truck(2).BoughtByIAP = "truck2_pack"; Truck(1).Unlocked = false; } // prefab values
   }
 
   static void StoreOnly()
   {
-    Truck(2).BoughtByIAP = "no_such_pack";
-    Truck(2).GoldMultiplier = 1.25f;
     Garage.instance.SetTruckTo(2);
     Assert.Equal("Not for sale", Play.Text("StoreOnly/Text"));
     Assert.Equal("25% more Cash!", Play.Text("GoldBonus/Text"));
@@ -227,6 +231,10 @@ public class ProfileTests
     Play.Click("Customization/BuyHard");
     Assert.True(Shown("NotEnoughCurrency"));
     Assert.Equal(3, PlayerPrefs.GetInt("curcolor"));
+    PlayerPrefs.SetInt("curcolor", 1);   // as when another truck was painted red last
+    EngineHost.Wait(1f);
+    Play.Run("key Escape");
+    Assert.Equal("Black", Paint().name);
   }
 
   [Fact]
@@ -234,7 +242,7 @@ public class ProfileTests
   {
     Play.Start(dir => { PlayerPrefs.SetInt("SoftCurrency", 20000); PlayerPrefs.SetInt("PlayerLevel", 4); });
     Play.Click("MainMenu/Garage");
-    Garage.instance.SetTruckTo(2);
+    Garage.instance.SetTruckTo(3);
     Assert.True(Shown("LicenseRequired"));
     Assert.Contains("covered by LicenseRequired", Play.Run("click Buy/BuySoft"));
     Play.Click("TopBar/LicenseBtn");
@@ -245,8 +253,9 @@ public class ProfileTests
     Assert.Equal(Account.LicenseType.ClassB, Account.instance.License);
     Assert.Equal(1, PlayerPrefs.GetInt("licenseType"));
     Assert.True(Shown("BLicense/Purchased"));
+    Assert.Contains("covered by Purchased", Play.Run("click BLicense/BuySoft"));
     Assert.Equal("ClassB License", Play.Text("TopBar/License"));
-    Assert.False(Shown("LicenseRequired"));
+    Assert.True(Shown("LicenseRequired"));   // the truck needs class C
     Assert.Equal(1, Achievement("Licensed").curAmount);
     Assert.Contains("covered by Locked", Play.Run("click CLicense/BuySoft"));   // level 5 of the 15 it needs
     Assert.False(Shown("NotEnoughCurrency"));
@@ -266,7 +275,10 @@ public class ProfileTests
     EngineHost.Wait(4f);
     Assert.False(Shown("AchievementPopup"));
 
-    AchievementMenu.instance.OpenAchievementMenu();
+    Play.Click("TopBar/BackBtn");
+    Play.Click("Realistic");
+    EngineHost.Wait(1f);
+    Play.Click("AchievementsTab");
     var card = Show("Card0");
     Assert.Contains("Card0/Title: \"Collector I\"", card);
     Assert.Contains("Card0/Amount: \"1/1\"", card);
@@ -281,6 +293,9 @@ public class ProfileTests
     Assert.Contains("[slider 1/3] Card0/Progress", card);
     Assert.Contains("Card0/StarSlot0/Star", card);
     Assert.False(Shown("Card0/Claim"));
+    Play.Click("TopBar/BackBtn");
+    EngineHost.Wait(1f);
+    Assert.False(Shown("Card0"));
   }
 
   [Fact]
