@@ -49,7 +49,7 @@ public class OutOfFuelPopup : MonoBehaviour {
 		// The mission flag is cleared before the menu scene loads.
 		GameData.instance.IsMissionActive = false;
 		Debug.LogError ("MISSION FAILED!");
-        WelnoliaLoadingScreen.LoadingScreen.Instance.Load("Menu");
+        MenuManager.instance.CloseToMenu();
     }
 
     /// <summary>

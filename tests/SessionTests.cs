@@ -204,6 +204,8 @@ public class SessionTests
     Assert.Equal("Menu", SceneManager.GetActiveScene().name);
     Assert.Equal(1f, Time.timeScale);
     Assert.False(GameData.instance.IsMissionActive);
+    Assert.False(GameData.instance.GameStarted);
+    Assert.True(PlayerPrefs.GetInt("CurrentTime") > 720);
   }
 
   [Fact]
