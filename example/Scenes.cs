@@ -38,7 +38,7 @@ namespace Example
         EngineHost.Prefab("Trailer " + i, go => {
           var t = go.AddComponent<Trailer>();
           t.Health = 200;
-          go.AddComponent<Rigidbody>();
+          t.myRigidBody = go.AddComponent<Rigidbody>();
           go.AddComponent<BoxCollider>().size = new Vector3(3, 4, 12);
           Wire(new[] { go }, false);
         });

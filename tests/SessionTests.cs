@@ -285,14 +285,14 @@ public class SessionTests
     Assert.NotNull(Truck.GetComponent<CharacterJoint>());
     Assert.Equal(200f, GameData.instance.Health);
     Assert.Equal(1f, Find("HUD/Health").GetComponent<UnityEngine.UI.Image>().fillAmount);
-    Assert.False(trailer.myRigidBody.isKinematic);
+    Assert.False(trailer.GetComponent<Rigidbody>().isKinematic);
     Play.Click("Lights");
     EngineHost.Step(1);
     Assert.True(trailer.BackLights.activeSelf);
     Assert.True(Shown("HUD/Decouple"));
     Play.Click("HUD/Decouple");
     Assert.Null(GameData.instance.curTrailer);
-    Assert.True(trailer.myRigidBody.isKinematic);
+    Assert.True(trailer.GetComponent<Rigidbody>().isKinematic);
   }
 
   [Fact]
