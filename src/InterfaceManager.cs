@@ -215,9 +215,10 @@ public class InterfaceManager : MonoBehaviour {
 
     public void Coupletrailer()
     {
-        CoupleTrailer.gameObject.SetActive(false);
-        DeCoupleTrailer.gameObject.SetActive(true);
         GameData.instance.curPlayer.HookTrailer(CurTrailer);
+        // The hook may be refused (the angle, or within 3 s of an unhook): Couple then stays.
+        CoupleTrailer.gameObject.SetActive(GameData.instance.curTrailer == null);
+        DeCoupleTrailer.gameObject.SetActive(GameData.instance.curTrailer != null);
     }
 
     public void Eject()

@@ -293,6 +293,9 @@ public class SessionTests
     Play.Click("HUD/Decouple");
     Assert.Null(GameData.instance.curTrailer);
     Assert.True(trailer.GetComponent<Rigidbody>().isKinematic);
+    Assert.True(Shown("HUD/Couple"));
+    Play.Click("HUD/Couple");   // within 3 s of the unhook: refused
+    Assert.False(Shown("HUD/Decouple"));
   }
 
   [Fact]
