@@ -174,6 +174,7 @@ public class WorldManager : MonoBehaviour {
             startFlippedTimer = true;
         } else {
             startFlippedTimer = false;
+            flippedTimer = 0;
             lastPosition = GameData.instance.curPlayer.transform.position;
             lastRotation = GameData.instance.curPlayer.transform.eulerAngles;
         }

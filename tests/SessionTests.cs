@@ -385,6 +385,9 @@ public class SessionTests
     Drive();
     EngineOn();
     var start = Truck.transform.position;
+    // Two hops with a landing between are not one stop off the wheels.
+    foreach (float hop in new[] { 1.5f, 0.6f }) { Truck.myDriveTrain.onGround = false; EngineHost.Wait(hop); Truck.myDriveTrain.onGround = true; EngineHost.Wait(1f); }
+    Assert.Equal(start, Truck.transform.position);
     Truck.transform.rotation = Quaternion.Euler(0, 90, 180);
     Truck.myDriveTrain.onGround = false;
     EngineHost.Wait(1.5f);
