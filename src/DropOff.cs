@@ -17,6 +17,8 @@ public class DropOff : MonoBehaviour {
     void OnEnable()
     {
         inZone = false;
+        gotTriggerd = false;
+        playerVehicle = null;
         ParkingHelperCounter = 0;
         maxHelpers = HelpersRequired;
     }

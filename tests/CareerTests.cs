@@ -92,6 +92,13 @@ public class CareerTests
     EngineHost.Wait(1f);
     Assert.True(Shown("Canvas/MainMenu"));
     Assert.True(job.curTrailer == null);
+    // A second job of the launch, at stops the first one switched off with the truck inside.
+    OpenCareer();
+    job = AcceptFirst("DeliveryMissionDay");
+    cash = Account.instance.SoftCurrency;
+    StopAt(job.cargoLocation);
+    StopAt(job.endLocation);
+    Assert.Equal(cash + job.Reward, Account.instance.SoftCurrency);
   }
 
   [Fact]
