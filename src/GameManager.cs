@@ -216,7 +216,7 @@ public class GameManager : MonoBehaviour {
     } else {
       // With truck index 0 the trailer is attached through GameData and the GPS route is switched
       // from the cargo pickup to the end location; other trucks hook the trailer directly on the
-      // player.
+      // player, which switches the route too.
       if(Account.instance.CurrentTruck == 0) {
         // store current trailer for resource saving
         GameData.instance.UpdateTrailer(GameData.instance.curMission.curTrailer.GetComponent<Trailer>());

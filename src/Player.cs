@@ -383,6 +383,7 @@ public class Player : MonoBehaviour {
             // Assumes curMission is set whenever GameManager exists.
             if (GameData.instance.curMission.endLocation != null) {
                 GameData.instance.curMission.endLocation.SetDropOff(true);
+                GameData.instance.UpdateGPSBlocks(GameData.instance.curMission.cargoLocation.myBlock, GameData.instance.curMission.endLocation.myBlock);
             }
         }
 

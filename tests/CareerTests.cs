@@ -112,6 +112,7 @@ public class CareerTests
     Assert.Same(job.curTrailer.GetComponent<Trailer>(), GameData.instance.curTrailer);
     Assert.NotNull(GameData.instance.curPlayer.GetComponent<CharacterJoint>());
     Assert.True(job.endLocation.myDropOff.gameObject.activeSelf);
+    Assert.Equal(job.endLocation.myBlock, GPS.instance.Route.Last());
   }
 
   [Fact]
