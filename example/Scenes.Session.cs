@@ -1,6 +1,5 @@
 // The game scene's driving session: the HUD's controls and gauges, the ignition, the out-of-fuel popup,
-// the fuel shop and a gas station, pause and reset; the truck and trailer parts the session uses; and
-// the vehicle package's link to GameData (input in, speed, RPM, gear and fuel out).
+// the fuel shop and a gas station, pause and reset; the truck and trailer parts the session uses.
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Audio;
@@ -12,8 +11,6 @@ namespace Example
 {
   public static partial class Scenes
   {
-    static bool Driven(Drivetrain d) => GameData.instance != null && GameData.instance.curPlayer != null && GameData.instance.curPlayer.myDriveTrain == d;
-
     static void SetPrivate(object o, string field, object value) =>
       o.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(o, value);
 
@@ -38,6 +35,7 @@ namespace Example
         SetPrivate(engine, "_onSnapshot", new AudioMixerSnapshot { name = "On", audioMixer = mixer });
         SetPrivate(engine, "_offSnapshot", new AudioMixerSnapshot { name = "Off", audioMixer = mixer });
         go.AddComponent<Damage>();
+        go.AddComponent<DrivetrainLink>();
         var hook = Add<BoxCollider>("Hook", go.transform);
         hook.isTrigger = true; hook.size = Vector3.one; hook.transform.localPosition = new Vector3(0, 0, -5f);
         hook.gameObject.AddComponent<TruckHook>();
@@ -64,17 +62,6 @@ namespace Example
     static partial void GameSession(GameManager game)
     {
       SessionPrefabs();
-      // The vehicle package reads the pedals from GameData before its step and reports after it.
-      Drivetrain.ReadInput = d => { if (Driven(d)) { d.throttle = GameData.instance.Throttle; d.brake = GameData.instance.Brake; } };
-      Drivetrain.Report = d => {
-        if (!Driven(d)) return;
-        var data = GameData.instance;
-        data.UpdateSpeed(d.speed);
-        data.UpdateRPM(d.rpm);
-        data.UpdateRawRPM(d.rpm);
-        if (data.Gear != d.gear) data.UpdateGear(d.gear);
-        if (data.Fuel != d.TotalFuel) data.UpdateFuel(d.TotalFuel);
-      };
       var db = Object.FindObjectOfType<Database>();
       if (db.HornSounds.Count == 0) db.HornSounds.Add(AudioClip.Create("Horn", 44100, 1, 44100, false));
 

@@ -11,11 +11,8 @@ namespace TruckControls
     }
 
     // Gear 0 is reverse, 1 neutral, 2 and up forward. Speed is in km/h.
-    // ReadInput runs before each frame's step (the host copies throttle/brake in); Report runs after it (the host passes the values on).
     public class Drivetrain : MonoBehaviour
     {
-        public static Action<Drivetrain> ReadInput, Report;
-
         public FuelTank[] fuelTanks = new FuelTank[0];
         public float maxPower = 300f, maxTorque = 1500f;
         public float throttle, brake;
@@ -33,7 +30,6 @@ namespace TruckControls
 
         void Update()
         {
-            ReadInput?.Invoke(this);
             float dt = Time.deltaTime, drive = TotalFuel > 0 ? Mathf.Clamp01(throttle) : 0f, back = Mathf.Clamp01(brake);
             if (drive > 0) velocity += (velocity < 0 ? braking : acceleration) * drive * dt;
             if (back > 0) velocity -= (velocity > 0.5f ? braking : TotalFuel > 0 ? acceleration : 0f) * back * dt;
@@ -48,7 +44,6 @@ namespace TruckControls
             int n = 0;
             foreach (var t in fuelTanks) if (t != null && t.currentFuel > 0) n++;
             foreach (var t in fuelTanks) if (t != null && t.currentFuel > 0) t.currentFuel = Mathf.Max(0, t.currentFuel - use / n);
-            Report?.Invoke(this);
         }
     }
 
