@@ -43,6 +43,7 @@ namespace Example
           case "get": Print(Member(Component(a[1], a[2]), a[3], null)); break;
           case "set": Member(Component(a[1], a[2]), a[3], a[4]); break;
           case "move": Find(a[1]).transform.position = new Vector3(F(a[2]), F(a[3]), F(a[4])); EngineHost.Step(1); break;
+          case "hold": case "release": Hold(Find(a[1]), a[0] == "hold"); EngineHost.Step(1); break;
           case "key": InputHost.Press((KeyCode)Enum.Parse(typeof(KeyCode), a[1], true)); EngineHost.Step(1); break;
           case "menu": ContextMenu(a[1], string.Join(" ", a.Skip(2))); EngineHost.Step(1); break;
           case "prefs": output.WriteLine(File.ReadAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"))); break;
@@ -95,6 +96,13 @@ namespace Example
       var hit = InputHost.Hit(go);
       if (hit != go) throw new InvalidOperationException(go.name + " is covered by " + hit.name);
       InputHost.Click(go);
+    }
+
+    /// <summary>A finger put on a control and kept there (a pedal, a steering arrow), or lifted.</summary>
+    static void Hold(GameObject go, bool down)
+    {
+      if (!go.activeInHierarchy) throw new InvalidOperationException(go.name + " is not shown");
+      InputHost.Hold(go, down);
     }
 
     /// <summary>Calls a method as a button wired in the scene would, the arguments read from text.</summary>

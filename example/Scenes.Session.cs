@@ -3,6 +3,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Audio;
+using UnityEngine.EventSystems;
 using TruckControls;
 using WelbeVel.TruckControls;
 using static Example.SceneKit;
@@ -52,6 +53,19 @@ namespace Example
       }
     }
 
+    /// <summary>A held control: its event trigger passes the pointer's down (true) and up (false) on.</summary>
+    static T Held<T>(T control, UnityEngine.Events.UnityAction<bool> held) where T : Component
+    {
+      var trigger = control.gameObject.AddComponent<EventTrigger>();
+      foreach (bool down in new[] { true, false })
+      {
+        var entry = new EventTrigger.Entry { eventID = down ? EventTriggerType.PointerDown : EventTriggerType.PointerUp };
+        entry.callback.AddListener(_ => held(down));
+        trigger.triggers.Add(entry);
+      }
+      return control;
+    }
+
     static Toggle Switch(string name, Transform parent, UnityEngine.Events.UnityAction<bool> changed)
     {
       var t = Add<Toggle>(name, parent);
@@ -83,6 +97,11 @@ namespace Example
       hud.CoupleTrailer.gameObject.SetActive(false);
       hud.DeCoupleTrailer.gameObject.SetActive(false);
       Button("PauseButton", h, hud.OpenPause);
+      // The pedals and the steering arrows are held.
+      hud.GasButton = Held(Add<Button>("GasButton", h), down => hud.UpdateThrottle(down ? 1 : 0));
+      hud.BrakeButton = Held(Add<Button>("BrakeButton", h), down => hud.UpdateBrake(down ? 1 : 0));
+      hud.LeftArrow = Held(Add<Image>("LeftArrow", h), hud.UpdateLeftArrow);
+      hud.RightArrow = Held(Add<Image>("RightArrow", h), hud.UpdateRighArrow);
       var reset = Add<Button>("Reset", h);
       reset.onClick.AddPersistentListener(reset.gameObject.AddComponent<TruckReset>(), "ResetState");
       for (int c = 0; c < hud.CameraButtons.Count; c++)

@@ -23,7 +23,7 @@ public class SessionTests
 
   static void EngineOn() { EngineHost.Wait(3.2f); Play.Click("Ignition"); }
 
-  static void Pedal(string method, float value) => Play.Run($"call HUD InterfaceManager {method} {value}");
+  static void Pedal(string pedal, bool down) => Play.Run((down ? "hold HUD/" : "release HUD/") + pedal);
 
   static Trailer TrailerBehind(float angle = 0)
   {
@@ -100,20 +100,20 @@ public class SessionTests
   {
     Drive();
     EngineOn();
-    Pedal("UpdateThrottle", 1);
+    Pedal("GasButton", true);
     EngineHost.Wait(2f);
     Assert.True(GameData.instance.Speed > 20);
     Assert.Equal(GameData.instance.Gear.ToString(), Play.Text("HUD/Gear"));
     Assert.Equal("MPH: " + Mathf.Round(GameData.instance.GetSpeedinMiles()), Play.Text("HUD/SideBar/Speedometer"));
     Assert.NotEqual(0f, Find("HUD/SpeedNeedle/targetGraphic").transform.localEulerAngles.z);
-    Pedal("UpdateThrottle", 0);
-    Pedal("UpdateBrake", 1);
+    Pedal("GasButton", false);
+    Pedal("BrakeButton", true);
     Assert.True(Truck.BrakeLights.activeSelf);
     EngineHost.Wait(2f);
     Assert.Equal("R", Play.Text("HUD/Gear"));
     Assert.True(GameData.instance.Speed > 5);
     Assert.True(Truck.ReverseBeeping.isPlaying);
-    Pedal("UpdateBrake", 0);
+    Pedal("BrakeButton", false);
     Assert.False(Truck.BrakeLights.activeSelf);
   }
 
@@ -122,14 +122,14 @@ public class SessionTests
   {
     Drive();
     EngineOn();
-    Play.Run("call HUD InterfaceManager UpdateRighArrow true");
+    Play.Run("hold HUD/RightArrow");
     EngineHost.Wait(0.5f);
     Assert.InRange(GameData.instance.SteerInput, 0.45f, 0.55f);
-    Play.Run("call HUD InterfaceManager UpdateLeftArrow true");
-    Play.Run("call HUD InterfaceManager UpdateRighArrow false");
+    Play.Run("hold HUD/LeftArrow");
+    Play.Run("release HUD/RightArrow");
     EngineHost.Wait(0.5f);
     Assert.InRange(GameData.instance.SteerInput, -0.6f, -0.4f);
-    Play.Run("call HUD InterfaceManager UpdateLeftArrow false");
+    Play.Run("release HUD/LeftArrow");
     EngineHost.Wait(0.5f);
     Assert.Equal(0f, GameData.instance.SteerInput);
 
@@ -174,7 +174,7 @@ public class SessionTests
     Drive();
     EngineOn();
     Truck.myDriveTrain.fuelPerSecond = 150;
-    Pedal("UpdateThrottle", 1);
+    Pedal("GasButton", true);
     EngineHost.Wait(2f);
     Assert.True(Shown("OutOfFuel"));
     Assert.Equal(0f, Time.timeScale);
@@ -182,7 +182,7 @@ public class SessionTests
     Play.Click("OutOfFuel/WatchVideo");     // no ad network answers: nothing changes
     Assert.True(Shown("OutOfFuel"));
     Advertisement.TestOnlyResult = ShowResult.Finished;
-    Pedal("UpdateThrottle", 0);
+    Pedal("GasButton", false);
     Play.Click("OutOfFuel/WatchVideo");
     Assert.False(Shown("OutOfFuel"));
     Assert.Equal(1f, Time.timeScale);
@@ -197,7 +197,7 @@ public class SessionTests
     Drive();
     EngineOn();
     Truck.myDriveTrain.fuelPerSecond = 150;
-    Pedal("UpdateThrottle", 1);
+    Pedal("GasButton", true);
     EngineHost.Wait(2f);
     Play.Click("OutOfFuel/BackToMenu");
     EngineHost.Wait(0.6f);

@@ -54,6 +54,14 @@ namespace UnityEngine
             return Send<IPointerClickHandler>(target, h => h.OnPointerClick(e));
         }
 
+        // A finger put down on a UI object and kept there (a held pedal), or lifted from it.
+        public static void Hold(GameObject target, bool down)
+        {
+            var e = new PointerEventData(EventSystem.current);
+            if (down) Send<IPointerDownHandler>(Hit(target), h => h.OnPointerDown(e));
+            else Send<IPointerUpHandler>(Hit(target), h => h.OnPointerUp(e));
+        }
+
         // A drag by delta (screen pixels) in one step: begin, drag and end drag.
         public static bool Drag(GameObject target, Vector2 delta)
         {

@@ -1,4 +1,6 @@
-// Stand-in for UnityEngine.EventSystems: UIBehaviour, pointer event data and the handler interfaces.
+// Stand-in for UnityEngine.EventSystems: UIBehaviour, pointer event data, the handler interfaces and the Event Trigger component.
+using System.Collections.Generic;
+
 namespace UnityEngine.EventSystems
 {
     public abstract class UIBehaviour : MonoBehaviour
@@ -37,4 +39,17 @@ namespace UnityEngine.EventSystems
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+
+    public enum EventTriggerType { PointerDown = 2, PointerUp = 3 }
+
+    // The Event Trigger component: each entry's callback runs on its pointer event.
+    public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
+    {
+        public class TriggerEvent : Events.UnityEvent<BaseEventData> { }
+        public class Entry { public EventTriggerType eventID; public TriggerEvent callback = new TriggerEvent(); }
+        public List<Entry> triggers = new List<Entry>();
+        void Run(EventTriggerType id, BaseEventData e) { foreach (var t in triggers) if (t.eventID == id) t.callback.Invoke(e); }
+        public void OnPointerDown(PointerEventData eventData) => Run(EventTriggerType.PointerDown, eventData);
+        public void OnPointerUp(PointerEventData eventData) => Run(EventTriggerType.PointerUp, eventData);
+    }
 }
