@@ -138,6 +138,12 @@ namespace Example
       ignition.hint = hint;
       layer.IgnitionButton = hud.ignition = ignition;
 
+      // The session's video error, as the menu's.
+      game.VideoError = Make("VideoError", root, false);
+      game.VideoError.AddComponent<CanvasGroup>();
+      Add<Text>("Message", game.VideoError.transform).text = "No video available, try again later";
+      Button("Close", game.VideoError.transform, game.CloseVideoError);
+
       // Out-of-fuel popup: a video refill, or back to the menu.
       var empty = Make("OutOfFuel", root, false);
       game.emergencyFuel = empty.AddComponent<FuelShop>();

@@ -17,6 +17,7 @@ public class GameManager : MonoBehaviour {
   public InterfaceManager interfaceManager;
   public EndScreen endScreen;
   public GameObject Pause;
+  public GameObject VideoError;
   public FuelShop emergencyFuel;
   private GasStation gasStation;
   public GameObject TrailerParkingSpot;
@@ -180,6 +181,14 @@ public class GameManager : MonoBehaviour {
     FadeManager.instance.DoFade(Pause.GetComponent<CanvasGroup>(), null, null);
     Time.timeScale = 1;
     Mute(false);
+  }
+  #endregion
+  #region VIDEO ERROR ---------------------------------------------------------------------------------------------------------------------------
+  public void OpenVideoError() {
+    FadeManager.instance.DoFade(null, VideoError.GetComponent<CanvasGroup>());
+  }
+  public void CloseVideoError() {
+    FadeManager.instance.DoFade(VideoError.GetComponent<CanvasGroup>(), null);
   }
   #endregion
   #region GAS Station ---------------------------------------------------------------------------------------------------------------------------

@@ -41,6 +41,10 @@ public class VideoAdHandler : MonoBehaviour
 				{
 					MenuManager.instance.OpenVideoError();
 				}
+				else if (GameManager.instance != null)
+				{
+					GameManager.instance.OpenVideoError();
+				}
 			
 			break;
 		// Skipped videos give no reward; only Finished runs the callback.

@@ -179,8 +179,11 @@ public class SessionTests
     Assert.True(Shown("OutOfFuel"));
     Assert.Equal(0f, Time.timeScale);
     Assert.Equal(0f, Find("HUD/Fuel").GetComponent<UnityEngine.UI.Image>().fillAmount);
-    Play.Click("OutOfFuel/WatchVideo");     // no ad network answers: nothing changes
-    Assert.True(Shown("OutOfFuel"));
+    Play.Click("OutOfFuel/WatchVideo");     // no ad network answers: the video error shows
+    Assert.True(Shown("OutOfFuel") && Shown("World/VideoError"));
+    Play.Click("VideoError/Close");
+    EngineHost.Wait(0.4f);
+    Assert.False(Shown("World/VideoError"));
     Advertisement.TestOnlyResult = ShowResult.Finished;
     Pedal("GasButton", false);
     Play.Click("OutOfFuel/WatchVideo");
