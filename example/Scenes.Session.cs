@@ -17,12 +17,20 @@ namespace Example
 
     static RectTransform Rect(string name, Transform parent) => Make(name, parent).AddComponent<RectTransform>();
 
+    // As the project's layer matrix has it, the trucks' hooks and the trailers' hitches meet only each other.
+    const int HookLayer = 11, HitchLayer = 12;
+
     /// <summary>The truck and trailer prefab parts the session's scripts use, added once.</summary>
     static void SessionPrefabs()
     {
       var first = (GameObject)EngineHost.FindAsset("Truck 0", typeof(GameObject));
       if (first.GetComponent<EngineController>() != null) return;
       var mixer = new AudioMixer();
+      for (int l = 0; l < 32; l++)
+      {
+        if (l != HitchLayer) Physics.IgnoreLayerCollision(HookLayer, l);
+        if (l != HookLayer) Physics.IgnoreLayerCollision(HitchLayer, l);
+      }
       for (int i = 0; i < 4; i++)
       {
         var go = (GameObject)EngineHost.FindAsset("Truck " + i, typeof(GameObject));
@@ -37,9 +45,15 @@ namespace Example
         SetPrivate(engine, "_offSnapshot", new AudioMixerSnapshot { name = "Off", audioMixer = mixer });
         go.AddComponent<Damage>();
         go.AddComponent<DrivetrainLink>();
-        var hook = Add<BoxCollider>("Hook", go.transform);
-        hook.isTrigger = true; hook.size = Vector3.one; hook.transform.localPosition = new Vector3(0, 0, -5f);
-        hook.gameObject.AddComponent<TruckHook>();
+        // At the back: the hook, and a parking helper that the zones count with the body.
+        foreach (var part in new[] { "Hook", "ParkingHelper" })
+        {
+          var box = Add<BoxCollider>(part, go.transform);
+          box.isTrigger = true; box.transform.localPosition = new Vector3(0, 0, -5f);
+        }
+        var hook = go.transform.Find("Hook").gameObject;
+        hook.AddComponent<TruckHook>();
+        hook.layer = HookLayer;
         go.GetComponent<Player>().TrailerLocation.localPosition = new Vector3(0, 0, -12f);
         Wire(new[] { go }, false);
       }
@@ -50,6 +64,7 @@ namespace Example
         trailer.gameObject.AddComponent<Damage>();
         var hitch = trailer.TruckCollider.AddComponent<BoxCollider>();
         hitch.isTrigger = true; hitch.size = Vector3.one; hitch.transform.localPosition = new Vector3(0, 0, 7f);
+        hitch.gameObject.layer = HitchLayer;
       }
     }
 

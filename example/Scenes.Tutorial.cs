@@ -90,7 +90,8 @@ namespace Example
         hitch.isTrigger = true; hitch.size = Vector3.one; hitch.transform.localPosition = new Vector3(0, 0, 7f);
       }
       // As the project's layer matrix does, the lesson's trailer (layer 9) does not touch the cargo zone (10).
-      cargo.gameObject.layer = cargo.TruckCollider.layer = 9;
+      cargo.gameObject.layer = 9;
+      cargo.TruckCollider.layer = HitchLayer;
       tutorial.CargoTrigger.layer = 10;
       Physics.IgnoreLayerCollision(9, 10);
       // Window i is the lesson's step i; the first one is the menu's.

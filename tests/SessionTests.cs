@@ -281,6 +281,7 @@ public class SessionTests
   {
     Drive();
     EngineOn();
+    Assert.False(Shown("HUD/Couple"));
     var trailer = TrailerBehind();
     Assert.True(Shown("HUD/Couple"));
     Play.Click("HUD/Couple");

@@ -97,10 +97,11 @@ public class TutorialTests
     Assert.Equal(3, Step);
     Drive(60);                                     // both of the truck's colliders in the parking zone
     Assert.True(Shown("Lesson 3"));
+    Assert.False(Shown("HUD/Couple"));             // a lesson zone is no trailer hitch
     var trailer = GameData.instance.curMission.curTrailer;
     Assert.Equal(new Vector3(0, 0, 120), trailer.transform.position);
     Next("Lesson 3");
-    Drive(132);                                    // backs onto the trailer: the hook reaches the cargo zone
+    Drive(132);                                    // backs onto the trailer: the hook meets its hitch
     Assert.True(Shown("Lesson 4"));
     Next("Lesson 4");
     Assert.Equal(5, Step);

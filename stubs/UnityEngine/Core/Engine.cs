@@ -164,8 +164,9 @@ namespace UnityEngine
 
         internal static Object[] FindObjects(Type type)
         {
-            var found = type == typeof(GameObject) ? Live().Where(g => g.activeInHierarchy).Cast<Object>()
-                : Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components).Where(type.IsInstanceOfType).Cast<Object>();
+            // A prefab's objects (also those added to it after its build) are no scene objects.
+            var shown = Live().Where(g => g.activeInHierarchy && !g.isAsset);
+            var found = type == typeof(GameObject) ? shown.Cast<Object>() : shown.SelectMany(g => g.components).Where(type.IsInstanceOfType).Cast<Object>();
             var list = found.ToList();
             var arr = Array.CreateInstance(typeof(Object).IsAssignableFrom(type) ? type : typeof(Object), list.Count);
             for (int i = 0; i < list.Count; i++) arr.SetValue(list[i], i);
