@@ -69,15 +69,16 @@ namespace Example
       var tutorial = game.myTutorialManager = root.AddComponent<TutorialManager>();
       tutorial.TutorialWorld = Make("TutorialWorld", root.transform, false);
       var blocks = Object.FindObjectOfType<WorldManager>().AllBlocks;
-      tutorial.StartBlock = blocks[0];
-      tutorial.EndBlock = blocks[1];
+      // The lesson runs up the road's northward leg, its stops on the road from block 5 to block 6.
+      tutorial.StartBlock = blocks[5];
+      tutorial.EndBlock = blocks[6];
       tutorial.PlayerSpawn = Make("PlayerSpawn", root.transform).transform;
       tutorial.LearnParkLocation = Make("LearnPark", root.transform).transform;
-      tutorial.LearnParkLocation.position = new Vector3(0, 0, 60);
+      tutorial.LearnParkLocation.position = new Vector3(1000, 0, 60);
       tutorial.CargoSpawnLocation = Make("CargoSpawn", root.transform).transform;
-      tutorial.CargoSpawnLocation.position = new Vector3(0, 0, 120);
+      tutorial.CargoSpawnLocation.position = new Vector3(1000, 0, 120);
       tutorial.CargoDropLocation = Make("CargoDrop", root.transform).transform;
-      tutorial.CargoDropLocation.position = new Vector3(0, 0, 300);
+      tutorial.CargoDropLocation.position = new Vector3(1000, 0, 200);
       tutorial.ParkingTrigger = LessonTrigger("ParkingTrigger", root.transform, true).gameObject;
       tutorial.CargoTrigger = LessonTrigger("CargoTrigger", root.transform, false).gameObject;
       tutorial.FuelTrigger = LessonTrigger("FuelTrigger", root.transform, false).gameObject;

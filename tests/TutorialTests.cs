@@ -77,7 +77,7 @@ public class TutorialTests
 
   static int Step => TutorialManager.instance.GetTutState();
 
-  static void Drive(float z) { Play.Run($"move \"Truck 0(Clone)\" 0 0 {z}"); EngineHost.Step(3); EngineHost.Wait(1f); }
+  static void Drive(float z) { Play.Run($"move \"Truck 0(Clone)\" 1000 0 {z}"); EngineHost.Step(3); EngineHost.Wait(1f); }
 
   [Fact]
   public void DrivingLessonParksPicksUpAndHooksItsTrailerDeliversAndEndsInTheMenuDone()
@@ -99,7 +99,7 @@ public class TutorialTests
     Assert.True(Shown("Lesson 3"));
     Assert.False(Shown("HUD/Couple"));             // a lesson zone is no trailer hitch
     var trailer = GameData.instance.curMission.curTrailer;
-    Assert.Equal(new Vector3(0, 0, 120), trailer.transform.position);
+    Assert.Equal(new Vector3(1000, 0, 120), trailer.transform.position);
     Next("Lesson 3");
     Drive(132);                                    // backs onto the trailer: the hook meets its hitch
     Assert.True(Shown("Lesson 4"));
@@ -114,7 +114,8 @@ public class TutorialTests
     Next("Lesson 5");
     Assert.Equal(1f, Time.timeScale);
     Assert.True(Camera(1) && !Camera(0));
-    Drive(300);                                    // at the drop
+    Drive(200);                                    // at the drop, on the road's block 6
+    Assert.Same(Object.FindObjectOfType<WorldManager>().AllBlocks[6], GameData.instance.curBlock);
     Assert.True(Shown("Lesson 6"));
     Next("Lesson 6");
     Assert.True(Shown("Lesson 7"));
