@@ -1,9 +1,9 @@
 // The game scene's driving session: the HUD's controls and gauges, the ignition, the out-of-fuel popup,
-// the fuel shop and a gas station, pause and reset; the truck and trailer parts the session uses; and
-// the vehicle package's link to GameData (input in, speed, RPM, gear and fuel out).
+// the fuel shop and a gas station, pause and reset; the truck and trailer parts the session uses.
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Audio;
+using UnityEngine.EventSystems;
 using TruckControls;
 using WelbeVel.TruckControls;
 using static Example.SceneKit;
@@ -12,12 +12,13 @@ namespace Example
 {
   public static partial class Scenes
   {
-    static bool Driven(Drivetrain d) => GameData.instance != null && GameData.instance.curPlayer != null && GameData.instance.curPlayer.myDriveTrain == d;
-
     static void SetPrivate(object o, string field, object value) =>
       o.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(o, value);
 
     static RectTransform Rect(string name, Transform parent) => Make(name, parent).AddComponent<RectTransform>();
+
+    // As the project's layer matrix has it, the trucks' hooks and the trailers' hitches meet only each other.
+    const int HookLayer = 11, HitchLayer = 12;
 
     /// <summary>The truck and trailer prefab parts the session's scripts use, added once.</summary>
     static void SessionPrefabs()
@@ -25,6 +26,11 @@ namespace Example
       var first = (GameObject)EngineHost.FindAsset("Truck 0", typeof(GameObject));
       if (first.GetComponent<EngineController>() != null) return;
       var mixer = new AudioMixer();
+      for (int l = 0; l < 32; l++)
+      {
+        if (l != HitchLayer) Physics.IgnoreLayerCollision(HookLayer, l);
+        if (l != HookLayer) Physics.IgnoreLayerCollision(HitchLayer, l);
+      }
       for (int i = 0; i < 4; i++)
       {
         var go = (GameObject)EngineHost.FindAsset("Truck " + i, typeof(GameObject));
@@ -38,9 +44,16 @@ namespace Example
         SetPrivate(engine, "_onSnapshot", new AudioMixerSnapshot { name = "On", audioMixer = mixer });
         SetPrivate(engine, "_offSnapshot", new AudioMixerSnapshot { name = "Off", audioMixer = mixer });
         go.AddComponent<Damage>();
-        var hook = Add<BoxCollider>("Hook", go.transform);
-        hook.isTrigger = true; hook.size = Vector3.one; hook.transform.localPosition = new Vector3(0, 0, -5f);
-        hook.gameObject.AddComponent<TruckHook>();
+        go.AddComponent<DrivetrainLink>();
+        // At the back: the hook, and a parking helper that the zones count with the body.
+        foreach (var part in new[] { "Hook", "ParkingHelper" })
+        {
+          var box = Add<BoxCollider>(part, go.transform);
+          box.isTrigger = true; box.transform.localPosition = new Vector3(0, 0, -5f);
+        }
+        var hook = go.transform.Find("Hook").gameObject;
+        hook.AddComponent<TruckHook>();
+        hook.layer = HookLayer;
         go.GetComponent<Player>().TrailerLocation.localPosition = new Vector3(0, 0, -12f);
         Wire(new[] { go }, false);
       }
@@ -51,7 +64,21 @@ namespace Example
         trailer.gameObject.AddComponent<Damage>();
         var hitch = trailer.TruckCollider.AddComponent<BoxCollider>();
         hitch.isTrigger = true; hitch.size = Vector3.one; hitch.transform.localPosition = new Vector3(0, 0, 7f);
+        hitch.gameObject.layer = HitchLayer;
       }
+    }
+
+    /// <summary>A held control: its event trigger passes the pointer's down (true) and up (false) on.</summary>
+    static T Held<T>(T control, UnityEngine.Events.UnityAction<bool> held) where T : Component
+    {
+      var trigger = control.gameObject.AddComponent<EventTrigger>();
+      foreach (bool down in new[] { true, false })
+      {
+        var entry = new EventTrigger.Entry { eventID = down ? EventTriggerType.PointerDown : EventTriggerType.PointerUp };
+        entry.callback.AddListener(_ => held(down));
+        trigger.triggers.Add(entry);
+      }
+      return control;
     }
 
     static Toggle Switch(string name, Transform parent, UnityEngine.Events.UnityAction<bool> changed)
@@ -64,17 +91,6 @@ namespace Example
     static partial void GameSession(GameManager game)
     {
       SessionPrefabs();
-      // The vehicle package reads the pedals from GameData before its step and reports after it.
-      Drivetrain.ReadInput = d => { if (Driven(d)) { d.throttle = GameData.instance.Throttle; d.brake = GameData.instance.Brake; } };
-      Drivetrain.Report = d => {
-        if (!Driven(d)) return;
-        var data = GameData.instance;
-        data.UpdateSpeed(d.speed);
-        data.UpdateRPM(d.rpm);
-        data.UpdateRawRPM(d.rpm);
-        if (data.Gear != d.gear) data.UpdateGear(d.gear);
-        if (data.Fuel != d.TotalFuel) data.UpdateFuel(d.TotalFuel);
-      };
       var db = Object.FindObjectOfType<Database>();
       if (db.HornSounds.Count == 0) db.HornSounds.Add(AudioClip.Create("Horn", 44100, 1, 44100, false));
 
@@ -96,6 +112,11 @@ namespace Example
       hud.CoupleTrailer.gameObject.SetActive(false);
       hud.DeCoupleTrailer.gameObject.SetActive(false);
       Button("PauseButton", h, hud.OpenPause).onClick.AddListener(game.EnableAdmobBanner);
+      // The pedals and the steering arrows are held.
+      hud.GasButton = Held(Add<Button>("GasButton", h), down => hud.UpdateThrottle(down ? 1 : 0));
+      hud.BrakeButton = Held(Add<Button>("BrakeButton", h), down => hud.UpdateBrake(down ? 1 : 0));
+      hud.LeftArrow = Held(Add<Image>("LeftArrow", h), hud.UpdateLeftArrow);
+      hud.RightArrow = Held(Add<Image>("RightArrow", h), hud.UpdateRighArrow);
       var reset = Add<Button>("Reset", h);
       reset.onClick.AddPersistentListener(reset.gameObject.AddComponent<TruckReset>(), "ResetState");
       for (int c = 0; c < hud.CameraButtons.Count; c++)
@@ -131,6 +152,12 @@ namespace Example
       hint.stopImage = hint.stopAnimImage.AddComponent<Image>();
       ignition.hint = hint;
       layer.IgnitionButton = hud.ignition = ignition;
+
+      // The session's video error, as the menu's.
+      game.VideoError = Make("VideoError", root, false);
+      game.VideoError.AddComponent<CanvasGroup>();
+      Add<Text>("Message", game.VideoError.transform).text = "No video available, try again later";
+      Button("Close", game.VideoError.transform, game.CloseVideoError);
 
       // Out-of-fuel popup: a video refill, or back to the menu.
       var empty = Make("OutOfFuel", root, false);

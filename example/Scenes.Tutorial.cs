@@ -69,15 +69,16 @@ namespace Example
       var tutorial = game.myTutorialManager = root.AddComponent<TutorialManager>();
       tutorial.TutorialWorld = Make("TutorialWorld", root.transform, false);
       var blocks = Object.FindObjectOfType<WorldManager>().AllBlocks;
-      tutorial.StartBlock = blocks[0];
-      tutorial.EndBlock = blocks[1];
+      // The lesson runs up the road's northward leg, its stops on the road from block 5 to block 6.
+      tutorial.StartBlock = blocks[5];
+      tutorial.EndBlock = blocks[6];
       tutorial.PlayerSpawn = Make("PlayerSpawn", root.transform).transform;
       tutorial.LearnParkLocation = Make("LearnPark", root.transform).transform;
-      tutorial.LearnParkLocation.position = new Vector3(0, 0, 60);
+      tutorial.LearnParkLocation.position = new Vector3(1000, 0, 60);
       tutorial.CargoSpawnLocation = Make("CargoSpawn", root.transform).transform;
-      tutorial.CargoSpawnLocation.position = new Vector3(0, 0, 120);
+      tutorial.CargoSpawnLocation.position = new Vector3(1000, 0, 120);
       tutorial.CargoDropLocation = Make("CargoDrop", root.transform).transform;
-      tutorial.CargoDropLocation.position = new Vector3(0, 0, 300);
+      tutorial.CargoDropLocation.position = new Vector3(1000, 0, 200);
       tutorial.ParkingTrigger = LessonTrigger("ParkingTrigger", root.transform, true).gameObject;
       tutorial.CargoTrigger = LessonTrigger("CargoTrigger", root.transform, false).gameObject;
       tutorial.FuelTrigger = LessonTrigger("FuelTrigger", root.transform, false).gameObject;
@@ -90,7 +91,8 @@ namespace Example
         hitch.isTrigger = true; hitch.size = Vector3.one; hitch.transform.localPosition = new Vector3(0, 0, 7f);
       }
       // As the project's layer matrix does, the lesson's trailer (layer 9) does not touch the cargo zone (10).
-      cargo.gameObject.layer = cargo.TruckCollider.layer = 9;
+      cargo.gameObject.layer = 9;
+      cargo.TruckCollider.layer = HitchLayer;
       tutorial.CargoTrigger.layer = 10;
       Physics.IgnoreLayerCollision(9, 10);
       // Window i is the lesson's step i; the first one is the menu's.

@@ -17,6 +17,7 @@ public class GameManager : MonoBehaviour {
   public InterfaceManager interfaceManager;
   public EndScreen endScreen;
   public GameObject Pause;
+  public GameObject VideoError;
   public FuelShop emergencyFuel;
   private GasStation gasStation;
   public GameObject TrailerParkingSpot;
@@ -182,6 +183,14 @@ public class GameManager : MonoBehaviour {
     Mute(false);
   }
   #endregion
+  #region VIDEO ERROR ---------------------------------------------------------------------------------------------------------------------------
+  public void OpenVideoError() {
+    FadeManager.instance.DoFade(null, VideoError.GetComponent<CanvasGroup>());
+  }
+  public void CloseVideoError() {
+    FadeManager.instance.DoFade(VideoError.GetComponent<CanvasGroup>(), null);
+  }
+  #endregion
   #region GAS Station ---------------------------------------------------------------------------------------------------------------------------
   public void OpenFuelShop(GasStation GasStation) {
     gasStation = GasStation;
@@ -216,7 +225,7 @@ public class GameManager : MonoBehaviour {
     } else {
       // With truck index 0 the trailer is attached through GameData and the GPS route is switched
       // from the cargo pickup to the end location; other trucks hook the trailer directly on the
-      // player.
+      // player, which switches the route too.
       if(Account.instance.CurrentTruck == 0) {
         // store current trailer for resource saving
         GameData.instance.UpdateTrailer(GameData.instance.curMission.curTrailer.GetComponent<Trailer>());

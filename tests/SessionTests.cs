@@ -23,7 +23,7 @@ public class SessionTests
 
   static void EngineOn() { EngineHost.Wait(3.2f); Play.Click("Ignition"); }
 
-  static void Pedal(string method, float value) => Play.Run($"call HUD InterfaceManager {method} {value}");
+  static void Pedal(string pedal, bool down) => Play.Run((down ? "hold HUD/" : "release HUD/") + pedal);
 
   static Trailer TrailerBehind(float angle = 0)
   {
@@ -100,20 +100,20 @@ public class SessionTests
   {
     Drive();
     EngineOn();
-    Pedal("UpdateThrottle", 1);
+    Pedal("GasButton", true);
     EngineHost.Wait(2f);
     Assert.True(GameData.instance.Speed > 20);
     Assert.Equal(GameData.instance.Gear.ToString(), Play.Text("HUD/Gear"));
     Assert.Equal("MPH: " + Mathf.Round(GameData.instance.GetSpeedinMiles()), Play.Text("HUD/SideBar/Speedometer"));
     Assert.NotEqual(0f, Find("HUD/SpeedNeedle/targetGraphic").transform.localEulerAngles.z);
-    Pedal("UpdateThrottle", 0);
-    Pedal("UpdateBrake", 1);
+    Pedal("GasButton", false);
+    Pedal("BrakeButton", true);
     Assert.True(Truck.BrakeLights.activeSelf);
     EngineHost.Wait(2f);
     Assert.Equal("R", Play.Text("HUD/Gear"));
     Assert.True(GameData.instance.Speed > 5);
     Assert.True(Truck.ReverseBeeping.isPlaying);
-    Pedal("UpdateBrake", 0);
+    Pedal("BrakeButton", false);
     Assert.False(Truck.BrakeLights.activeSelf);
   }
 
@@ -122,14 +122,14 @@ public class SessionTests
   {
     Drive();
     EngineOn();
-    Play.Run("call HUD InterfaceManager UpdateRighArrow true");
+    Play.Run("hold HUD/RightArrow");
     EngineHost.Wait(0.5f);
     Assert.InRange(GameData.instance.SteerInput, 0.45f, 0.55f);
-    Play.Run("call HUD InterfaceManager UpdateLeftArrow true");
-    Play.Run("call HUD InterfaceManager UpdateRighArrow false");
+    Play.Run("hold HUD/LeftArrow");
+    Play.Run("release HUD/RightArrow");
     EngineHost.Wait(0.5f);
     Assert.InRange(GameData.instance.SteerInput, -0.6f, -0.4f);
-    Play.Run("call HUD InterfaceManager UpdateLeftArrow false");
+    Play.Run("release HUD/LeftArrow");
     EngineHost.Wait(0.5f);
     Assert.Equal(0f, GameData.instance.SteerInput);
 
@@ -174,15 +174,18 @@ public class SessionTests
     Drive();
     EngineOn();
     Truck.myDriveTrain.fuelPerSecond = 150;
-    Pedal("UpdateThrottle", 1);
+    Pedal("GasButton", true);
     EngineHost.Wait(2f);
     Assert.True(Shown("OutOfFuel"));
     Assert.Equal(0f, Time.timeScale);
     Assert.Equal(0f, Find("HUD/Fuel").GetComponent<UnityEngine.UI.Image>().fillAmount);
-    Play.Click("OutOfFuel/WatchVideo");     // no ad network answers: nothing changes
-    Assert.True(Shown("OutOfFuel"));
+    Play.Click("OutOfFuel/WatchVideo");     // no ad network answers: the video error shows
+    Assert.True(Shown("OutOfFuel") && Shown("World/VideoError"));
+    Play.Click("VideoError/Close");
+    EngineHost.Wait(0.4f);
+    Assert.False(Shown("World/VideoError"));
     Advertisement.TestOnlyResult = ShowResult.Finished;
-    Pedal("UpdateThrottle", 0);
+    Pedal("GasButton", false);
     Play.Click("OutOfFuel/WatchVideo");
     Assert.False(Shown("OutOfFuel"));
     Assert.Equal(1f, Time.timeScale);
@@ -197,13 +200,15 @@ public class SessionTests
     Drive();
     EngineOn();
     Truck.myDriveTrain.fuelPerSecond = 150;
-    Pedal("UpdateThrottle", 1);
+    Pedal("GasButton", true);
     EngineHost.Wait(2f);
     Play.Click("OutOfFuel/BackToMenu");
     EngineHost.Wait(0.6f);
     Assert.Equal("Menu", SceneManager.GetActiveScene().name);
     Assert.Equal(1f, Time.timeScale);
     Assert.False(GameData.instance.IsMissionActive);
+    Assert.False(GameData.instance.GameStarted);
+    Assert.True(PlayerPrefs.GetInt("CurrentTime") > 720);
   }
 
   [Fact]
@@ -276,6 +281,7 @@ public class SessionTests
   {
     Drive();
     EngineOn();
+    Assert.False(Shown("HUD/Couple"));
     var trailer = TrailerBehind();
     Assert.True(Shown("HUD/Couple"));
     Play.Click("HUD/Couple");
@@ -283,14 +289,17 @@ public class SessionTests
     Assert.NotNull(Truck.GetComponent<CharacterJoint>());
     Assert.Equal(200f, GameData.instance.Health);
     Assert.Equal(1f, Find("HUD/Health").GetComponent<UnityEngine.UI.Image>().fillAmount);
-    Assert.False(trailer.myRigidBody.isKinematic);
+    Assert.False(trailer.GetComponent<Rigidbody>().isKinematic);
     Play.Click("Lights");
     EngineHost.Step(1);
     Assert.True(trailer.BackLights.activeSelf);
     Assert.True(Shown("HUD/Decouple"));
     Play.Click("HUD/Decouple");
     Assert.Null(GameData.instance.curTrailer);
-    Assert.True(trailer.myRigidBody.isKinematic);
+    Assert.True(trailer.GetComponent<Rigidbody>().isKinematic);
+    Assert.True(Shown("HUD/Couple"));
+    Play.Click("HUD/Couple");   // within 3 s of the unhook: refused
+    Assert.False(Shown("HUD/Decouple"));
   }
 
   [Fact]
@@ -380,6 +389,9 @@ public class SessionTests
     Drive();
     EngineOn();
     var start = Truck.transform.position;
+    // Two hops with a landing between are not one stop off the wheels.
+    foreach (float hop in new[] { 1.5f, 0.6f }) { Truck.myDriveTrain.onGround = false; EngineHost.Wait(hop); Truck.myDriveTrain.onGround = true; EngineHost.Wait(1f); }
+    Assert.Equal(start, Truck.transform.position);
     Truck.transform.rotation = Quaternion.Euler(0, 90, 180);
     Truck.myDriveTrain.onGround = false;
     EngineHost.Wait(1.5f);
