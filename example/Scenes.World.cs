@@ -119,7 +119,8 @@ namespace Example
       }
       for (int k = 0; k < outgoing.Count - 1; k++) { outgoing[k].Connections.Add(outgoing[k + 1]); back[k + 1].Connections.Add(back[k]); }
       outgoing[outgoing.Count - 1].Connections.Add(back[back.Count - 1]); back[0].Connections.Add(outgoing[0]);
-      // The road graph, unless one is already scanned (a test's own).
+      // The road graph and the A* car's way, unless already scanned at an earlier load.
+      points.AddRange(AStarWay);
       if (Pathfinding.AstarGraph.Count == 0) Pathfinding.AstarGraph.SetPoints(points, 26f);
       // A block at each other campaign city (Odessa 1 and 2, Abilene, Lubbock), off the road.
       foreach (var city in new[] { new Vector3(4000, 0, 2000), new Vector3(4300, 0, 2500), new Vector3(8000, 0, 6000), new Vector3(3000, 0, 8000) })
