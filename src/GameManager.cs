@@ -132,6 +132,7 @@ public class GameManager : MonoBehaviour {
   /// </summary>
   public void ResetWorld() {
     GameData.instance.GameStarted = false;
+    WorldManager.instance.ClearWorld();
     // The player object and mission trailer are captured first because the references are nulled
     // just below.
     GameObject tempGO = GameData.instance.curPlayer.gameObject;

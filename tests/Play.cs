@@ -50,5 +50,15 @@ public static class Play
 
   public static void Click(string path) => Run("click \"" + path + "\"");
 
+  /// <summary>What the program printed to the console (OpenURL, logs) while the action ran.</summary>
+  public static string Console(Action action)
+  {
+    var old = System.Console.Out;
+    var output = new StringWriter();
+    System.Console.SetOut(output);
+    try { action(); } finally { System.Console.SetOut(old); }
+    return output.ToString();
+  }
+
   public static void Load(string scene) { SceneManager.LoadScene(scene); EngineHost.Step(3); }
 }

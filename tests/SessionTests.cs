@@ -407,8 +407,7 @@ public class SessionTests
     Play.Run("key Escape");
     EngineHost.Wait(1f);
     Assert.True(Shown("World/Pause"));
-    Play.Click("World/Pause/Quit");
-    EngineHost.Wait(0.6f);
+    Assert.DoesNotContain("Exception", Play.Console(() => { Play.Click("World/Pause/Quit"); EngineHost.Wait(0.6f); }));
     Assert.Equal("Menu", SceneManager.GetActiveScene().name);
     Assert.Null(GameData.instance.curPlayer);
     Assert.False(GameData.instance.GameStarted);

@@ -19,16 +19,6 @@ public class StoreTests
   static bool Shown(string path) { try { return Find(path).activeInHierarchy; } catch (ArgumentException) { return false; } }
   static T Get<T>(string path) where T : Component => Find(path).GetComponent<T>();
 
-  /// <summary>What the program printed to the console (OpenURL, logs) while the action ran.</summary>
-  static string Console(Action action)
-  {
-    var old = System.Console.Out;
-    var output = new StringWriter();
-    System.Console.SetOut(output);
-    try { action(); } finally { System.Console.SetOut(old); }
-    return output.ToString();
-  }
-
   /// <summary>Runs frames until the condition holds, giving the house-ad server real time to answer.</summary>
   static void Until(Func<bool> condition)
   {
@@ -303,7 +293,7 @@ public class StoreTests
     Start();
     Singleton<RatemeHandler>.Instance.ShowNow();
     EngineHost.Step();
-    var printed = Console(() => Click("RatePopup(Clone)/Stars/Star 4"));
+    var printed = Play.Console(() => Click("RatePopup(Clone)/Stars/Star 4"));
     Assert.Contains("OpenURL market://details?id=com.example.truckgame", printed);
     Assert.False(Shown("RatePopup(Clone)"));
     Assert.Equal(1, PlayerPrefs.GetInt("ratemeDisabled"));
@@ -318,7 +308,7 @@ public class StoreTests
     EngineHost.Step();
     Assert.True(Shown("RatePopup(Clone)"));
     Click("RatePopup(Clone)/Later");
-    var printed = Console(() => Click("Canvas/MainMenu/Rate"));
+    var printed = Play.Console(() => Click("Canvas/MainMenu/Rate"));
     Assert.Contains("OpenURL market://details?id=com.example.truckgame", printed);
     Assert.Contains("Analytics event Social/Rate", GoogleAnalyticsV3.Logged);
     Play.Run("set Canvas MenuManager AskToRate true");
@@ -359,7 +349,7 @@ public class StoreTests
     Assert.True(Shown("MoreGamesPanel"));
     var names = new[] { "Bus Driver 2016", "Tractor Farm" };
     Assert.Equal(names, Find("MoreGamesPanel/Content").GetComponentsInChildren<BannerItem>().Select(b => b.NameField.text));
-    var printed = Console(() => Click("MoreGamesPanel/Content/MoreGamesItem(Clone)"));
+    var printed = Play.Console(() => Click("MoreGamesPanel/Content/MoreGamesItem(Clone)"));
     Assert.Contains("OpenURL market://details?id=com.example.busdriver", printed);
 
     // The main menu's button shows the same list again, the items taken back from the pool.
@@ -368,7 +358,7 @@ public class StoreTests
     Assert.Equal(names, Find("MoreGamesPanel/Content").GetComponentsInChildren<BannerItem>().Select(b => b.NameField.text));
     Assert.Equal(2, Find("MoreGamesPanel/Content").transform.childCount);
 
-    printed = Console(() => Click("Canvas/TopBar/MoreGames"));
+    printed = Play.Console(() => Click("Canvas/TopBar/MoreGames"));
     Assert.Contains("OpenURL market://search?q=pub:WelbeVel", printed);
     Assert.Contains("Analytics event Social/More Games", GoogleAnalyticsV3.Logged);
   }
@@ -390,7 +380,7 @@ public class StoreTests
     Assert.True(called);
     Assert.False(Shown("LoadingScreen/Screen"));
 
-    var printed = Console(() => Click("FreeRide"));
+    var printed = Play.Console(() => Click("FreeRide"));
     Assert.Contains("LoadingScreen: load GameScene", printed);
     Assert.True(Shown("LoadingScreen/Screen"));
     EngineHost.Wait(0.6f);
