@@ -145,6 +145,8 @@ public class WorldTests
     Drive(1000, 1400);
     Assert.InRange(gps.Progress().ProgressValue, 0.3f, 0.9f);
     Assert.Equal(new Vector4(1000, 0, 1400, 1), shader.GetVector("_PlayerWorldPosition"));
+    Drive(1487.5f, 1400); // the road's last node, nearest the target: one step left
+    Assert.Equal(gps.Progress().Max - 1, gps.Progress().Value);
   }
 
   [Fact]

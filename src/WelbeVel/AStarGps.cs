@@ -83,7 +83,7 @@ namespace WelbeVel {
         //---------------------------------------------------------------------------
         //return the progress of the current navigation: the first path's steps less those left on the current one
         public override Progress Progress() {
-            int left = _path == null ? _totalSteps : _path.vectorPath.Count - 1 - _currentWaypointIndex;
+            int left = _path == null ? _totalSteps : _path.vectorPath.Count - _currentWaypointIndex;
             return new Progress(0, _totalSteps, _totalSteps - left);
         }
         //---------------------------------------------------------------------------
