@@ -44,7 +44,7 @@ namespace Example
           case "set": Member(Component(a[1], a[2]), a[3], a[4]); break;
           case "move": Find(a[1]).transform.position = new Vector3(F(a[2]), F(a[3]), F(a[4])); EngineHost.Step(1); break;
           case "key": InputHost.Press((KeyCode)Enum.Parse(typeof(KeyCode), a[1], true)); EngineHost.Step(1); break;
-          case "menu": ContextMenu(a[1], string.Join(" ", a.Skip(2))); EngineHost.Step(1); break;
+          case "menu": ContextMenu(a[1], a.Skip(2).ToArray()); EngineHost.Step(1); break;
           case "prefs": output.WriteLine(File.ReadAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"))); break;
           case "quit": Application.Quit(); return false;
           default: output.WriteLine("unknown command: " + a[0]); break;
@@ -127,12 +127,15 @@ namespace Example
       return Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
     }
 
-    /// <summary>A context-menu command of an object's components, or of a data asset (a Resources path).</summary>
-    static void ContextMenu(string path, string item)
+    /// <summary>A context-menu command of an object's components (of the one its first word names, if any), or of a data asset (a Resources path).</summary>
+    static void ContextMenu(string path, string[] words)
     {
       object[] targets;
       try { targets = Find(path).GetComponents<MonoBehaviour>(); }
       catch (ArgumentException) { targets = new object[] { Resources.Load(path) }; }
+      var named = targets.Where(t => words.Length > 1 && t?.GetType().Name == words[0]).ToArray();
+      if (named.Length > 0) { targets = named; words = words[1..]; }
+      var item = string.Join(" ", words);
       foreach (var c in targets.Where(t => t != null))
         foreach (var m in c.GetType().GetMethods(All))
           if (m.GetCustomAttributes<ContextMenu>().Any(x => x.menuItem == item)) { m.Invoke(c, null); return; }
