@@ -138,7 +138,12 @@ namespace Example
       var item = string.Join(" ", words);
       foreach (var c in targets.Where(t => t != null))
         foreach (var m in c.GetType().GetMethods(All))
-          if (m.GetCustomAttributes<ContextMenu>().Any(x => x.menuItem == item)) { m.Invoke(c, null); return; }
+          if (m.GetCustomAttributes<ContextMenu>().Any(x => x.menuItem == item))
+          {
+            EngineHost.Editing = true;
+            try { m.Invoke(c, null); } finally { EngineHost.Editing = false; }
+            return;
+          }
       throw new ArgumentException($"{path} has no menu item {item}");
     }
 

@@ -12,6 +12,8 @@ namespace UnityEngine
     {
         public static float FrameTime = 1f / 30f;
         public static bool QuitRequested;
+        /// <summary>Set while an editor step (a context-menu command) runs: a component added then gets Reset, as in the editor.</summary>
+        public static bool Editing;
         public static void Reset() => Engine.Reset();
         public static void RegisterScene(string name, Action build) => SceneManager.Register(name, build);
         public static GameObject Prefab(string name, Action<GameObject> build)

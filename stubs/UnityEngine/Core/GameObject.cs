@@ -53,6 +53,7 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(type, true);
             AttachRaw(c);
             Engine.ActivateComponent(c);
+            if (EngineHost.Editing) Engine.Send(c, "Reset");
             return c;
         }
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
