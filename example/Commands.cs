@@ -44,6 +44,7 @@ namespace Example
           case "set": Member(Component(a[1], a[2]), a[3], a[4]); break;
           case "move": Find(a[1]).transform.position = new Vector3(F(a[2]), F(a[3]), F(a[4])); EngineHost.Step(1); break;
           case "key": InputHost.Press((KeyCode)Enum.Parse(typeof(KeyCode), a[1], true)); EngineHost.Step(1); break;
+          case "tap": InputHost.Tap(new Vector2(F(a[1]), F(a[2]))); EngineHost.Step(1); break;
           case "menu": ContextMenu(a[1], a.Skip(2).ToArray()); EngineHost.Step(1); break;
           case "prefs": output.WriteLine(File.ReadAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"))); break;
           case "quit": Application.Quit(); return false;

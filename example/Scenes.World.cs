@@ -58,7 +58,7 @@ namespace Example
       var houses = Make("Houses", s.transform, false);
       s.AddComponent<WorldHelper>().Objects = new[] { houses };
       s.AddComponent<Batcher>();
-      s.AddComponent<BatcherRuntime>();
+      s.AddComponent<BatcherRuntime>().testingbuttonTexture = new Texture2D(1, 1) { name = "Batch button" };
     }
 
     static partial void GameWorld(GameManager game)

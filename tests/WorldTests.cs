@@ -112,6 +112,16 @@ public class WorldTests
   }
 
   [Fact]
+  public void TheBatchButtonOfABlockSceneMakesABatchedCopyOfItsHousesAndATapAgainRemovesIt()
+  {
+    StartGame();
+    Play.Run("tap 275 805"); // the button's rectangle is (250, 250, 50, 50) from the top left
+    Assert.EndsWith(" scenery", Example.Commands.Find("Houses_Batched").transform.parent.name);
+    Play.Run("tap 275 805");
+    Assert.Throws<System.ArgumentException>(() => Example.Commands.Find("Houses_Batched"));
+  }
+
+  [Fact]
   public void WithoutFullModeOnlyTheSceneAskedForIsLoaded()
   {
     StartGame();

@@ -284,6 +284,7 @@ namespace UnityEngine
                 RunCoroutines(Wait.Frame);
                 RunInvokes();
                 Broadcast("LateUpdate", true);
+                Broadcast("OnGUI", true);
                 foreach (var c in LiveComponents()) if (c is Renderer r && !r.destroyed && !IsAsset(r) && r.isVisible != r.seen) { r.seen = r.isVisible; SendMessage(new[] { r.go }, r.seen ? "OnBecameVisible" : "OnBecameInvisible", null, SendMessageOptions.DontRequireReceiver); }
                 RunCoroutines(Wait.EndOfFrame);
                 for (int guard = 0; guard < 100; guard++)

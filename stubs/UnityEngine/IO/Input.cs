@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Input (keys, touches, accelerometer) with InputHost, the host side that feeds it and sends pointer clicks.
+// Stand-in for UnityEngine.Input (keys, touches, accelerometer) with InputHost, the host side that feeds it and sends pointer clicks and screen taps.
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
@@ -41,7 +41,19 @@ namespace UnityEngine
         }
         // The touches stay as given (phases too) until set again; SetTouches() with none lifts every finger.
         public static void SetTouches(params Touch[] touches) => Touches = touches ?? new Touch[0];
-        public static void Clear() { _pressed.Clear(); Touches = new Touch[0]; Acceleration = default; }
+        public static void Clear() { _pressed.Clear(); Touches = new Touch[0]; Acceleration = default; _tap = null; }
+
+        // A tap at a screen point (pixels from the bottom left) during the next frame; the first GUI button
+        // under it (its rectangle from the top left) answers.
+        static Vector2? _tap;
+        static int _tapFrame;
+        public static void Tap(Vector2 point) { _tap = point; _tapFrame = Time.frameCount + 1; }
+        internal static bool TapIn(Rect r)
+        {
+            if (_tap is not Vector2 p || _tapFrame != Time.frameCount || !r.Contains(new Vector2(p.x, Screen.height - p.y))) return false;
+            _tap = null;
+            return true;
+        }
 
         // A tap on a UI object as the EventSystem delivers it: down, up and click go to the nearest object
         // (itself or a parent) that has a handler of each kind, to its active and enabled components only.

@@ -54,8 +54,8 @@ namespace UnityEngine
 
     public static class GUI
     {
-        public static bool Button(Rect r, string text) => false;
-        public static bool Button(Rect r, Texture image) => false;
+        public static bool Button(Rect r, string text) => InputHost.TapIn(r);
+        public static bool Button(Rect r, Texture image) => InputHost.TapIn(r);
     }
 }
 namespace UnityEngine.AI { public class NavMeshAgent : Behaviour { } }
