@@ -112,6 +112,16 @@ public class WorldTests
   }
 
   [Fact]
+  public void TheBatchButtonOfABlockSceneMakesABatchedCopyOfItsHousesAndATapAgainRemovesIt()
+  {
+    StartGame();
+    Play.Run("tap 275 805"); // the button's rectangle is (250, 250, 50, 50) from the top left
+    Assert.EndsWith(" scenery", Example.Commands.Find("Houses_Batched").transform.parent.name);
+    Play.Run("tap 275 805");
+    Assert.Throws<System.ArgumentException>(() => Example.Commands.Find("Houses_Batched"));
+  }
+
+  [Fact]
   public void WithoutFullModeOnlyTheSceneAskedForIsLoaded()
   {
     StartGame();
@@ -145,6 +155,8 @@ public class WorldTests
     Drive(1000, 1400);
     Assert.InRange(gps.Progress().ProgressValue, 0.3f, 0.9f);
     Assert.Equal(new Vector4(1000, 0, 1400, 1), shader.GetVector("_PlayerWorldPosition"));
+    Drive(1487.5f, 1400); // the road's last node, nearest the target: one step left
+    Assert.Equal(gps.Progress().Max - 1, gps.Progress().Value);
   }
 
   [Fact]
