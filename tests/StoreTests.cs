@@ -193,7 +193,7 @@ public class StoreTests
     var ad = AdmobAd.Instance();
     Assert.True(ad.Loaded);
     Assert.False(ad.Visible);
-    Assert.Contains("Hub (BannerAdHelper) Show : MissionHub", Console(() => Click("Canvas/MainMenu/Missions")));
+    Assert.Contains("Hub (BannerAdHelper) Show : MissionHub", Play.Console(() => Click("Canvas/MainMenu/Missions")));
     Assert.True(ad.Visible);
     Click("Canvas/Hub/BackButton");
     Assert.False(ad.Visible);
