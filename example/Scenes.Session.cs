@@ -62,10 +62,16 @@ namespace Example
         var trailer = ((GameObject)EngineHost.FindAsset("Trailer " + i, typeof(GameObject))).GetComponent<Trailer>();
         trailer.DamagePerHit = 10;
         trailer.gameObject.AddComponent<Damage>();
-        var hitch = trailer.TruckCollider.AddComponent<BoxCollider>();
-        hitch.isTrigger = true; hitch.size = Vector3.one; hitch.transform.localPosition = new Vector3(0, 0, 7f);
-        hitch.gameObject.layer = HitchLayer;
+        Hitch(trailer);
       }
+    }
+
+    /// <summary>A trailer's hitch at its front, on the layer that meets only the trucks' hooks.</summary>
+    static void Hitch(Trailer trailer)
+    {
+      var hitch = trailer.TruckCollider.AddComponent<BoxCollider>();
+      hitch.isTrigger = true; hitch.size = Vector3.one; hitch.transform.localPosition = new Vector3(0, 0, 7f);
+      hitch.gameObject.layer = HitchLayer;
     }
 
     /// <summary>A held control: its event trigger passes the pointer's down (true) and up (false) on.</summary>

@@ -85,14 +85,9 @@ namespace Example
       tutorial.DropInstructionTrigger = LessonTrigger("DropInstructionTrigger", root.transform, false).gameObject;
       // The lesson's trailer (index 8) gets a hitch the truck's hook can reach, as the session's trailers.
       var cargo = ((GameObject)EngineHost.FindAsset("Trailer 8", typeof(GameObject))).GetComponent<Trailer>();
-      if (cargo.TruckCollider.GetComponent<BoxCollider>() == null)
-      {
-        var hitch = cargo.TruckCollider.AddComponent<BoxCollider>();
-        hitch.isTrigger = true; hitch.size = Vector3.one; hitch.transform.localPosition = new Vector3(0, 0, 7f);
-      }
+      if (cargo.TruckCollider.GetComponent<BoxCollider>() == null) Hitch(cargo);
       // As the project's layer matrix does, the lesson's trailer (layer 9) does not touch the cargo zone (10).
       cargo.gameObject.layer = 9;
-      cargo.TruckCollider.layer = HitchLayer;
       tutorial.CargoTrigger.layer = 10;
       Physics.IgnoreLayerCollision(9, 10);
       // Window i is the lesson's step i; the first one is the menu's.

@@ -69,9 +69,10 @@ namespace UnityEngine
         // A finger put down on a UI object and kept there (a held pedal), or lifted from it.
         public static void Hold(GameObject target, bool down)
         {
+            target = Hit(target);
             var e = new PointerEventData(EventSystem.current);
-            if (down) Send<IPointerDownHandler>(Hit(target), h => h.OnPointerDown(e));
-            else Send<IPointerUpHandler>(Hit(target), h => h.OnPointerUp(e));
+            if (down) Send<IPointerDownHandler>(target, h => h.OnPointerDown(e));
+            else Send<IPointerUpHandler>(target, h => h.OnPointerUp(e));
         }
 
         // A drag by delta (screen pixels) in one step: begin, drag and end drag.
