@@ -230,7 +230,7 @@ namespace Example
 
       // Settings: volumes and control type (sound is on the top bar).
       var settings = Add<Pause>("Settings", ui, false);
-      var quit = settings.menuQuit = Add<OnMainMenuQuit>("MenuQuit", ui);
+      var quit = settings.menuQuit = Add<OnMainMenuQuit>("MenuQuit", main);
       quit.QuitConfirm = menu.QuitConfirm;
       var controls = Add<ToggleGroup>("Controls", settings.transform);
       foreach (Account.ControlType type in System.Enum.GetValues(typeof(Account.ControlType)))

@@ -150,7 +150,7 @@ namespace Example
 
       // The quit popup (the profile's, asked by Escape) offers more games and shows a banner.
       if (menu.QuitConfirm == null) { menu.QuitConfirm = Make("QuitConfirm", canvas, false); menu.QuitConfirm.AddComponent<CanvasGroup>(); }
-      var quit = menu.GetComponentInChildren<OnMainMenuQuit>(true) ?? Add<OnMainMenuQuit>("MenuQuit", canvas);
+      var quit = menu.GetComponentInChildren<OnMainMenuQuit>(true) ?? Add<OnMainMenuQuit>("MenuQuit", menu.MainMenu.transform);
       if (quit.QuitConfirm == null) quit.QuitConfirm = menu.QuitConfirm;
       StoreButton("MoreGames", quit.QuitConfirm.transform, quit, "ShowMoreGames");
       var banner = quit.QuitConfirm.AddComponent<BannerAdHelper>();

@@ -344,12 +344,12 @@ public class ProfileTests
     OpenGarage();
     Play.Click("Garage/Customize");
     Play.Run("key Escape");
-    Assert.True(Shown("Canvas/Garage"));
+    Assert.True(Shown("Canvas/Garage") && !Shown("QuitConfirm"));
     Play.Run("key Escape");
-    Assert.True(Shown("MainMenu") && !Shown("Canvas/Garage"));
+    Assert.True(Shown("MainMenu") && !Shown("Canvas/Garage") && !Shown("QuitConfirm"));
     Play.Click("MainMenu/Missions");
     Play.Run("key Escape");
-    Assert.False(MenuManager.instance.hub.gameObject.activeSelf);
+    Assert.False(MenuManager.instance.hub.gameObject.activeSelf || Shown("QuitConfirm"));
     Play.Click("MainMenu/Realistic");
     EngineHost.Wait(1f);
     Assert.True(Shown("Canvas/MissionScreen"));

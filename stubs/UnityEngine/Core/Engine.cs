@@ -100,8 +100,9 @@ namespace UnityEngine
         }
         static void Broadcast(string name, bool startedOnly)
         {
-            foreach (var c in LiveComponents())
-                if (!c.destroyed && (!startedOnly || c.started) && (c is not Behaviour b || b.enabledField) && c.go.activeInHierarchy) Send(c, name);
+            // Only what is active as the pass begins gets the message; what turns active during it waits for the next frame.
+            bool Due(Component c) => !c.destroyed && (!startedOnly || c.started) && (c is not Behaviour b || b.enabledField) && c.go.activeInHierarchy;
+            foreach (var c in LiveComponents().Where(Due).ToArray()) if (Due(c)) Send(c, name);
         }
 
         // ---- activation
