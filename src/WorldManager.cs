@@ -160,9 +160,12 @@ public class WorldManager : MonoBehaviour {
         if (!GameData.instance.curPlayer) {
             return;
         }
-        // The world is set once the session runs with a truck.
+        // The world is set once the session runs with a truck near a road block.
         if (GameData.instance.curBlock == null) {
             SetWorld();
+            if (GameData.instance.curBlock == null) {
+                return;
+            }
         }
         
 		if (!spawningNPCs && !GameData.instance.IsTutorial && curNPCs < Density) {
@@ -303,7 +306,7 @@ public class WorldManager : MonoBehaviour {
 
     /// <summary>
     /// Before tutorial step 4 the start block is forced. Otherwise the nearest block within 200
-    /// units is chosen, and none found passes null to SetNewBlock.
+    /// units is chosen, and none found keeps the current block.
     /// </summary>
     private void SetNewBestBlock() {
         RoadBlock block = null;
@@ -326,7 +329,9 @@ public class WorldManager : MonoBehaviour {
                 block = newBlock;
             }
         }
-        SetNewBlock(block);
+        if (block) {
+            SetNewBlock(block);
+        }
     }
 
     private int updateSkip = 0;
