@@ -47,6 +47,10 @@ public class WorldTests
     Drive(200, 0);
     Assert.Equal(Block(1), GameData.instance.curBlock);
     Assert.True(Block(5).gameObject.activeSelf);
+    // Off the grid, more than 200 units from every block, the current block and its neighbours stay.
+    Drive(5000, 5000);
+    Assert.Equal(Block(1), GameData.instance.curBlock);
+    Assert.True(Block(1).gameObject.activeSelf && Block(5).gameObject.activeSelf);
   }
 
   [Theory]
@@ -157,6 +161,29 @@ public class WorldTests
     Assert.Equal(new Vector4(1000, 0, 1400, 1), shader.GetVector("_PlayerWorldPosition"));
     Drive(1487.5f, 1400); // the road's last node, nearest the target: one step left
     Assert.Equal(gps.Progress().Max - 1, gps.Progress().Value);
+  }
+
+  [Fact]
+  public void GpsStaysOneSearchWithOneHandlerAndHideStopsItUntilANewTarget()
+  {
+    StartGame();
+    var gps = (AStarGps)BaseGps.Instance;
+    var seeker = gps.GetComponent<Seeker>();
+    // Each target (the pickup, then the destination) set after start leaves one handler.
+    Assert.Single(seeker.pathCallback.GetInvocationList());
+    // A second GPS waking (a copy of the rig) is destroyed and the live one stays the instance.
+    Object.Instantiate(gps.gameObject);
+    EngineHost.Step(1);
+    Assert.Same(gps, BaseGps.Instance);
+    gps.Hide();
+    Assert.Null(seeker.pathCallback);
+    var path = seeker.GetCurrentPath();
+    EngineHost.Wait(2);
+    Assert.Same(path, seeker.GetCurrentPath());
+    gps.SetTarget(GameObject.Find("Location - End(Clone)").transform);
+    EngineHost.Wait(1);
+    Assert.NotSame(path, seeker.GetCurrentPath());
+    Assert.Single(seeker.pathCallback.GetInvocationList());
   }
 
   [Fact]

@@ -18,6 +18,7 @@ namespace WelbeVel {
         private Seeker _seeker;
         private bool _startHasRun;
         private bool _canSearchAgain;
+        private Coroutine _searchRoutine;
 
 
         private Pathfinding.Path _path;
@@ -46,7 +47,7 @@ namespace WelbeVel {
         //---------------------------------------------------------------------------
         public override void Hide() {
             base.Hide();
-            StopCoroutine(RepeatTrySearchPath());
+            if (_searchRoutine != null) StopCoroutine(_searchRoutine);
 
             if (_seeker != null && !_seeker.IsDone()) {
                 _seeker.GetCurrentPath().Error();
@@ -128,8 +129,10 @@ namespace WelbeVel {
             _lastFoundWaypointPosition = transform.position;
 
             if (_startHasRun) {
+                _seeker.pathCallback -= OnPathComplete;
                 _seeker.pathCallback += OnPathComplete;
-                StartCoroutine(RepeatTrySearchPath());
+                if (_searchRoutine != null) StopCoroutine(_searchRoutine);
+                _searchRoutine = StartCoroutine(RepeatTrySearchPath());
             }
         }
 

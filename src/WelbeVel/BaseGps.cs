@@ -86,6 +86,7 @@ namespace WelbeVel
             if (_instance != null)
             {
                 Destroy(gameObject);
+                return;
             }
             _instance = this;
 
