@@ -59,9 +59,8 @@ public class IngameOrbit : MonoBehaviour, IDragHandler, IEndDragHandler {
         while (target.yawAngle != 0 && dragging == false && target.MayOrbit == true)
         {
             Debug.Log("turning to zero");
-            // The lerp factor is Time.time, which is above 1 after the first second of play, so in
-            // practice this snaps straight to 0.
-            target.yawAngle = Mathf.Lerp(target.yawAngle, 0, Time.time);
+            // The lerp factor is the frame time, so the yaw eases back over a few seconds.
+            target.yawAngle = Mathf.Lerp(target.yawAngle, 0, Time.deltaTime);
 
             yield return null;
         }

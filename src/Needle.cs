@@ -53,10 +53,10 @@ public class Needle : MonoBehaviour {
 
     private void UpdateNeedle(float value)
     {
-        // Same as rotationDif × value / valueDif: with range 0–200 and 270 degrees, 50 gives 67.5.
-        // With a positive range, a value of 0 makes the inner division infinite and returns
-        // minRotation.
-        float newRotation = minRotation + rotationDif / (valueDif / value);
+        // Same as rotationDif × (value - minValue) / valueDif: with range 0–200 and 270 degrees, 50
+        // gives 67.5. With a positive range, a value of minValue makes the inner division infinite
+        // and returns minRotation.
+        float newRotation = minRotation + rotationDif / (valueDif / (value - minValue));
         // LerpAngle takes the short way round, so the needle never spins through 360 when the
         // angle wraps.
         var newAngle = Mathf.LerpAngle(this.targetGraphic.localEulerAngles.z, newRotation, Time.deltaTime * 5);

@@ -25,7 +25,7 @@ public class PinchZoom : MonoBehaviour
         SetUISize();
     }
 
-    void FixedUpdate()
+    void Update()
     {
         // If there are two touches on the device...
         if (Input.touchCount == 2)

@@ -129,8 +129,11 @@ public class Player : MonoBehaviour {
 
     public void SetWarningLights(bool state) {
         if (state) {
-            // Each lamp gets its own routine toggling from its current state. One StopCoroutine by
-            // name ends both.
+            // A blinking indicator is stopped and both lamps start off, so their own routines blink
+            // them together. One StopCoroutine by name ends both.
+            StopCoroutine("IndicatorBlink");
+            IndicatorLeft.SetActive(false);
+            IndicatorRight.SetActive(false);
             StartCoroutine("IndicatorBlink", IndicatorLeft);
             StartCoroutine("IndicatorBlink", IndicatorRight);
         } else {

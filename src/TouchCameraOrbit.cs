@@ -12,9 +12,8 @@ public class TouchCameraOrbit : MonoBehaviour {
 
 	void OnEnable()
 	{
-		// Integer division: on screens wider than 1200 pixels this becomes 0 and the division
-		// below gives infinity before the clamp.
-		float multiplier = 1200 / Screen.width;
+		// Screens wider than 1200 pixels spin faster, narrower ones slower.
+		float multiplier = 1200f / Screen.width;
 		// Horizontal spin speed is kept between 0.25 and 1 whatever the screen width.
 		newHorizontal = Mathf.Clamp(horizontalSpeed / multiplier, 0.25f, 1f);
 	}
