@@ -28,7 +28,7 @@ namespace WelbeVel.Data.Binary {
 
 			SetEnvironmentVariables();
 
-			using (Stream stream = File.Open(filePath, FileMode.Open)) {
+			using (Stream stream = File.Open(filePath, FileMode.Open, FileAccess.Read)) {
 				BinaryFormatter binaryFormatter = new BinaryFormatter();
 
 				binaryFormatter.Binder = new VersionDeserializationBinder();
@@ -40,7 +40,7 @@ namespace WelbeVel.Data.Binary {
 
 			SetEnvironmentVariables();
 
-			using (Stream stream = File.Open(filePath, FileMode.Open)) {
+			using (Stream stream = File.Open(filePath, FileMode.Open, FileAccess.Read)) {
 				BinaryFormatter binaryFormatter = new BinaryFormatter();
 
 				binaryFormatter.Binder = new VersionDeserializationBinder();

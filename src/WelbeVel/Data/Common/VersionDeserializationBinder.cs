@@ -4,7 +4,8 @@ using System.Reflection;
 
 namespace WelbeVel.Data.Common {
 	/// <summary>
-	/// SerializationBinder to read binary datafiles.
+	/// SerializationBinder to read binary datafiles: only the game's own types are read, and any
+	/// other type stops the read (a null here would let the formatter bind the type itself).
 	/// </summary>
 	internal sealed class VersionDeserializationBinder : SerializationBinder {
 
@@ -17,10 +18,12 @@ namespace WelbeVel.Data.Common {
 
 				typeToDeserialize = Type.GetType(String.Format("{0}, {1}", typeName, assemblyName));
 
-				return typeToDeserialize;
+				if (typeToDeserialize != null) {
+					return typeToDeserialize;
+				}
 			}
 
-			return null;
+			throw new SerializationException("Type not allowed in a data file: " + typeName);
 		}
 	}
 }
