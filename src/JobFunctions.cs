@@ -98,14 +98,17 @@ public class JobFunctions : MonoBehaviour
     public void GetChecked()
     {
         int timeNow = DateTime.Now.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second;
+        // endTime runs past 86400 for a job past midnight, so the job ends endTime / 86400 days
+        // after endDay, at the clock time endTime % 86400.
+        int daysPastEnd = DateTime.Now.DayOfYear - (endDay + endTime / 86400);
 
-        if ((Mathf.Abs(DateTime.Now.DayOfYear - endDay)) < 0)
+        if (daysPastEnd > 0)
         {
-            Debug.Log((Mathf.Abs(DateTime.Now.DayOfYear - endDay)));
+            Debug.Log(daysPastEnd);
             preEndingCall();
             return;
         }
-        else if ((Mathf.Abs(DateTime.Now.DayOfYear - endDay) >= 0) && timeNow >= endTime)
+        else if (daysPastEnd == 0 && timeNow >= endTime % 86400)
         {
             preEndingCall();
             return;
@@ -240,7 +243,11 @@ public class JobFunctions : MonoBehaviour
         Time.timeScale = 1f;
 
         Debug.Log(myTruckData.truckIndex);
-        updateTime();
+        // Only the slot's countdown is refreshed: checking the ended job again (updateTime) would
+        // show the popup, pause time and send the notification once more.
+        if (mySlot.gameObject.activeInHierarchy) { 
+            mySlot.StartCoroutine("UpdateTimeLeft", myJob);
+        }
 
         EmployeeManager.instance.SetAvailable(myTruckData.truckIndex);
 
@@ -261,8 +268,9 @@ public class JobFunctions : MonoBehaviour
         {
             return;
         }
-        // Elapsed time is the seconds since midnight minus startTime, with no day term.
-        int TimeNow = DateTime.Now.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second;
+        // Elapsed time is the seconds since startDay's midnight minus startTime, so it keeps
+        // growing past midnight.
+        int TimeNow = (DateTime.Now.DayOfYear - startDay) * 86400 + DateTime.Now.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second;
 
         int totalDistance = (int)myJob.myRoute.totalLength;
         float slope = 100 / myJob.timeAmount;

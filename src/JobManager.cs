@@ -237,13 +237,14 @@ public class JobManager : MonoBehaviour {
     jobCount = PlayerPrefs.GetInt("JobCount", 0);
     int savedJobExecutions = PlayerPrefs.GetInt("ExecutionProgramCount", 0);
 
-    // Existing JobFunctions objects are destroyed first so loading does not duplicate running
-    // jobs.
+    // Existing JobFunctions objects are destroyed first, and dropped from jobExecutions, so
+    // loading does not duplicate running jobs.
     JobFunctions[] Toremove = FindObjectsOfType(typeof(JobFunctions)) as JobFunctions[];
 
     foreach(JobFunctions function in Toremove){
       Destroy(function.gameObject);
     }
+    jobExecutions.Clear();
 
     for(int i = 0; i< savedJobExecutions; i++){
 

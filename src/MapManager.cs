@@ -36,7 +36,10 @@ public class MapManager : MonoBehaviour
         {
             myMap = MapType.SelectBase;
         }
-		myMap = MapType.WorkProgress;
+		else
+		{
+			myMap = MapType.WorkProgress;
+		}
 		MapContent();
 
           
