@@ -24,11 +24,10 @@ public class LeaveMissionWarning : MonoBehaviour {
 
     public void GoToHomeMenu()
     {
-        // RemoveMoney runs before the GameStarted check, so the coins are spent even when the game
-        // has not started.
-        if (RemoveMoney(500) && GameData.instance.GameStarted)
+        // GameStarted is checked first, so the coins are spent, once, only when a game is left.
+        if (GameData.instance.GameStarted && RemoveMoney(500))
             menuMediationLayer.BackToMainMenu();
-        else if(!RemoveMoney(500))
+        else if(GameData.instance.GameStarted)
         {
             Debug.LogWarning("not enough money!");
         }
