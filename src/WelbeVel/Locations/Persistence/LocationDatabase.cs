@@ -151,9 +151,13 @@ namespace WelbeVel.Locations.Persistence
 
         public void AddLocationCollection(LocationCollectionData collectionData, bool autoFillArrays)
         {
-            // IDs are Count + 1, so after a removal a new collection can reuse an existing ID,
-            // e.g. IDs 1,2,3, remove 2, add gives 3 again.
-            int id = Collections.Count + 1;
+            // IDs are one above the highest in use, so after a removal no ID is given twice,
+            // e.g. IDs 1,2,3, remove 2, add gives 4.
+            int id = 1;
+            foreach (LocationCollectionData data in Collections)
+            {
+                if (data.ID >= id) id = data.ID + 1;
+            }
 
             collectionData.ID = id;
             Collections.Add(collectionData);

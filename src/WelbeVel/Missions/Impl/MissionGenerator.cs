@@ -71,10 +71,11 @@ namespace WelbeVel.Missions.Impl
 		#region Constructors
 
 		/// <summary>
-		/// This constructor sets no random, builder or cache, so generating from an instance made
-		/// this way fails on those null fields.
+		/// Sets up the random, builder and caches as the constructor below does, with IDs below 999
+		/// (the default of GenerateMissionByDifficulty).
 		/// </summary>
 		public MissionGenerator(MissionsDatabase database, LocationDatabase locationDatabase, GenerationRules generationRules)
+		: this(database, locationDatabase, generationRules, 999)
 		{
 			this._database = database;
 			this._locationDatabase = locationDatabase;
@@ -180,23 +181,23 @@ namespace WelbeVel.Missions.Impl
 		/// <param name="amount">Amount of missions to generate.</param>
 		public void GenerateMultipleMissionsByDifficulty(MissionDifficulty difficulty, int amount, bool useIndexAsID = false)
 		{
-			// Busy-waits in one frame: Time.deltaTime does not change during the loop, so if it is
-			// 0 the loop never ends.
+			// Time.deltaTime does not change during the loop, so no wait is kept between missions:
+			// each pass makes one, also while Time.deltaTime is 0.
 			int counter = 0;
 
 			float counterTime = 0; 
-			float waitTime = 1f;
+			float waitTime = 0f;
 
 			while(counter < amount)
 			{
 				counterTime += Time.deltaTime;
 
-				if(counterTime > waitTime)
+				if(counterTime >= waitTime)
 				{
 					//Make a new random - so that we dont generate the same Ids again and again.
-					_random = new System.Random();
-					// Each new Random is given a default seed, and two made in quick succession
-					// can produce the same ID sequence.
+					_random = new System.Random(_random.Next());
+					// The new Random is seeded from the previous one, so two made in quick
+					// succession still give different ID sequences.
 					counterTime = 0;
 
 					//Generates the locations (begin + end)

@@ -23,7 +23,7 @@ namespace WelbeVel.Missions.Impl
 			this.Amount = amount;
 			
 			// The two-argument constructor logs an error for Item and puts a marker text in
-			// ObjectType; the three-argument constructor then overwrites it with the given type.
+			// ObjectType; the three-argument constructor sets the given type instead.
 			if(this.RewardType.Equals(MissionRewardType.Item))
 			{
 				Debug.LogError("When using the reward type 'item', you need to define a objectType and pass it also into the correct contructor.");
@@ -32,8 +32,9 @@ namespace WelbeVel.Missions.Impl
 		}
 
 		public MissionReward(MissionRewardType rewardType, int amount, string objectType)
-		: this(rewardType, amount)
 		{
+			this.RewardType = rewardType;
+			this.Amount = amount;
 			this.ObjectType = objectType;
 		}
 	}

@@ -67,11 +67,15 @@ namespace WelbeVel.Missions.Persistence
 		{
 			CampaignMissionData mission = GetMissionData(id);
 
-			// This check can never be true because a miss returns NULL_MISSION_DATA. Marking an
-			// unknown id therefore sets IsCompleted on the shared sentinel and saves.
 			if(mission == null)
 			{
 				throw new System.NullReferenceException("mission");
+			}
+
+			// A miss returns the shared NULL_MISSION_DATA, which is left unmarked.
+			if(mission.Equals(NULL_MISSION_DATA))
+			{
+				return;
 			}
 
 			mission.IsCompleted = true;

@@ -19,13 +19,15 @@ namespace WelbeVel.Randomise.Impl
 				throw new ArgumentNullException("collection");
 			}
 
-			// The cast keeps only the low 32 bits of the tick count.
-			int seed = (int)DateTime.Now.Ticks;
+			// Seeds come from one shared generator, so randomizers made within the same clock tick
+			// still draw independently.
+			int seed = _seeds.Next();
 			_random = new Random(seed);
 			_collection = collection;
 		}
 
 		private Random _random;
+		private static readonly Random _seeds = new Random();
 
 		public IGroup<T> Collection
 		{
