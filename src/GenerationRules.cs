@@ -173,19 +173,20 @@ public class GenerationRules
 	}
 
 	/// <summary>
-	/// The bands are [0, 18000) Easy, [18000, 100000) Normal and 100000 and above Hard. These are
-	/// compared with the constants, so the values set through the setters are not used here.
+	/// The bands are [0, 9000) Easy, [9000, 18000) Normal and 18000 and above Hard, so each
+	/// difficulty's maximum is the one Distance() gives. These are compared with the constants, so
+	/// the values set through the setters are not used here.
 	/// </summary>
 	public MissionDifficulty GetDifficulty(float distance)
 	{
 		MissionDifficulty difficultyResult = MissionDifficulty.Easy;
 
-		if (distance >= DEFAULT_DISTANCE_NORMAL_THRESHOLD && distance < DEFAULT_DISTANCE_HARD_THRESHOLD)
+		if (distance >= DEFAULT_DISTANCE_EASY_THRESHOLD && distance < DEFAULT_DISTANCE_NORMAL_THRESHOLD)
 		{
 			difficultyResult = MissionDifficulty.Normal;
 		}
 
-		if (distance >= DEFAULT_DISTANCE_HARD_THRESHOLD)
+		if (distance >= DEFAULT_DISTANCE_NORMAL_THRESHOLD)
 		{
 			difficultyResult = MissionDifficulty.Hard;
 		}

@@ -7,11 +7,13 @@ public class ParkHitBox : MonoBehaviour
 
 	public bool isTriggerd { get; set; }
 
+	// Trailer and Truck colliders inside, so the flag clears only when the last one leaves.
+	private int tagged;
+
 	void OnTriggerEnter (Collider other)
 	{
-		// Any Trailer or Truck leaving clears the flag, even if another tagged collider is still
-		// inside.
 		if (other.tag == "Trailer" || other.tag == "Truck") {
+			tagged++;
 			isTriggerd = true;
 		}
 	}
@@ -19,7 +21,8 @@ public class ParkHitBox : MonoBehaviour
 	void OnTriggerExit (Collider other)
 	{
 		if (other.tag == "Trailer" || other.tag == "Truck") {
-			isTriggerd = false;
+			tagged--;
+			isTriggerd = tagged > 0;
 		}
 	}
 
@@ -28,6 +31,7 @@ public class ParkHitBox : MonoBehaviour
 	/// </summary>
 	void OnDisable ()
 	{
+		tagged = 0;
 		isTriggerd = false;
 	}
 }

@@ -8,9 +8,9 @@ public class TruckHook : MonoBehaviour {
         if(GameData.instance.curTrailer == null) {
             connected = false;
         }
-        // The entering collider must have a parent. Its Trailer component may be null and is
-        // passed on as is.
-        Trailer trailer = other.transform.parent.GetComponent<Trailer>();
+        // The Trailer component of the entering collider's parent, if any, is passed on as is (null
+        // for a collider without a parent).
+        Trailer trailer = other.transform.parent != null ? other.transform.parent.GetComponent<Trailer>() : null;
         connected = true;
         // Shows the coupling buttons for the trailer that entered the hitch trigger.
         InterfaceManager.instance.TrailerButtons(trailer, connected);
