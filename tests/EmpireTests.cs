@@ -164,12 +164,27 @@ public class EmpireTests
     var loaded = EmployeeManager.instance.OwnedTruckers.Single();
     Assert.NotEqual(-1, loaded.myData.onJob);
     Assert.Matches("^(30:00:00|29:59:5)", loaded.timeLeftText.text);   // counting down again
+    JobManager.instance.Load();   // loading again replaces the running job
+    Assert.Single(JobManager.instance.jobExecutions);
+    restored = JobManager.instance.jobExecutions.Single();
+    restored.endDay = System.DateTime.Now.DayOfYear - 1;   // ended yesterday at 23:59:59: the check ends it at once
+    restored.endTime = 86399;
+    restored.GetChecked();
+    Assert.True(restored.popUp.gameObject.activeSelf);
 
     // The end time lies in the past at the next start: the job ends at once.
     EngineHost.Reset();
     PlayerPrefs.SetInt("endTime0", 0);
     Play.Relaunch();
     Assert.True(JobManager.instance.jobExecutions.Single().popUp.gameObject.activeSelf);   // shown in the empire view
+    Play.Click("Empire");
+    EngineHost.Wait(1f);
+    Play.Run("set Managers GameData GameStarted true");   // collected during a drive: time runs on, no second popup
+    int notes = NativeNotification.Notifications.Count;
+    Play.Click("Collect");
+    Assert.Equal(1f, Time.timeScale);
+    Assert.Equal(notes, NativeNotification.Notifications.Count);
+    Assert.Empty(JobManager.instance.jobExecutions);
   }
 
   [Fact]
@@ -181,6 +196,10 @@ public class EmpireTests
     EngineHost.Step(2);
     var running = JobManager.instance.jobExecutions.Single();
     running.startTime -= (int)(job.timeAmount / 2);
+    Play.Click("OpenWorldmap");   // with no headquarters, the map asks for one
+    Assert.Equal(MapType.SelectBase, MapManager.instance.myMap);
+    EmpireManager.instance.OnLevelHq();
+    UIManager.instance.CloseAll();
     Play.Click("OpenWorldmap");   // the map shows the work in progress
     EngineHost.Step(2);
     var half = Vector3.Lerp(job.locA.myNode.transform.position, job.locB.myNode.transform.position, 0.5f);

@@ -205,6 +205,9 @@ public class MissionTests
     Assert.Equal(200, Account.instance.SoftCurrency);
     Assert.False(GameData.instance.GameStarted);
     Assert.True(Shown("Canvas/MainMenu"));
+    Account.instance.SoftCurrency = 1000;   // with no game running, leaving costs nothing
+    Play.Run("call Canvas/LeaveMissionWarning LeaveMissionWarning GoToHomeMenu");
+    Assert.Equal(1000, Account.instance.SoftCurrency);
   }
 
   [Fact]
@@ -275,6 +278,13 @@ public class MissionTests
     Assert.ThrowsAny<System.Exception>(() => { new MissionGenerator(db, locations, rules, 4).GenerateMissionByDifficulty(MissionDifficulty.Easy, false); });
     var near = new Group<LocationData>();
     Assert.ThrowsAny<System.Exception>(() => { generator.GenerateEndLocation(near, route[0], 9000); });
+    var plain = new MissionGenerator(db, locations, rules).GenerateMissionByDifficulty(MissionDifficulty.Easy, true);   // the three-argument generator
+    Assert.Equal(db.Missions.Count, plain.MissionInfo.ID);
+    int count = db.Missions.Count;
+    Time.timeScale = 0f;   // paused: frames pass no game time
+    EngineHost.Step(1);
+    Assert.True(System.Threading.Tasks.Task.Run(() => generator.GenerateMultipleMissionsByDifficulty(MissionDifficulty.Normal, 2, true)).Wait(10000));
+    Assert.Equal(count + 2, db.Missions.Count);
   }
 
   [Fact]
@@ -304,6 +314,9 @@ public class MissionTests
     Assert.Equal(8, locations.Collections.Last().ID);
     Assert.Equal("Odessa 2", locations.GetLocationNamesByID(8).End);
     Assert.Equal(8, locations.EndLocations.Length);
+    locations.RemoveLocationCollection(locations.Collections[1], true);   // a route removed, then one added: the new one gets a free ID
+    locations.AddLocationCollection(new LocationCollectionData(locations.Collections[0].Locations), true);
+    Assert.Equal(9, locations.Collections.Last().ID);
     campaign.MarkFirstComplete();
     Assert.True(campaign.GetMissionData(1).IsCompleted);
     campaign.ResetMissions();
@@ -325,6 +338,9 @@ public class MissionTests
     var bin = Path.Combine(Application.persistentDataPath, "p.bin");
     binary.Write(bin, new Assets.Missions.Scripts.Progress(0, 4, 3));
     Assert.Equal(75f, binary.Read<Assets.Missions.Scripts.Progress>(bin).Percentage);
+    var other = Path.Combine(Application.persistentDataPath, "other.bin");
+    binary.Write(other, new System.Collections.Generic.List<int> { 1 });
+    Assert.Throws<System.Runtime.Serialization.SerializationException>(() => binary.Read(other, typeof(object)));   // only the game's own types are read
     Assert.IsType<WelbeVel.Data.XML.XMLWrapper>(new DataFactory().GetWrapper(DataType.XML));
     Assert.ThrowsAny<System.Exception>(() => { new DataFactory().GetWrapper((DataType)9).Read<Campaign>(file); });
     Assert.ThrowsAny<System.Exception>(() => { DataHandler.Read<Campaign>(null); });
