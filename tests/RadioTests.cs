@@ -1,6 +1,7 @@
 // The car radio of the game scene: live-broadcast stations, its buttons, the station ring, the song and
 // station info, and its saved station clocks.
 using System;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using WelbeVel.Audio.Radio;
@@ -135,6 +136,40 @@ public class RadioTests : IDisposable
     info.SetIgnoreComponents(true);
     info.SetInformation(Radio.Stations[0]);
     Assert.Throws<ArgumentNullException>(() => info.SetInformation(new Station()));
+  }
+
+  [Fact]
+  public void ASaveFromBeforeAStationWasAddedGivesTheStationsItHasAndTheRadioStillStarts()
+  {
+    Play.Start(dir => PlayerPrefs.SetString("CAR_RADIO_SAVE_KEY", "{\"StationCurrentTimes\":[7]}"));
+    Play.Load("GameScene");
+    Assert.True(Radio.IsOn);
+    Assert.InRange(Clock(0), 7f, 7.2f);
+    Assert.InRange(Clock(1), 0f, 0.2f);
+  }
+
+  [Fact]
+  public void ARadioThatIsNoSingletonFindsItsSavedClocksAgainAtTheNextStart()
+  {
+    CarRadio Cab()
+    {
+      var go = new GameObject("Cab radio");
+      go.SetActive(false);
+      var radio = go.AddComponent<CarRadio>();
+      typeof(CarRadio).GetField("_actAsSingleton", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(radio, false);
+      typeof(CarRadio).GetField("_stations", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(radio, Radio.Stations);
+      go.SetActive(true);
+      return radio;
+    }
+    StartGame();
+    var cab = Cab();
+    Radio.Stations[1].SetCurrentPlayTime(12);
+    cab.gameObject.SetActive(false);                 // it saves the clocks of its stations
+    Radio.Stations[1].SetCurrentPlayTime(20);        // the scene's radio saves 20
+    Play.Relaunch();
+    Play.Load("GameScene");
+    Cab();
+    Assert.InRange(Clock(1), 12f, 12.2f);
   }
 
   [Fact]

@@ -16,7 +16,8 @@ namespace WelbeVel.Audio.Radio
 		#region Private Constants
 
 		/// <summary>
-		/// A singleton saves under this key alone; other instances add their instance id.
+		/// A singleton saves under this key alone; other instances add their object's name, which
+		/// stays the same from one run to the next.
 		/// </summary>
 		private const string SAVE_KEY_PREFIX = "CAR_RADIO_SAVE_KEY";
 
@@ -126,6 +127,11 @@ namespace WelbeVel.Audio.Radio
 		/// </summary>
 		private SaveData _saveData;
 
+		/// <summary>
+		/// The PlayRoutine started last, so that turning off or on again stops it.
+		/// </summary>
+		private Coroutine _playRoutine;
+
 		#endregion
 
 		#region Setters
@@ -198,7 +204,7 @@ namespace WelbeVel.Audio.Radio
 		/// </summary>
 		private void OnDisable()
 		{
-			// Times are stored by station index, so _stations must keep the same order and length
+			// Times are stored by station index, so _stations must keep the same order
 			// for Load to apply them correctly.
 			_saveData = new SaveData();
 			_saveData.StationCurrentTimes = new float[_stations.Length];
@@ -369,10 +375,10 @@ namespace WelbeVel.Audio.Radio
 				if (_saveData != null)
 				{
 					//Replace the current play time of every station with the play time retrieved from save data.
-					for (var index = 0; index < _stations.Length; index++)
+					for (var index = 0; index < _stations.Length && index < _saveData.StationCurrentTimes.Length; index++)
 					{
-						// Read by station index, so the saved array needs at least one entry per
-						// station.
+						// Read by station index; a station added after the save keeps its own
+						// time.
 						var currentStationCurrentPlayTime = _saveData.StationCurrentTimes[index];
 						var station = _stations[index];
 						station.SetCurrentPlayTime(currentStationCurrentPlayTime);
@@ -399,7 +405,7 @@ namespace WelbeVel.Audio.Radio
 			if (_actAsSingleton)
 				_saveKey = SAVE_KEY_PREFIX;
 			else
-				_saveKey = string.Format("{0}_{1}", SAVE_KEY_PREFIX, GetInstanceID());
+				_saveKey = string.Format("{0}_{1}", SAVE_KEY_PREFIX, name);
 
 			var saveDataString = PlayerPrefs.GetString(_saveKey);
 			_saveData = JsonUtility.FromJson<SaveData>(saveDataString);
@@ -413,7 +419,7 @@ namespace WelbeVel.Audio.Radio
 			if (_actAsSingleton)
 				_saveKey = SAVE_KEY_PREFIX;
 			else
-				_saveKey = string.Format("{0}_{1}", SAVE_KEY_PREFIX, GetInstanceID());
+				_saveKey = string.Format("{0}_{1}", SAVE_KEY_PREFIX, name);
 
 			var saveDataString = JsonUtility.ToJson(_saveData);
 			PlayerPrefs.SetString(_saveKey, saveDataString);
@@ -432,14 +438,14 @@ namespace WelbeVel.Audio.Radio
             _isOn = state;
             RadioStateChanged(state);
 
-            // PlayRoutine exits on its own once _isOn is false.
+            // The routine started before is stopped first, so one PlayRoutine runs at a time.
+            if (_playRoutine != null)
+                StopCoroutine(_playRoutine);
+
             if (_isOn)
-                StartCoroutine(PlayRoutine());
+                _playRoutine = StartCoroutine(PlayRoutine());
             else
-            {
                 Stop();
-                StopCoroutine(PlayRoutine());
-            }
         }
 
         /// <summary>
