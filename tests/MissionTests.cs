@@ -58,6 +58,10 @@ public class MissionTests
     Play.Click("Canvas/Hub/Campaigns/Midland Freight");
     Play.Click("Canvas/Hub/Cards/First Haul/toggle");
     Assert.True(Shown("Canvas/Hub/Start") && Shown("Canvas/Hub/Finish"));
+    bool achievements = false;
+    Example.Commands.Find("Canvas/Hub").GetComponent<WelbeVel.Missions.UI.MissionHub>().OnAchievementsButtonPressed += () => achievements = true;
+    Play.Click("Canvas/Hub/AchievementsButton");
+    Assert.True(achievements);
     // Midland 1 is at (1000, 1000) of the 25000-unit world on the 500-unit map, drawn flipped.
     Assert.Equal(new Vector2(470, 450), Example.Commands.Find("Canvas/Hub/Start").GetComponent<RectTransform>().anchoredPosition);
     Assert.False(Shown("Canvas/Hub/FuelTank"));
@@ -124,6 +128,12 @@ public class MissionTests
     Play.Click("Missions");
     Assert.Equal("1/2", Play.Text("Canvas/Hub/progressLabel"));
     Assert.Equal("Back to Midland", Example.Commands.Find("Canvas/Hub/Cards").transform.GetChild(0).name);
+    Play.Click("Canvas/Hub/Campaigns/Odessa Logistics");
+    Play.Click("Canvas/Hub/BackButton");
+    Play.Click("Missions");
+    Assert.Equal("0/2", Play.Text("Canvas/Hub/progressLabel"));   // reopened on the tab left chosen
+    Play.Click("Canvas/Hub/Campaigns/Midland Freight");
+    Assert.Equal("1/2", Play.Text("Canvas/Hub/progressLabel"));
     Play.Click("Canvas/Hub/Cards/Back to Midland/button");
     EngineHost.Wait(2f);
     Drive(1500, 1400);
@@ -163,6 +173,27 @@ public class MissionTests
     Assert.False(Shown("MissionUI/ParkingSpotScreen"));
     Drive(end.Position.x, end.Position.z);
     Assert.True(Shown("MissionUI/ParkingSpotScreen"));
+  }
+
+  [Fact]
+  public void PickupEndGoesOnFromTheTrucksPlaceWhenItsEndIsNoListedEndLocation()
+  {
+    Launch();
+    GameData.instance.CurrentMissionID = 6;
+    var locations = Resources.Load<LocationDatabase>("Settings/LocationDatabase");
+    locations.EndLocations = locations.EndLocations.Where(l => l.Name != "Odessa 1").ToArray();
+    Play.Load("GameScene");
+    Drive(4000, 2000);
+    var info = Object.FindObjectOfType<MissionMediationLayer>().MissionManager.CurrentMission;
+    Assert.Equal("Delivery", info.MissionCategory);
+    Assert.StartsWith("Odessa 1 > ", info.Description);
+  }
+
+  [Fact]
+  public void TheSecondHubKeepsTheCardsItIsGiven()
+  {
+    var card = new GameObject("Card").AddComponent<MissionCard>();
+    new WelbeVel.Missions.UI.MissionHubTwo().Instantiation(new[] { card, card });
   }
 
   [Fact]

@@ -268,8 +268,6 @@ namespace WelbeVel.Missions
                     //Choose random
                     LocationCollectionData data = GenerateNewEndLocation();
                     MissionData newMission = CreateNewMission(data);
-                    // Index 1 can be null when no end location was found in
-                    // GenerateNewEndLocation.
                     missionJournalScreen.SetJournalPickup(data.Locations[1].Name, 2);
                     Debug.LogError("@@@@@@@@@@@@--------- I've set new quest log " + data.Locations[1].Name);
                     newMission.LocationCollectionData = data;
@@ -307,9 +305,10 @@ namespace WelbeVel.Missions
             GenerationRules rules = new GenerationRules(GenerationRules.AllowedRewardTypes.XpAndMoney);
             WelbeVel.Missions.Impl.MissionGenerator generator = new WelbeVel.Missions.Impl.MissionGenerator(Database, locDatabase, rules);
 
-            LocationData end = null;
+            // The current end, unless an end location matches by exact Name against the trimmed end
+            // part of the description.
+            LocationData end = _curEndLocationData;
 
-            // Matches by exact Name against the trimmed end part of the description.
             foreach (var endLocation in locDatabase.EndLocations)
             {
                 if (endLocation.Name == next)
@@ -325,7 +324,6 @@ namespace WelbeVel.Missions
                 endGroup.Add(endLocation);
             }
 
-            // If no name matched, locations[1] stays null.
             if (end != null && endGroup != null)
             {
                 LocationData endLOcation = generator.GenerateEndLocation(endGroup, end, rules.Distance(WelbeVel.Missions.Api.MissionDifficulty.Easy), false);

@@ -152,6 +152,7 @@ namespace WelbeVel.Missions.UI {
             BackButton.onClick.AddListener(BackButtonPressed);
             HomeButton.onClick.AddListener(HomeButtonPressed);
             TruckButton.onClick.AddListener(TruckButtonPressed);
+            AchievementsButton.onClick.AddListener(AchievementsButtonPressed);
             ShopButton.onClick.AddListener(ShopButtonPressed);
             SettingsButton.onClick.AddListener(SettingsButtonPressed);
             GoldShopButton.onClick.AddListener(GoldShopButtonPressed);
@@ -195,8 +196,7 @@ namespace WelbeVel.Missions.UI {
                 }
             }
 
-            // Sorts completed cards to the bottom and shows campaign 0's progress, even if another
-            // tab was selected before.
+            // Sorts completed cards to the bottom and shows the selected campaign's progress.
             SetFinishedCards();
 
             if (GameData.instance.IsMissionActive) {
@@ -212,6 +212,7 @@ namespace WelbeVel.Missions.UI {
             BackButton.onClick.RemoveListener(BackButtonPressed);
             HomeButton.onClick.RemoveListener(HomeButtonPressed);
             TruckButton.onClick.RemoveListener(TruckButtonPressed);
+            AchievementsButton.onClick.RemoveListener(AchievementsButtonPressed);
             ShopButton.onClick.RemoveListener(ShopButtonPressed);
             SettingsButton.onClick.RemoveListener(SettingsButtonPressed);
             GoldShopButton.onClick.RemoveListener(GoldShopButtonPressed);
@@ -384,7 +385,8 @@ namespace WelbeVel.Missions.UI {
                     }
                 }
             }
-            UpdateProgress(0);
+            // The selected tab's campaign, or campaign 0 while no tab is on.
+            UpdateProgress(Math.Max(0, campaigns.FindIndex(c => c.activeButton.isOn)));
         }
 
         private void ToggleCardGroup(int ID, bool state) {

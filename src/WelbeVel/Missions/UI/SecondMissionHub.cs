@@ -64,11 +64,7 @@ namespace WelbeVel.Missions.UI {
 
         private string _name;
         private int _number;
-        /// <summary>
-        /// Never initialized in the shown code, so AddMission throws a NullReferenceException until
-        /// a list is assigned.
-        /// </summary>
-        private List<MissionCard> missions;
+        private List<MissionCard> missions = new List<MissionCard>();
 
         public event Action<MissionCard> OnClicked;
 
