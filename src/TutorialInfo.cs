@@ -21,6 +21,7 @@ public class TutorialInfo : MonoBehaviour {
     [UnityEngine.SerializeField]
     private string _description;
 
+    [UnityEngine.SerializeField]
     private bool _isSetup;
     private int _id;
 

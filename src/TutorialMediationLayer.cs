@@ -128,7 +128,8 @@ public class TutorialMediationLayer : MonoBehaviour
 
     void OnCurrentMission(MissionData missionData)
 	{
-        InterfaceManager.instance.hudButtons.isTutorial = false;
+        // A tutorial mission keeps the HUD in tutorial mode; UpdateJournal ends it after the last one.
+        InterfaceManager.instance.hudButtons.isTutorial = true;
 		MissionMediationLayer.LoadMission(missionData, true);
 	}
 

@@ -143,6 +143,7 @@ public class TutorialTests
     Next("First dialog");
     EngineHost.Wait(1f);
     Assert.NotNull(Object.FindObjectOfType<TutorialMediationLayer>());
+    Assert.True(InterfaceManager.instance.hudButtons.isTutorial);   // the HUD is in tutorial mode through the missions
     Assert.Equal(new Vector3(1000, 0, 1000), GameData.instance.curPlayer.transform.position);   // tutorial mission 1's begin
     Next("Tutorial window 0");
     Next("Tutorial window 1");
@@ -160,6 +161,7 @@ public class TutorialTests
     Assert.True(Shown("Tutorial window 6"));
     Next("Tutorial window 6");
     Assert.True(Shown("Tutorial window 7"));        // and mission 2 is loaded
+    Assert.True(InterfaceManager.instance.hudButtons.isTutorial);
     Mission(4300, 2500);
     Assert.Equal(cash + 350, Account.instance.SoftCurrency);
     Assert.Equal(1, PlayerPrefs.GetInt("overidead"));

@@ -57,7 +57,7 @@ namespace Tutorial
                 TutorialInfo info = _infos[i];
                 if (info != null)
                 {
-                    info.SetID(0);
+                    info.SetID(i);
                     info.Hide();
 
                     if(i == 0)
