@@ -14,6 +14,7 @@ public class BaseAnimation : MonoBehaviour
 	private float _animatationTime;
 	private float _animateUpdateTime;
 	private float _progress;
+	private Coroutine _animateRoutine;
 
 	public bool IsAnimating { get { return _isAnimating; } }
 	public bool Loop { get { return _loop; } }
@@ -91,12 +92,13 @@ public class BaseAnimation : MonoBehaviour
 	{
 		_animatationTime = animationTime;
 		_animateUpdateTime = customUpdateTime;
-        StartCoroutine(Animate());
+        _animateRoutine = StartCoroutine(Animate());
 	}
 
 	public virtual void StopAnimation()
 	{
-        StopCoroutine(Animate());
+        if (_animateRoutine != null)
+            StopCoroutine(_animateRoutine);
 	}
 
     /// <summary>

@@ -160,9 +160,9 @@ public class InterfaceManager : MonoBehaviour {
             }
             var Acceleration = Mathf.Round(dir.x * 2 * 100) / 100;
 
-            // The blend factor grows with Time.time and reaches 1 after about 1143 seconds (8 /
-            // 0.007), after which the tilt is applied directly.
-            steering = Mathf.Lerp(oldSteering, Acceleration, Time.time / 8 * steeringMultiplier);
+            // Each frame the steering moves steeringMultiplier per second of the way to the tilt,
+            // e.g. 8 * 0.033 = 0.27 of it at 30 frames a second, so it follows within a fraction of a second.
+            steering = Mathf.Lerp(oldSteering, Acceleration, Time.deltaTime * steeringMultiplier);
             oldSteering = steering;
             GameData.instance.UpdateSteerInput(steering);
         }
@@ -171,7 +171,7 @@ public class InterfaceManager : MonoBehaviour {
     private float steering;
     private float oldSteering;
 
-    float steeringMultiplier = 0.007f;
+    float steeringMultiplier = 8f;
     public HudButtons hudButtons;
     public Ignition ignition;
 
@@ -392,8 +392,8 @@ public class InterfaceManager : MonoBehaviour {
     public void UpdateBrake(float input)
     {    
         GameData.instance.UpdateBrake(input);
-        // Any brake input above 0 starts the beeper, in any gear.
-        if (!GameData.instance.curPlayer.ReverseBeeping.isPlaying && input > 0)
+        // Brake input above 0 starts the beeper in reverse only, as CheckBeeping and GearChanged do.
+        if (!GameData.instance.curPlayer.ReverseBeeping.isPlaying && input > 0 && GameData.instance.Gear == 0)
         {
             GameData.instance.curPlayer.ReverseBeeping.Play();
         }

@@ -135,8 +135,26 @@ public class SessionTests
 
     Account.instance.myControlType = Account.ControlType.Tilt;
     UnityEngine.InputHost.Acceleration = new Vector3(0.25f, 0, 0);
+    EngineHost.Wait(0.5f); // eased in, and as fast early in the session as later
+    Assert.InRange(GameData.instance.SteerInput, 0.45f, 0.5f);
+  }
+
+  [Fact]
+  public void AStoppedHudAnimationStaysStopped()
+  {
+    Drive();
+    var animation = new GameObject("Throttle hint").AddComponent<BaseAnimation>();
+    animation.OnStarted = new UnityEngine.Events.UnityEvent(); // as the inspector has them
+    animation.OnCompleted = new UnityEngine.Events.UnityEvent();
+    animation.OnRestart = new UnityEngine.Events.UnityEvent();
+    int completed = 0;
+    animation.OnCompleted.AddListener(() => completed++);
+    animation.StartAnimation(1f);
+    EngineHost.Wait(0.5f);
+    animation.StopAnimation();
     EngineHost.Wait(1f);
-    Assert.InRange(GameData.instance.SteerInput, 0.001f, 0.5f);
+    Assert.Equal(0, completed);
+    Assert.InRange(animation.Progress, 0.4f, 0.6f);
   }
 
   [Fact]
