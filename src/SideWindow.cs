@@ -25,10 +25,10 @@ public class SideWindow : MonoBehaviour {
             // deltaPosition is the move since last frame, so this adds the horizontal finger
             // movement to current.
             current -= past - myTouch.position.x;
-            Mathf.Clamp(current,min,max);
+            current = Mathf.Clamp(current, min, max);
             myParent.anchoredPosition=new Vector2(Mathf.Clamp(current, min, max),0) ;
         }
-        Mathf.Clamp(current, min, max);
+        current = Mathf.Clamp(current, min, max);
     }
     public void startDrag()
     {
@@ -45,6 +45,10 @@ public class SideWindow : MonoBehaviour {
         float fin = end - start;
         fin *= 99999;
         myParent.anchoredPosition= new Vector2(Mathf.Clamp(fin, min, max), 0);
+
+        // The snapped state is the window's state, so a tap afterwards runs the other routine.
+        isOpened = myParent.anchoredPosition.x >= max;
+        hint.eulerAngles = new Vector3(0, 0, isOpened ? 0 : 180);
     }
 
     public void AutoOpen()

@@ -58,6 +58,18 @@ public class EmpireTests
     Assert.False(side.isOpened);
     Assert.Equal(-300f, side.myParent.anchoredPosition.x);
     Assert.Equal(180f, side.hint.eulerAngles.z, 1);
+
+    // Dragged open, a tap shuts it.
+    side.startDrag();
+    UnityEngine.InputHost.SetTouches(new Touch { position = new Vector2(500, 0), deltaPosition = new Vector2(400, 0) });
+    side.Dragging();
+    UnityEngine.InputHost.SetTouches();
+    side.endDrag();
+    Assert.True(side.isOpened);
+    Assert.Equal(0f, side.hint.eulerAngles.z, 1);
+    Play.Click("SidePanel/Tab");
+    EngineHost.Wait(1f);
+    Assert.Equal(-300f, side.myParent.anchoredPosition.x);
   }
 
   [Fact]
