@@ -84,8 +84,8 @@ public class AudioSettings : ScriptableObject
     {
         _musicOn = MusicMixer.FindSnapshot(SNAPSHOT_ON_NAME);
         _musicOff = MusicMixer.FindSnapshot(SNAPSHOT_OFF_NAME);
-        _soundOn = MusicMixer.FindSnapshot(SNAPSHOT_ON_NAME);
-        _soundOff = MusicMixer.FindSnapshot(SNAPSHOT_OFF_NAME);
+        _soundOn = SoundMixer.FindSnapshot(SNAPSHOT_ON_NAME);
+        _soundOff = SoundMixer.FindSnapshot(SNAPSHOT_OFF_NAME);
     }
     
     private float ClampVolume(float volume)
