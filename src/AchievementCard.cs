@@ -55,6 +55,7 @@ public class AchievementCard : MonoBehaviour {
         // A fully completed and claimed achievement shows only its title and icon.
         if (myAchievement.Completed && !myAchievement.UnclaimedReward)
         {
+            Title.text = myAchievement.Titles[myAchievement.curStage - 1];
             Reward.gameObject.SetActive(false);
             Goal.gameObject.SetActive(false);
             GoalSlider.gameObject.SetActive(false);

@@ -103,8 +103,9 @@ public class AchievementManager : MonoBehaviour
             score /= 60;
         }
         // Goals needs an entry for every stage up to curStage. Completed stops the index from
-        // going past the end.
-        if (ach.Goals[ach.curStage] <= score)
+        // going past the end. While a stage's reward is unclaimed no further stage is reached;
+        // AchievementCard.Claim checks again once it is paid.
+        if (!ach.UnclaimedReward && ach.Goals[ach.curStage] <= score)
         {
             ach.UnclaimedReward = true;
             ach.UnclaimedStage = ach.curStage;

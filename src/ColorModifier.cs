@@ -6,9 +6,12 @@ public class ColorModifier : MonoBehaviour
     public string ColorProperty = "_Color";
     public string AmbientProperty = "_AmbientColor";
     
+	/// <summary>
+	/// c indexes Database.CarMetalMaterials, as a truck's paint does, and its colour is applied.
+	/// </summary>
 	public void SetColor(int c)
 	{
-		SetColor(c);
+		SetColor(Database.instance.CarMetalMaterials[c].color);
 	}
     
     /// <summary>

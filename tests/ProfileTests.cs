@@ -299,6 +299,37 @@ public class ProfileTests
   }
 
   [Fact]
+  public void AStagePassedWhileOneIsUnclaimedWaitsForItsClaimAndADoneCardShowsItsLastTitle()
+  {
+    Play.Start(dir => { PlayerPrefs.SetInt("TunerCompleted", 1); PlayerPrefs.SetInt("TunercurStage", 1); });
+    AchievementManager.instance.IncrementAchievement(AchievementManager.AchievementType.BuyTruck, 1);
+    AchievementManager.instance.IncrementAchievement(AchievementManager.AchievementType.BuyTruck, 2);
+    Play.Click("Realistic");
+    EngineHost.Wait(1f);
+    Play.Click("AchievementsTab");
+    Assert.Equal("Collector I", Play.Text("Card0/Title"));
+    Assert.Equal("Tuner I", Play.Text("Card1/Title"));
+    Play.Click("Card0/Claim");
+    Assert.Equal(1000, Account.instance.SoftCurrency);
+    Assert.Equal("Collector II", Play.Text("Card0/Title"));
+    Play.Click("Card0/Claim");
+    Assert.Equal(6000, Account.instance.SoftCurrency);
+  }
+
+  [Fact]
+  public void AColorModifierTintsWithThePaintOfItsIndex()
+  {
+    Play.Start();
+    var renderer = new GameObject("Preview").AddComponent<MeshRenderer>();
+    renderer.sharedMaterial = new Material(Shader.Find("Standard"));
+    var modifier = renderer.gameObject.AddComponent<ColorModifier>();
+    modifier.Objects = new Renderer[] { renderer };
+    modifier.SetColor(1);
+    Assert.Equal(Database.instance.CarMetalMaterials[1].color, renderer.material.GetColor("_Color"));
+    Assert.Equal(new Color(0.5f, 0.5f, 0.5f, 1), renderer.material.GetColor("_AmbientColor"));
+  }
+
+  [Fact]
   public void AnAchievementReachedInTheGameShowsItsPopupBackInTheMenu()
   {
     Play.Start();
