@@ -81,10 +81,11 @@ public class vg_interstitialingame : MonoBehaviour
 		
 		
 		instcanvas.SetActive(false);
-		// The ad loads when the flag is 1 or the stored next-show time has passed; otherwise the
-		// flag is set, so the next Start loads regardless.
+		// The ad loads when the flag is 1 or the stored next-show time has passed, and the flag is
+		// cleared; otherwise the flag is set, so only the next Start loads regardless.
 		if(PlayerPrefs.GetInt("vginstsecondtimepromo") == 1  || unixTimestamp > PlayerPrefs.GetInt("vginstshowtimeoutpromo"))
 		{
+			PlayerPrefs.SetInt("vginstsecondtimepromo",0);
 			StartCoroutine(loadbanner(0));
 		}else{
 			PlayerPrefs.SetInt("vginstsecondtimepromo",1);

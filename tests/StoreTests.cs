@@ -242,6 +242,10 @@ public class StoreTests
       Assert.Single(server.Loads);
       Play.Relaunch();
       Until(() => server.Loads.Count == 2);
+      Until(() => server.Impressions.Count == 2);
+      Play.Relaunch(); // a new timeout: the next start waits again
+      Thread.Sleep(200); EngineHost.Step(5);
+      Assert.Equal(2, server.Loads.Count);
     }
     finally { WWW.Hosts.Remove(HouseAdServer.Host); }
   }
@@ -286,6 +290,20 @@ public class StoreTests
     Assert.True(Singleton<RatemeHandler>.Instance == null);
     for (int i = 0; i < 3; i++) Play.Load("Menu");
     Assert.False(Shown("RatePopup(Clone)"));
+  }
+
+  [Fact]
+  public void ThePromptsGameTimeClockKeepsEverySessionsTime()
+  {
+    Start();
+    EngineHost.Wait(10f);
+    Play.Run("quit");
+    var first = PlayerPrefs.GetFloat("timeroffset");
+    Assert.InRange(first, 10f, 12f);
+    Play.Relaunch();
+    EngineHost.Wait(5f);
+    Play.Run("quit");
+    Assert.InRange(PlayerPrefs.GetFloat("timeroffset"), first + 5f, first + 7f);
   }
 
   [Fact]

@@ -179,11 +179,12 @@ namespace WelbeVel.Rateme {
         float offset = 0;
 
         /// <summary>
-        /// Saves this session's time so the next launch can carry on the game-time clock.
+        /// Saves the clock (earlier sessions' offset plus this session's time) so the next launch
+        /// can carry on the game-time clock.
         /// </summary>
         void OnApplicationQuit() {
             if (UseGameTime) {
-                PlayerPrefs.SetFloat("timeroffset", Time.time);
+                PlayerPrefs.SetFloat("timeroffset", Time.time + offset);
             }
         }
     }
