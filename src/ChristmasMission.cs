@@ -47,10 +47,11 @@ public class ChristmasMission : MonoBehaviour {
             else
             {
                 // Time is seconds since midnight; for example, 13:05:10 is 47110, and the cooldown
-                // would end at 133510, which is not reached on the same day.
+                // would end at 133510, which is not reached on the same day. The timer counts down
+                // to midnight, where the day change above ends it.
                 int oneDay = 60 * 60 * 24;
                 int timeNow = System.DateTime.Now.Hour * 3600 + System.DateTime.Now.Minute * 60 + System.DateTime.Now.Second;
-                int timeLeft = (cooldownStartTime + oneDay)-timeNow;
+                int timeLeft = oneDay - timeNow;
 
                 if (cooldownStartTime + oneDay <= timeNow)
                 {

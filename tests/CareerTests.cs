@@ -312,7 +312,8 @@ public class CareerTests
     OpenCareer();
     Assert.True(Shown("ChristmasCard/Locked"));
     EngineHost.Step(2);
-    Assert.Matches(@"New mission in: \n 2[34]:\d\d:\d\d", Play.Text("ChristmasCard/Timer"));
+    var toMidnight = 24 * 3600 - (int)System.DateTime.Now.TimeOfDay.TotalSeconds; // where the day change ends it
+    Assert.Matches(@"New mission in: \n " + toMidnight / 3600 + @":\d\d:\d\d", Play.Text("ChristmasCard/Timer"));
     Tap("ChristmasCard");
     EngineHost.Wait(1f);
     Assert.True(GameManager.instance == null);
