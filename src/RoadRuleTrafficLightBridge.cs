@@ -14,6 +14,7 @@ public class RoadRuleTrafficLightBridge : MonoBehaviour
 
     private RoadRuleMediator _mediator;
     private IDetector _detector;
+    private ITrafficLight _trafficLight;
     private bool _isEnabled;
     // Use this for initialization
     void Awake()
@@ -26,9 +27,14 @@ public class RoadRuleTrafficLightBridge : MonoBehaviour
         var traffic = other.gameObject.GetComponent<ITrafficLight>();
         var detect = other.gameObject.GetComponent<IDetector>();
 
-        // Each detector entered subscribes again; the handler is removed only on a Player exit.
+        // Only the last detector entered is listened to, so a Player exit it reports removes the
+        // handler from the detector that fired.
         if(detect != null)
         {
+            if(_detector != null)
+            {
+                _detector.OnDetection -= OnDetection;
+            }
             _detector = detect;
             _detector.OnDetection += OnDetection;
             // The detector may raise this player's Enter before this subscription in the same step.
@@ -38,6 +44,7 @@ public class RoadRuleTrafficLightBridge : MonoBehaviour
         if (traffic != null)
         {
             _currentState = traffic.CurrentLightState;
+            _trafficLight = traffic;
             traffic.OnTrafficLightStateChanged += OnTrafficLightStateChanged;
         }
     }
@@ -101,6 +108,18 @@ public class RoadRuleTrafficLightBridge : MonoBehaviour
         _mediator.OnResponse(result, "roadruletrafficlights");
 
 
+    }
+
+    private void OnDestroy()
+    {
+        if(_detector != null)
+        {
+            _detector.OnDetection -= OnDetection;
+        }
+        if(_trafficLight != null)
+        {
+            _trafficLight.OnTrafficLightStateChanged -= OnTrafficLightStateChanged;
+        }
     }
 
     private void OnTrafficLightStateChanged(TrafficLightState state)

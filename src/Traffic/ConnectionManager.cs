@@ -105,6 +105,8 @@ namespace Traffic
         [ContextMenu("Setup - Do this on compile time")]
         public void Setup()
         {
+            // A rerun records every pair afresh instead of adding them again.
+            _connectionInfos = new List<ConnectionInfo>();
             GetAllHelpers();
             CheckHelpers();
         }
@@ -250,7 +252,7 @@ namespace Traffic
         private bool CheckForLinkedTogether(Connection connection1, Connection connection2)
         {
             bool success = false;
-            if (connection1 == null && connection2 == null)
+            if (connection1 == null || connection2 == null)
             {
                 return success;
             }
@@ -258,8 +260,9 @@ namespace Traffic
             var node1 = connection1.Node;
             var node2 = connection2.Node;
 
-            var connectedNodes1 = connection1.ConnectedNodes;
-            var connectedNodes2 = connection2.ConnectedNodes;
+            // A connection recorded without a connected-node array has no links to compare.
+            var connectedNodes1 = connection1.ConnectedNodes ?? new TrafficSystemNode[0];
+            var connectedNodes2 = connection2.ConnectedNodes ?? new TrafficSystemNode[0];
 
             bool found1 = false;
             bool found2 = false;

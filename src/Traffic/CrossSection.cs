@@ -403,6 +403,11 @@ namespace Traffic
         [ContextMenu("Test")]
         private void Test()
         {
+            // Pieces of an earlier run are removed first, so none are left behind untracked.
+            if (_points != null)
+            {
+                ClearObjects();
+            }
             _points = new List<GameObject>();
             _laneASections = new List<RoadSection>();
             _laneBSections = new List<RoadSection>();

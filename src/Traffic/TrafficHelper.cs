@@ -216,6 +216,12 @@ namespace Traffic
       
       private RoadDirection GetListDirection(Transform[] list)
       {
+         // No points, no road: CreateRoad skips an empty list.
+         if (list.Length == 0)
+         {
+            return RoadDirection.FORWARD;
+         }
+         
          Transform first = null;
          Transform last = null;
          for (int i = 0; i < list.Length; i++)
@@ -231,7 +237,9 @@ namespace Traffic
          }
          
          Debug.Log((first.position-last.position).normalized);
-         return first.rotation.eulerAngles.y >= 0 ? RoadDirection.FORWARD : RoadDirection.BACKWARD;
+         // FORWARD when the list runs the way the first point faces, so the right lanes follow the
+         // sections' own forward.
+         return Vector3.Dot(last.position - first.position, first.forward) >= 0 ? RoadDirection.FORWARD : RoadDirection.BACKWARD;
       }
 
       private void FindAndMoveObjects()

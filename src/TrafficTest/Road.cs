@@ -165,8 +165,7 @@ namespace TrafficTest
         private void Connect()
         {
 
-            // Needs at least two sections: with one, both the beginning and end branches index
-            // outside the array.
+            // A lone section is both beginning and end and has no neighbour to link to.
             for (int i = 0; i < _roadSections.Length; i++)
             {
                 bool isBeginning = i == 0;
@@ -176,13 +175,13 @@ namespace TrafficTest
                 LaneSection leftSection = currentSection.LeftSection;
                 LaneSection rightSection = currentSection.RightSection;
 
-                if (isBeginning)
+                if (isBeginning && !isEnd)
                 {
                     LaneSection nextSectionLane = _roadSections[i + 1].RightSection;
                     SetLaneConnections(rightSection, nextSectionLane);
                 }
 
-                if(isEnd)
+                if(isEnd && !isBeginning)
                 {
                     LaneSection prevSectionLane = _roadSections[i - 1].LeftSection;
                     SetLaneConnections(leftSection, prevSectionLane);

@@ -28,7 +28,8 @@ namespace WelbeVel.AI {
         void FixedUpdate() {
 
             // Rays start one unit above the pivot and only hit RayCastLayers.
-            if (Physics.Raycast(transform.position + new Vector3(0, 1), transform.forward, 16, (int)RayCastLayers)) {
+            bool isBlocked = Physics.Raycast(transform.position + new Vector3(0, 1), transform.forward, 16, (int)RayCastLayers);
+            if (isBlocked) {
                 Debug.Log("Something is in front of me!");
                 curSpeed = 0f;
             }
@@ -38,12 +39,13 @@ namespace WelbeVel.AI {
             if (Physics.Raycast(transform.position + new Vector3(0, 1), Quaternion.AngleAxis(-25, transform.up) * transform.forward, 7, (int)RayCastLayers)) {
                 Debug.Log("Something is left of me!");
             }
-            if (_canMove && curSpeed < MoveSpeed) {
+            // While blocked the zero speed stands for this tick.
+            if (!isBlocked && _canMove && curSpeed < MoveSpeed) {
                 // Elapsed time is normalised to accelerationRate, for example 0.75 s gives 0.5.
                 // moveStart is set only in Start, so this reaches 1 after 1.5 s and stays there.
                 float time = Mathf.Clamp01((Time.time - moveStart) / accelerationRate);
                 curSpeed = Mathf.Clamp(MoveSpeed * brakeCurve.Evaluate(time), 0, MoveSpeed);
-            } else if (slowDownSpeed != curSpeed) {
+            } else if (!isBlocked && slowDownSpeed != curSpeed) {
                 float time = Mathf.Clamp01((Time.time - moveStart) / accelerationRate);
                 curSpeed = Mathf.Clamp(MoveSpeed + slowDownDifference * brakeCurve.Evaluate(time), 0, MoveSpeed);
             }

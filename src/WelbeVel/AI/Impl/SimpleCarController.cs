@@ -61,7 +61,7 @@ namespace WelbeVel.AI.Impl {
             float speedFactor = Mathf.Clamp01(distToTargetPoint / SlowdownDistance);
 
             _targetDirection = targetDir;
-            _targetPoint = _targetPosition;
+            _targetPoint = targetPoint;
 
             Vector3 forward = transform.forward;
 

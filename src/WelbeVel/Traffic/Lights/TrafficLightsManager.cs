@@ -35,12 +35,15 @@ namespace WelbeVel.Traffic.Lights
         [SerializeField]
         private bool IsDebugging = false;
         /// <summary>
-        /// The static Instance is set to this component even when another one already exists.
+        /// A second manager is destroyed and the static Instance stays on the one that exists.
         /// </summary>
         void Awake()
         {
             if (_instance != null)
+            {
                 Destroy(gameObject);
+                return;
+            }
 
             _instance = this;
         }
