@@ -12,9 +12,6 @@ namespace Example
 {
   public static partial class Scenes
   {
-    static void SetPrivate(object o, string field, object value) =>
-      o.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(o, value);
-
     static RectTransform Rect(string name, Transform parent) => Make(name, parent).AddComponent<RectTransform>();
 
     // As the project's layer matrix has it, the trucks' hooks and the trailers' hitches meet only each other.
@@ -39,10 +36,10 @@ namespace Example
         beeper.clip = AudioClip.Create("Beep", 22050, 1, 44100, false);
         beeper.loop = true;
         var engine = go.AddComponent<EngineController>();
-        SetPrivate(engine, "_rigidBody", go.GetComponent<Rigidbody>());
-        SetPrivate(engine, "_soundMixerGroup", new AudioMixerGroup { audioMixer = mixer });
-        SetPrivate(engine, "_onSnapshot", new AudioMixerSnapshot { name = "On", audioMixer = mixer });
-        SetPrivate(engine, "_offSnapshot", new AudioMixerSnapshot { name = "Off", audioMixer = mixer });
+        Inspector(engine, "_rigidBody", go.GetComponent<Rigidbody>());
+        Inspector(engine, "_soundMixerGroup", new AudioMixerGroup { audioMixer = mixer });
+        Inspector(engine, "_onSnapshot", new AudioMixerSnapshot { name = "On", audioMixer = mixer });
+        Inspector(engine, "_offSnapshot", new AudioMixerSnapshot { name = "Off", audioMixer = mixer });
         go.AddComponent<Damage>();
         go.AddComponent<DrivetrainLink>();
         // At the back: the hook, and a parking helper that the zones count with the body.
