@@ -77,9 +77,6 @@ namespace WelbeVel.Missions.Impl
 		public MissionGenerator(MissionsDatabase database, LocationDatabase locationDatabase, GenerationRules generationRules)
 		: this(database, locationDatabase, generationRules, 999)
 		{
-			this._database = database;
-			this._locationDatabase = locationDatabase;
-			this._generationRules = generationRules;
 		}
 
 		/// <summary>
