@@ -101,7 +101,7 @@ public class MissionCompleteWindow : MonoBehaviour {
 
     public void startVideo()
     {
-        VideoAdHandler.instance.ShowAdvertisement(new System.Action(VideoReward));
+        VideoAdHandler.instance.ShowAdvertisement(VideoReward);
     }
 
     public void VideoReward()
@@ -117,8 +117,7 @@ public class MissionCompleteWindow : MonoBehaviour {
 
         baseEarnings.text = "" + moneyEarned;
 
-        int totalMoney = moneyEarned + Account.instance.SoftCurrency;
-        totalEarnings.text = "" + (int)moneyEarned;
+        totalEarnings.text = "" + moneyEarned;
         currentMoney.text = "" + Account.instance.SoftCurrency;
         // Stores the doubled total, so another reward in the same window would grant 1600.
         totalMoneyEarned = moneyEarned;
@@ -156,7 +155,6 @@ public class MissionCompleteWindow : MonoBehaviour {
         moneyDifficulty.text = "" + moneyDifficultyValue;
         totalEarnings.text = "" + (moneyEarned + moneyDifficultyValue);
         totalMoneyEarned = moneyEarned + moneyDifficultyValue;
-        int totalMoney = totalMoneyEarned + Account.instance.SoftCurrency;
         Account.instance.GainSoftCurrency(totalMoneyEarned);
         Account.instance.Save();
         currentMoney.text = "" + Account.instance.SoftCurrency;
