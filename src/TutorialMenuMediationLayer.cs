@@ -111,7 +111,7 @@ public class TutorialMenuMediationLayer : MonoBehaviour
     {
         if(GameData.instance.IsTutorialCompleted == true)
         {
-            state = 4;
+            state = STATE_END_TUTORIAL;
         }
         switch(state)
         {
