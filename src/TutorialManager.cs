@@ -147,7 +147,7 @@ public class TutorialManager : MonoBehaviour {
     }
     public void showNextEmpireTut() {
         ResetUI();
-        OpenEmpireTurorial(EmpireTutorial[EmpiretutState]);
+        OpenEmpireTutorial(EmpireTutorial[EmpiretutState]);
     }
 
 	public int GetTutState(){ return tutState; }
@@ -295,7 +295,7 @@ public class TutorialManager : MonoBehaviour {
         showNextEmpireTut();
     }
 
-    private void OpenEmpireTurorial(GameObject tut) {
+    private void OpenEmpireTutorial(GameObject tut) {
         if (FadeManager.instance.inTransition) {
             curTutorialWindow.SetActive(false);
             FadeManager.instance.DoFade(null, tut.GetComponent<CanvasGroup>());
@@ -333,7 +333,7 @@ public class TutorialManager : MonoBehaviour {
                     EmployeeManager.instance.AddEployeeSlots();
                 } else {
                     EmpiretutState = 5;
-                    OpenEmpireTurorial(EmpireTutorial[EmpiretutState]);
+                    OpenEmpireTutorial(EmpireTutorial[EmpiretutState]);
                 }
                 
                 break;
