@@ -193,7 +193,7 @@ namespace WelbeVel.Missions
                beginDescription = beginData[0] + " " + beginData[1];
             }
             // int.Parse throws when the last token is not a number.
-            beginLocationID = int.Parse(beginData[beginData.Length-1].ToString());
+            beginLocationID = int.Parse(beginData[beginData.Length-1]);
             
             
 
@@ -209,7 +209,7 @@ namespace WelbeVel.Missions
             {
                 endDescription = endData[0] + " " + endData[1];
             }
-            endLocationID = int.Parse(endData[endData.Length-1].ToString());
+            endLocationID = int.Parse(endData[endData.Length-1]);
 
 
             missionJournalScreen.SetMissionJournalScreen(MissionManager.CurrentMission.Name, beginDescription, endDescription, MissionManager.CurrentMission.MissionCategory, 1, false);
@@ -326,8 +326,7 @@ namespace WelbeVel.Missions
 
             if (end != null && endGroup != null)
             {
-                LocationData endLOcation = generator.GenerateEndLocation(endGroup, end, rules.Distance(WelbeVel.Missions.Api.MissionDifficulty.Easy), false);
-                locations[1] = endLOcation;
+                locations[1] = generator.GenerateEndLocation(endGroup, end, rules.Distance(WelbeVel.Missions.Api.MissionDifficulty.Easy), false);
             }
 
             // We're at the destination, so that's the new start location: the same place as a Begin
