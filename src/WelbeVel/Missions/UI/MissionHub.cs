@@ -305,22 +305,21 @@ namespace WelbeVel.Missions.UI {
                 comComp.BasicSprite.sprite = CompIcons[i].iconBasic;
                 comComp.ActiveSprite.sprite = CompIcons[i].iconActive;
 
-                CompanyTab compTabBehavior = comComp;
                 {
-                    compTabBehavior.Toggle.isOn = false;
+                    comComp.Toggle.isOn = false;
                     // Only the first tab starts selected, and the ToggleGroup keeps a single tab
                     // on at a time.
                     if (i == 0) {                        
-                        compTabBehavior.Toggle.isOn = true;
+                        comComp.Toggle.isOn = true;
                     } else {
-                        compTabBehavior.Toggle.isOn = false;
+                        comComp.Toggle.isOn = false;
                     }
-                    compTabBehavior.Toggle.group = companyParent.GetComponent<ToggleGroup>();
+                    comComp.Toggle.group = companyParent.GetComponent<ToggleGroup>();
                     comComp.ID = i;
                     campaigns[i].activeButton = comComp.Toggle;
 
-                    compTabBehavior.OnStateChanged += ToggleCardGroup;
-                    compTabBehavior.ID = i;
+                    comComp.OnStateChanged += ToggleCardGroup;
+                    comComp.ID = i;
                 }
                 CampaignCategory data = campaigns[i].campaignCat;
                 comComp.Toggle.interactable = true;
@@ -489,7 +488,7 @@ namespace WelbeVel.Missions.UI {
             }
 
             // The last word must be an integer, otherwise int.Parse throws a FormatException.
-            beginID = int.Parse(OneID[OneID.Length - 1].ToString());
+            beginID = int.Parse(OneID[OneID.Length - 1]);
 
             locTwo = locTwo.TrimStart(' ');
             wholeLocTwo = locTwo;
@@ -501,7 +500,7 @@ namespace WelbeVel.Missions.UI {
                 locTwo = TwoID[0] + " " + TwoID[1];
             }
 
-            endID = int.Parse(TwoID[TwoID.Length - 1].ToString());
+            endID = int.Parse(TwoID[TwoID.Length - 1]);
 
             Debug.LogWarning(string.Format("@@@@@@@@---------- HUB:  {0} > {1}   id: {2} > {3}", locOne, locTwo, beginID, endID));
             locationOne = locOne; locationTwo = locTwo;
