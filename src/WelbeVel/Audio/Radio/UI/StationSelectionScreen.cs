@@ -134,11 +134,11 @@ namespace WelbeVel.Audio.Radio.UI {
             Button button = buttonObj.AddComponent<Button>();
             button.targetGraphic = image;
 
-            Image image2 = buttonObj.AddComponent<Image>();
+            Image stationImage = buttonObj.AddComponent<Image>();
             SwitchStationButton switchButton = buttonObj.AddComponent<SwitchStationButton>();
             switchButton.SetStationID(id);
 
-            return image2;
+            return stationImage;
         }
     }
 
