@@ -12,7 +12,7 @@ public class CompanyManager : Singleton<CompanyManager>
 
 	public CityCompanies[] cities;
 
-	private CityCompanies currentCompany;
+	private CityCompanies currentCity;
 
 	private CompanyInfo companyInfo;
 
@@ -58,15 +58,15 @@ public class CompanyManager : Singleton<CompanyManager>
 		Debug.Log( location + "  location i get,,,, cities length " + cities.Length );
 		// Expects "<city> <id>". With three or more tokens the city is the first two words, e.g.
 		// "New Port 4" gives "newport", and "Harbor 3" gives "harbor".
-		string[] cutTranslate = location.Split (' ');
-		string cutLoc = cutTranslate[0];
+		string[] locationWords = location.Split (' ');
+		string cutLoc = locationWords[0];
 		int id = 1;
-		if (cutTranslate.Length > 2) {
-			cutLoc = cutTranslate[0] + " " + cutTranslate[1];
+		if (locationWords.Length > 2) {
+			cutLoc = locationWords[0] + " " + locationWords[1];
 		}
 		cutLoc = cutLoc.TrimEnd (' ');
 		// The last token must be an integer, otherwise int.Parse throws a FormatException.
-		id = int.Parse(cutTranslate[cutTranslate.Length - 1].ToString());
+		id = int.Parse(locationWords[locationWords.Length - 1]);
 		cutLoc = ReplaceLowerString (cutLoc);
 		for (int i = 0; i < cities.Length; i++) {
 	
@@ -75,10 +75,10 @@ public class CompanyManager : Singleton<CompanyManager>
 
 			// City names are cut to their first two words too, so three-word names match on their
 			// first two words only.
-			string[] cutCityName = cutCity.Split (' ');
-			cutCity = cutCityName [0];
-			if (cutCityName.Length > 1) {
-				cutCity = cutCityName [0] + " " + cutCityName [1];
+			string[] cityWords = cutCity.Split (' ');
+			cutCity = cityWords [0];
+			if (cityWords.Length > 1) {
+				cutCity = cityWords [0] + " " + cityWords [1];
 			}
 			cutCity = cutCity.Trim (' ');
 			cutCity = ReplaceLowerString (cutCity);
@@ -133,8 +133,8 @@ public class CompanyManager : Singleton<CompanyManager>
 			string lowerLocation = location.ToLower ();
 			string lowerCity = iCity.cityName.ToLower ();
 			if (lowerLocation == lowerCity) {
-				currentCompany = iCity;
-				companyInfo = currentCompany.GetCompany (id);
+				currentCity = iCity;
+				companyInfo = currentCity.GetCompany (id);
 				Debug.Log ("FOUND!:  " + location + " <loc  comp>" + iCity.cityName);
 				return;
 			}
@@ -147,7 +147,7 @@ public class CompanyManager : Singleton<CompanyManager>
 	/// </summary>
 	public void ToggleDifficulty (ParkingMissionDifficulty difficulty)
 	{
-		if (currentCompany == null || companyInfo == null) {
+		if (currentCity == null || companyInfo == null) {
 			Debug.LogError ("SOMETHING IS NULL");
 			return;
 		}
