@@ -55,18 +55,18 @@ public class CompanyInfo : MonoBehaviour
 	/// Every spot is hidden first, then the first spot of the requested difficulty is returned
 	/// still inactive. Returns null when none matches.
 	/// </summary>
-	public ParkingSpot GetParkingspot (ParkingMissionDifficulty difficuly)
+	public ParkingSpot GetParkingspot (ParkingMissionDifficulty difficulty)
 	{
 		ResetParkingSpots();
 
 		for (int i = 0; i < parkingSpots.Length; i++) {
-			Debug.Log (parkingSpots [i].difficulty + " <---> " + difficuly);
-			if (parkingSpots [i].difficulty == difficuly) {
-				Debug.Log ("return this one! " + difficuly);
+			Debug.Log (parkingSpots [i].difficulty + " <---> " + difficulty);
+			if (parkingSpots [i].difficulty == difficulty) {
+				Debug.Log ("return this one! " + difficulty);
 				return parkingSpots [i];
 			}
 		}
-		Debug.LogError ("Nothing could be found for difficuly: " + difficuly);
+		Debug.LogError ("Nothing could be found for difficuly: " + difficulty);
 		return null;	
 	}
 
