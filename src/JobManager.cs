@@ -46,23 +46,23 @@ public class JobManager : MonoBehaviour {
   /// Creates a job card at the front of the job list and fills a new JobData for the given trucker.
   /// </summary>
   public JobData AddJobSlot(TruckerData newTrucker) {
-    GameObject newJob = CreateNewJob().GetComponent<JobSlot>().gameObject;
+    GameObject newJob = CreateNewJob();
 
-    JobSlot jobss = newJob.GetComponent<JobSlot>();
-		allJobs.Add(jobss);
+    JobSlot slot = newJob.GetComponent<JobSlot>();
+		allJobs.Add(slot);
     resize();
 		newJob.transform.parent = jobContainer.transform;
    newJob.transform.SetAsFirstSibling();
 
     JobData info= new JobData();
 
-    info.randomize(jobss,newTrucker);
+    info.randomize(slot,newTrucker);
     return info;
   }
 
   GameObject CreateNewJob() {
 
-    GameObject newJob = Instantiate(JobPrefab,jobContainer.position,Quaternion.identity) as GameObject;
+    GameObject newJob = Instantiate(JobPrefab,jobContainer.position,Quaternion.identity);
 
 
     newJob.transform.parent = jobContainer.transform;
@@ -113,7 +113,7 @@ public class JobManager : MonoBehaviour {
 
 		EmployeeManager.instance.toMyEmployees();
 
-    GameObject execution = Instantiate(JobEndPrefab, transform.position, Quaternion.identity) as GameObject;
+    GameObject execution = Instantiate(JobEndPrefab, transform.position, Quaternion.identity);
 
     execution.transform.SetParent(TruckerDatabase.instance.transform, false);
     jobExecutions.Add(execution.GetComponent<JobFunctions>());
@@ -154,12 +154,10 @@ public class JobManager : MonoBehaviour {
 		for(int i = 0; i < newJobList.Count ;i++){
 			GameObject newJob = CreateNewJob();
 
-      JobSlot temp = newJob.GetComponent<JobSlot>();
-			allJobs.Add(temp);
+      JobSlot slot = newJob.GetComponent<JobSlot>();
+			allJobs.Add(slot);
 
-			JobSlot jobss = newJob.GetComponent<JobSlot>();
-
-			jobss.SetValues(newJobList[i]);
+			slot.SetValues(newJobList[i]);
 
 		}
 		jobContainer.sizeDelta = new Vector2(newJobList.Count * JobPrefab.GetComponent<RectTransform>().sizeDelta.x + ExtraSpace, jobContainer.sizeDelta.y);
@@ -248,7 +246,7 @@ public class JobManager : MonoBehaviour {
 
     for(int i = 0; i< savedJobExecutions; i++){
 
-      GameObject execution = Instantiate(JobEndPrefab, transform.position, Quaternion.identity) as GameObject;
+      GameObject execution = Instantiate(JobEndPrefab, transform.position, Quaternion.identity);
       execution.transform.SetParent(TruckerDatabase.instance.transform, false);
 
       JobFunctions thisExe = execution.GetComponent<JobFunctions>();
@@ -260,13 +258,13 @@ public class JobManager : MonoBehaviour {
       thisExe.endTime = PlayerPrefs.GetInt("endTime" + i, 0);
       thisExe.truckerIndex = PlayerPrefs.GetInt("truckerID" + i, 0);
       thisExe.myJob = new JobData();
-      foreach(TruckerSlot added in EmployeeManager.instance.OwnedTruckers){
+      foreach(TruckerSlot slot in EmployeeManager.instance.OwnedTruckers){
         // Links the execution to the owned trucker whose onJob equals the saved truckerID, the job
         // id set in StartJob.
-        if(added.myData != null && added.myData.onJob == thisExe.truckerIndex){
-          thisExe.myTruckData = added.myData;
-          thisExe.mySlot = added;
-          thisExe.myJob.myTrucker = added.myData;
+        if(slot.myData != null && slot.myData.onJob == thisExe.truckerIndex){
+          thisExe.myTruckData = slot.myData;
+          thisExe.mySlot = slot;
+          thisExe.myJob.myTrucker = slot.myData;
           Debug.Log(thisExe);
           Debug.Log(thisExe.myTruckData);
           Debug.Log(thisExe.myTruckData.myTruck);
@@ -301,14 +299,14 @@ public class JobManager : MonoBehaviour {
 
 
 			// set Truck to inactive
-			foreach(TruckerSlot added in EmployeeManager.instance.OwnedTruckers){
-				Debug.Log(added.myData.onJob);
+			foreach(TruckerSlot slot in EmployeeManager.instance.OwnedTruckers){
+				Debug.Log(slot.myData.onJob);
 				Debug.Log(thisExe.myJob.onJob);
-				if( added.myData.onJob ==  thisExe.myJob.onJob){
-					thisExe.myTruckData = added.myData;
-					thisExe.mySlot = added;
-					added.AssignTruckRect.gameObject.SetActive(false);
-					added.AssignJobRect.GetComponent<UnityEngine.UI.Button>().interactable = false;
+				if( slot.myData.onJob ==  thisExe.myJob.onJob){
+					thisExe.myTruckData = slot.myData;
+					thisExe.mySlot = slot;
+					slot.AssignTruckRect.gameObject.SetActive(false);
+					slot.AssignJobRect.GetComponent<UnityEngine.UI.Button>().interactable = false;
 				}
 			}
 
