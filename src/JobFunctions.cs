@@ -126,14 +126,14 @@ public class JobFunctions : MonoBehaviour
     {
         if (myTruckData.hasPenis)
         {
-            Dictionary<string, string> extras3 = new Dictionary<string, string>();
+            Dictionary<string, string> extras = new Dictionary<string, string>();
             NativeNotification.CreateNotification(
                     123,
                     null,
                     null,
                     "A trucker has finshed his job",
                     "assign a new one to build up your empire!",
-                    extras3,
+                    extras,
                     false,
                     new Color(0f, 0f, 0f, 0f),
                     true,
@@ -142,7 +142,7 @@ public class JobFunctions : MonoBehaviour
                     (3 * 3600));
         }
         else { 
-        Dictionary<string, string> extras2 = new Dictionary<string, string>();
+        Dictionary<string, string> extras = new Dictionary<string, string>();
 
             NativeNotification.CreateNotification(
                     123,
@@ -150,7 +150,7 @@ public class JobFunctions : MonoBehaviour
                     null,
                     "A trucker has finshed her job",
                     "assign a new one to build up your empire!",
-                    extras2,
+                    extras,
                     false,
                     new Color(0f, 0f, 0f, 0f),
                     true,
@@ -270,37 +270,37 @@ public class JobFunctions : MonoBehaviour
         }
         // Elapsed time is the seconds since startDay's midnight minus startTime, so it keeps
         // growing past midnight.
-        int TimeNow = (DateTime.Now.DayOfYear - startDay) * 86400 + DateTime.Now.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second;
+        int timeNow = (DateTime.Now.DayOfYear - startDay) * 86400 + DateTime.Now.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second;
 
         int totalDistance = (int)myJob.myRoute.totalLength;
         float slope = 100 / myJob.timeAmount;
         // Example: a 3600 s job, 900 s in, gives 25%, so on a 200-length route the avatar sits 50
         // units along.
-        float timePercent = (TimeNow - startTime) * slope;
-        float mePercent = totalDistance * (timePercent / 100);
+        float timePercent = (timeNow - startTime) * slope;
+        float avatarDistance = totalDistance * (timePercent / 100);
 
-        float tempDistance = 0;
+        float walkedLength = 0;
         // Walks the roads until the running length passes the avatar's distance. Leg i runs from
         // locA or routeNode[i-1] to routeNode[i].
         for (int i = 0; i < myJob.myRoute.routeRoad.Count; i++)
         {
-            tempDistance += myJob.myRoute.routeRoad[i].Length;
-            if (mePercent < tempDistance)
+            walkedLength += myJob.myRoute.routeRoad[i].Length;
+            if (avatarDistance < walkedLength)
             {
-                // perTheNode is the percentage covered within the current road.
-                float perTheNode = (mePercent - (tempDistance - myJob.myRoute.routeRoad[i].Length)) * (100 / myJob.myRoute.routeRoad[i].Length);
-                MapNode tempNode = null;
-                MapNode tempNode2 = null;
+                // roadPercent is the percentage covered within the current road.
+                float roadPercent = (avatarDistance - (walkedLength - myJob.myRoute.routeRoad[i].Length)) * (100 / myJob.myRoute.routeRoad[i].Length);
+                MapNode fromNode = null;
+                MapNode toNode = null;
                 if (i == 0)
                 {
-                    tempNode = myJob.locA.myNode;
+                    fromNode = myJob.locA.myNode;
                 }
                 else
                 {
-                    tempNode = myJob.myRoute.routeNode[i - 1];
+                    fromNode = myJob.myRoute.routeNode[i - 1];
                 }
-                tempNode2 = myJob.myRoute.routeNode[i];
-                Vector2 point = Vector2.Lerp(tempNode.GetComponent<RectTransform>().position, tempNode2.GetComponent<RectTransform>().position, perTheNode / 100);
+                toNode = myJob.myRoute.routeNode[i];
+                Vector2 point = Vector2.Lerp(fromNode.GetComponent<RectTransform>().position, toNode.GetComponent<RectTransform>().position, roadPercent / 100);
                 myAvatar.anchoredPosition = point;
                 // The lerp uses world positions, so the world position is the one set last.
                 myAvatar.position = point;
@@ -309,12 +309,12 @@ public class JobFunctions : MonoBehaviour
         }
     }
 
-    public void HighlightProgress(bool getHigh = true)
+    public void HighlightProgress(bool highlight = true)
     {
         ShowJobProgress();
         if (myAvatar)
         {
-            if (getHigh)
+            if (highlight)
             {
                 MapManager.instance.mapInspector.SetTruckerJobInspector(myJob, myTruckData);
                 myAvatar.GetComponent<Image>().color = JobManager.instance.selectedColor;
