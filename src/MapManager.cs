@@ -67,10 +67,10 @@ public class MapManager : MonoBehaviour
 
     // This refers to the live jobExecutions list, not a copy, so it must not change while being
     // looped over.
-    List<JobFunctions> localCopy = JobManager.instance.jobExecutions;
+    List<JobFunctions> executions = JobManager.instance.jobExecutions;
 
 
-    foreach(JobFunctions job in localCopy){
+    foreach(JobFunctions job in executions){
       job.HighlightProgress(false);
     }
   }
@@ -81,11 +81,11 @@ public class MapManager : MonoBehaviour
 	/// </summary>
 	public IEnumerator ShowWorkprogress(){
 	    while(myWindow.gameObject.activeSelf){
-        List<JobFunctions> localCopy = JobManager.instance.jobExecutions;
+        List<JobFunctions> executions = JobManager.instance.jobExecutions;
         if(Application.isEditor){
           Debug.Log("updating Positions");
         }
-        foreach(JobFunctions job in localCopy){
+        foreach(JobFunctions job in executions){
           job.ShowJobProgress();
         }
           yield return new WaitForSeconds(2);
