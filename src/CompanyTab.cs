@@ -36,7 +36,7 @@ public class CompanyTab : MonoBehaviour
         Toggle = gameObject.GetComponent<Toggle>();
         if (Toggle != null)
         {
-            Toggle.onValueChanged.AddListener(ToggleCardGroup);
+            Toggle.onValueChanged.AddListener(OnToggleChanged);
         }
     }
 
@@ -49,11 +49,11 @@ public class CompanyTab : MonoBehaviour
     {
         if (Toggle != null)
         {
-            Toggle.onValueChanged.RemoveListener(ToggleCardGroup);
+            Toggle.onValueChanged.RemoveListener(OnToggleChanged);
         }
     }
 
-    void ToggleCardGroup(bool state)
+    void OnToggleChanged(bool state)
     {
         StateChanged(state);
     }
