@@ -32,7 +32,7 @@ public class Location : MonoBehaviour
         if (mission != null && mission.cargoLocation == this && mission.curTrailer == null && TrailerSpawn != null)
         {
             int index = Mathf.Clamp(mission.CargoClass, 0, Database.instance.AllTrailers.Count - 1);
-            mission.curTrailer = Instantiate(Database.instance.AllTrailers[index], TrailerSpawn.position, TrailerSpawn.rotation) as GameObject;
+            mission.curTrailer = Instantiate(Database.instance.AllTrailers[index], TrailerSpawn.position, TrailerSpawn.rotation);
         }
     }
 
