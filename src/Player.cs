@@ -196,19 +196,19 @@ public class Player : MonoBehaviour {
         // Each range is split into five steps, so counters 0 to 5 run from Start to End. For
         // example, start 300 and end 500 gives a step of 40, and counter 2 gives 380. Counters
         // above 5 go past End.
-        float iSpace = (myStats.MaxPowerEnd - myStats.MaxPowerStart) / 5f;
-        float tSpace = (myStats.MaxTorqueEnd - myStats.MaxTorqueStart) / 5f;
-        float trespace = (myStats.TiresEnd - myStats.TiresStart) / 5f;
-        float eispace = (myStats.EngineInertiaEnd - myStats.EngineInertiaStart) / 5f;
+        float powerStep = (myStats.MaxPowerEnd - myStats.MaxPowerStart) / 5f;
+        float torqueStep = (myStats.MaxTorqueEnd - myStats.MaxTorqueStart) / 5f;
+        float tiresStep = (myStats.TiresEnd - myStats.TiresStart) / 5f;
+        float inertiaStep = (myStats.EngineInertiaEnd - myStats.EngineInertiaStart) / 5f;
 
-        myDriveTrain.maxPower = myStats.MaxPowerStart + (iSpace * myStats.EngineUpgradeCounter);
-        myDriveTrain.maxTorque = myStats.MaxTorqueStart + (tSpace * myStats.EngineUpgradeCounter);
+        myDriveTrain.maxPower = myStats.MaxPowerStart + (powerStep * myStats.EngineUpgradeCounter);
+        myDriveTrain.maxTorque = myStats.MaxTorqueStart + (torqueStep * myStats.EngineUpgradeCounter);
 
         //Brakes
-        myAxles.frontAxle.brakeFrictionTorque = myStats.TiresStart + (trespace * myStats.TiresUpgradeCounter);
-        myAxles.rearAxle.brakeFrictionTorque = myStats.TiresStart + (trespace * myStats.TiresUpgradeCounter);
-        foreach (var item1 in myAxles.otherAxles) {
-            item1.brakeFrictionTorque = myStats.TiresStart + (trespace * myStats.TiresUpgradeCounter);
+        myAxles.frontAxle.brakeFrictionTorque = myStats.TiresStart + (tiresStep * myStats.TiresUpgradeCounter);
+        myAxles.rearAxle.brakeFrictionTorque = myStats.TiresStart + (tiresStep * myStats.TiresUpgradeCounter);
+        foreach (var axle in myAxles.otherAxles) {
+            axle.brakeFrictionTorque = myStats.TiresStart + (tiresStep * myStats.TiresUpgradeCounter);
         }
 
         // MaxFuel is taken from the tanks only in FreeRide and Arcade.
