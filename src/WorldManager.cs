@@ -206,18 +206,18 @@ public class WorldManager : MonoBehaviour {
             // Only when the block pivot lies behind the player does it look for the nearest
             // connected block that is ahead and within 200 units.
             if (GameData.instance.curBlock && Vector3.Dot(GameData.instance.curPlayer.transform.forward, GameData.instance.curBlock.Pivot.transform.position - GameData.instance.curPlayer.transform.position) < -0.25f) {
-                float savedDot = 0;
+                float savedLength = 0;
                 RoadBlock newBlock = null;
                 foreach (RoadBlock block in GameData.instance.curBlock.RoadBlockConnections) {
                     if (Vector3.Dot(GameData.instance.curPlayer.transform.forward,
                         block.Pivot.transform.position - GameData.instance.curPlayer.transform.position) < 0) {
                         continue;
                     }
-                    float newDot = (block.Pivot.transform.position - GameData.instance.curPlayer.transform.position).sqrMagnitude;
-                    if (newDot > 200 * 200) { continue; }
-                    if (!newBlock || newDot < savedDot) {
+                    float newLength = (block.Pivot.transform.position - GameData.instance.curPlayer.transform.position).sqrMagnitude;
+                    if (newLength > 200 * 200) { continue; }
+                    if (!newBlock || newLength < savedLength) {
                         newBlock = block;
-                        savedDot = newDot;
+                        savedLength = newLength;
                     }
                 }
                 if (newBlock) {
@@ -274,12 +274,12 @@ public class WorldManager : MonoBehaviour {
         }
         curActiveRoadblocks = new List<RoadBlock>(AllRoadBlocks);
         // set the blocks based on the time
-        bool isDay = ((GameData.instance.Hour > 5 && GameData.instance.Hour < 19) ? true : false);
+        bool isDay = GameData.instance.Hour > 5 && GameData.instance.Hour < 19;
         foreach (RoadBlock block in AllRoadBlocks) {
             block.gameObject.SetActive(true);
             block.ResetDestructibles();
             // Gas stations appear only in the Realistic game state.
-            bool isRealistic = (GameData.instance.gameState == GameData.GameState.Realistic) ? true : false;
+            bool isRealistic = GameData.instance.gameState == GameData.GameState.Realistic;
             if (block.myGasStations.Count > 0) {
                 foreach (GasStation station in block.myGasStations) {
                     station.gameObject.SetActive(isRealistic);
