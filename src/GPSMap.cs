@@ -59,7 +59,7 @@ public class GPSMap : MonoBehaviour {
                 blocks.Add(b);
 
         foreach (RoadBlock block in blocks) {
-            GameObject go = Instantiate(Tile.gameObject, Container) as GameObject;
+            GameObject go = Instantiate(Tile.gameObject, Container);
             Image icon = go.GetComponent<Image>();
             Vector3 offset = block.Pivot.position - shownBlock.Pivot.position;
             icon.rectTransform.localPosition = new Vector3(offset.x, offset.z, 0) / 200 * tileSize;

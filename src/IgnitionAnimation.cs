@@ -13,8 +13,8 @@ public class IgnitionAnimation : MonoBehaviour {
     public Image startImage;
     public Image stopImage;
 
-    Quaternion startRotStart;
-    Quaternion startRotEnd;
+    Quaternion startRestRotation;
+    Quaternion stopRestRotation;
 
     bool stopStartAnim = false;
     bool stopStopAnim = false;
@@ -28,8 +28,8 @@ public class IgnitionAnimation : MonoBehaviour {
         stopAnimImage.SetActive(false);
         // Both rotations are captured before any tween runs, so each loop restarts from the rest
         // pose.
-        startRotStart = startAnimImage.GetComponent<RectTransform>().localRotation;
-        startRotEnd = stopAnimImage.GetComponent<RectTransform>().localRotation;
+        startRestRotation = startAnimImage.GetComponent<RectTransform>().localRotation;
+        stopRestRotation = stopAnimImage.GetComponent<RectTransform>().localRotation;
     }
 
     /// <summary>
@@ -47,7 +47,7 @@ public class IgnitionAnimation : MonoBehaviour {
     {
         // The rotation is reset before the stop check, so a stopped animation is still left at
         // rest.
-        startAnimImage.GetComponent<RectTransform>().localRotation = startRotStart;
+        startAnimImage.GetComponent<RectTransform>().localRotation = startRestRotation;
         Debug.LogWarning("Doing stop anim " + stopStartAnim);
         if (stopStartAnim)
             return;
@@ -71,7 +71,7 @@ public class IgnitionAnimation : MonoBehaviour {
     [ContextMenu("Start second")]
     public void ShowStopAnim()
     {
-        stopAnimImage.GetComponent<RectTransform>().localRotation = startRotEnd;
+        stopAnimImage.GetComponent<RectTransform>().localRotation = stopRestRotation;
         Debug.LogWarning("Doing stop anim " + stopStopAnim);
         if (stopStopAnim)
             return;
@@ -98,11 +98,10 @@ public class IgnitionAnimation : MonoBehaviour {
         // The flags are set before killing the tweens so any pending loop restart returns early.
         stopStopAnim = true;
         stopStartAnim = true;
-        int result = 0;
-        result = result + DOTween.Kill(startAnimImage.transform);
-        result = result + DOTween.Kill(stopAnimImage.transform);
-        result = result + DOTween.Kill(startImage);
-        result = result + DOTween.Kill(stopImage);
-        result = result + DOTween.Kill(this);
+        DOTween.Kill(startAnimImage.transform);
+        DOTween.Kill(stopAnimImage.transform);
+        DOTween.Kill(startImage);
+        DOTween.Kill(stopImage);
+        DOTween.Kill(this);
     }
 }

@@ -22,9 +22,7 @@ public class IngameOrbit : MonoBehaviour, IDragHandler, IEndDragHandler {
         dragging = true;
         if (target.MayOrbit)
         {
-            Vector2 oldValue = data.delta;
-
-            target.yawAngle += oldValue.x * power;
+            target.yawAngle += data.delta.x * power;
 
             // Keeps the yaw inside 0..360; an exact 0 becomes 360.
             if (target.yawAngle >= 360)

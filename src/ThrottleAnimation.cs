@@ -53,7 +53,7 @@ public class ThrottleAnimation : BaseAnimation
 		{
             // Maps progress 0..1 to 0..100; for example, 0.42 shows as "042 knots" through the
             // zero-padded format.
-            _speed = (( progress / 1) * 100);
+            _speed = progress * 100;
 			_speedLabel.text = _speed.ToString("000 knots");
 		} 
 	}

@@ -6,7 +6,7 @@ public class TouchCameraOrbit : MonoBehaviour {
 	public int MaxSMoveSpeed = 4;
 	private Vector3 delta = Vector3.zero;
 	private Vector3 lastPos = Vector3.zero;
-	private float h, v, newHorizontal;
+	private float h, v, screenHorizontalSpeed;
 	private float lastHorizontal = -1;
 
 
@@ -15,7 +15,7 @@ public class TouchCameraOrbit : MonoBehaviour {
 		// Screens wider than 1200 pixels spin faster, narrower ones slower.
 		float multiplier = 1200f / Screen.width;
 		// Horizontal spin speed is kept between 0.25 and 1 whatever the screen width.
-		newHorizontal = Mathf.Clamp(horizontalSpeed / multiplier, 0.25f, 1f);
+		screenHorizontalSpeed = Mathf.Clamp(horizontalSpeed / multiplier, 0.25f, 1f);
 	}
 
 	void Update() {
@@ -28,7 +28,7 @@ public class TouchCameraOrbit : MonoBehaviour {
 
 		h *= slowDown;
 		
-		transform.Rotate(0, h * 1, 0, Space.World);
+		transform.Rotate(0, h, 0, Space.World);
 
 		//Touch Inputs
 		if (Input.touchCount == 1) {
@@ -51,7 +51,7 @@ public class TouchCameraOrbit : MonoBehaviour {
 				if (delta.x < -MaxSMoveSpeed)
 					delta.x = -MaxSMoveSpeed;
 				//Get the horizontal and vertical change and rotate the trasnform (the camera) around it's local axis
-				h += newHorizontal * (Time.deltaTime * 100 * Mathf.Sign(delta.x));
+				h += screenHorizontalSpeed * (Time.deltaTime * 100 * Mathf.Sign(delta.x));
 				v = (verticalSpeed) * delta.y;
 
 				

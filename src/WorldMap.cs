@@ -26,8 +26,6 @@ public class WorldMap : MonoBehaviour {
 
         // Mission mode shows the pickup and destination markers and hides the generic location
         // icons; otherwise only the location icons appear.
-        RoadBlock curBlock = GameData.instance.curBlock;
-
         FadeManager.instance.DoFade(null, GetComponent<CanvasGroup>(), null);
 
         if (GameData.instance.curMission.startLocation != null)
@@ -74,8 +72,6 @@ public class WorldMap : MonoBehaviour {
         // Map rotation runs opposite to world yaw, so the arrow turns the same way on screen as
         // the truck does.
         Player.localEulerAngles = new Vector3(0, 0, -GameData.instance.curPlayer.transform.eulerAngles.y);
-
-        RoadBlock curBlock = GameData.instance.curBlock;
     }
 
     public void CloseWorldMap()

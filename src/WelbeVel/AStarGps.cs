@@ -212,14 +212,13 @@ namespace WelbeVel {
             // Shows at most PathSections points. For example, a 25-point path with PathSections 10
             // gives 10 positions.
             var count = Mathf.Min(_path.vectorPath.Count, PathSections);
-            var path1 = new Vector3[count];
-            var list = _path.vectorPath;
+            var positions = new Vector3[count];
 
             for (var i = 0; i < count; i++) {
-                path1[i] = list[i];
+                positions[i] = _path.vectorPath[i];
             }
 
-            UpdatePositions(path1);
+            UpdatePositions(positions);
         }
 
         void SearchPath() {

@@ -111,13 +111,8 @@ namespace WelbeVel
         {
             SetVertexCount(positions.Length);
 
-            float lastY = 0;
-
             for (int i = 0; i < positions.Length; i++)
             {
-                Vector3 pos = positions[i];
-                lastY = pos.y;
-
                 positions[i].y += _height;
             }
 
