@@ -5,16 +5,16 @@ public class DoubleTrailerHandler : MonoBehaviour
 {
     private void Start()
     {
-        List<Transform> temps = new List<Transform>();
+        List<Transform> children = new List<Transform>();
         for (int i = 0; i < transform.childCount; i++)
         {
-            temps.Add(transform.GetChild(i));
+            children.Add(transform.GetChild(i));
         }
         // Children are collected first, then unparented, because unparenting inside the first loop
         // would shrink childCount and shift indices, skipping every other child.
-        for (int i = 0; i < temps.Count; i++)
+        for (int i = 0; i < children.Count; i++)
         {
-            temps[i].parent = null;
+            children[i].parent = null;
         }
         // Only this wrapper object is destroyed; its former children survive as root objects.
         Destroy(gameObject);

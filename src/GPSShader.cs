@@ -6,7 +6,7 @@ using UnityEngine;
 public class GPSShader : MonoBehaviour {
 
     private Renderer r;
-    private Vector4 v4;
+    private Vector4 playerPosition;
 	// Use this for initialization
 	void Start () {
         r = GetComponent<Renderer>();
@@ -14,9 +14,9 @@ public class GPSShader : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        v4 = new Vector4(transform.position.x, transform.position.y, transform.position.z, 1);
+        playerPosition = new Vector4(transform.position.x, transform.position.y, transform.position.z, 1);
         // Renderer.material gives this renderer its own material instance, so the value only
         // affects this object.
-        r.material.SetVector("_PlayerWorldPosition", v4);
+        r.material.SetVector("_PlayerWorldPosition", playerPosition);
     }
 }

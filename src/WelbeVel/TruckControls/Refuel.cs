@@ -41,10 +41,10 @@ namespace WelbeVel.TruckControls
 			// GallonPrice draws a fresh value between 4 and 5 on every call, so this shown price
 			// is a single draw.
 			GallonPriceText.text = System.Math.Round (GallonPrice(),2).ToString();
-			Text ();
+			UpdateTexts ();
 		}
 
-		void Text()
+		void UpdateTexts()
 		{
 			curmoney = Account.instance.SoftCurrency;
 			Money.text = ""+curmoney;
@@ -60,10 +60,7 @@ namespace WelbeVel.TruckControls
 		
 		float GallonPrice()
 		{ 
-			float gallonprice;
-			gallonprice = Random.Range (4.0f, 5.0f);
-		   
-			return gallonprice;
+			return Random.Range (4.0f, 5.0f);
 		}
 
 		float MaxFuelinGallon()
@@ -150,21 +147,20 @@ namespace WelbeVel.TruckControls
 			{
 				Account.instance.LoseSoftCurrency ((int)softprice);
 
-				float temp;
-				temp = BoughtGallons();
+				float litres = BoughtGallons();
 				// Converts gallons to litres, e.g. 10 gallons gives 37.85.
-				temp *= 3.78541f; // Per gallons
+				litres *= 3.78541f; // Per gallons
 
 				// The bought amount is shared between both tanks.
-				FuelTank1.currentFuel += temp / 2;
-				FuelTank2.currentFuel += temp / 2;
+				FuelTank1.currentFuel += litres / 2;
+				FuelTank2.currentFuel += litres / 2;
 
 				GameData.instance.UpdateFuel(FuelTank1.currentFuel+FuelTank2.currentFuel);
 				AchievementManager.instance.IncrementAchievement(AchievementManager.AchievementType.Refuel, 1);
 
-				// Reset comes before Text so the screen shows zero request and the new balance.
+				// Reset comes before UpdateTexts so the screen shows zero request and the new balance.
 				Reset ();
-				Text ();
+				UpdateTexts ();
 			}
 		}
 
