@@ -85,9 +85,6 @@ namespace WelbeVel.Missions.Impl
 		/// <param name="database"></param>
 		public MissionGenerator(MissionsDatabase database, LocationDatabase locationDatabase, GenerationRules generationRules, int maxIDCount)
 		{
-			// This value is never used; the Random below is seeded by its own default.
-			int ticks = (int)System.DateTime.Now.Ticks;
-			
 			this._random = new System.Random();
 			this._database = database;
 			this._maxIDCount = maxIDCount;
@@ -213,9 +210,9 @@ namespace WelbeVel.Missions.Impl
 		{
 			// Must be called again after the location or name data changes, because the cached
 			// groups are copies.
-			GetBeginLocations();
-			GetEndLocations();
-			GetNameSections();
+			CacheBeginLocations();
+			CacheEndLocations();
+			CacheNameSections();
 		}		
 		
 		#region Generation
@@ -252,9 +249,9 @@ namespace WelbeVel.Missions.Impl
 			return (MissionCategory)index;
 		}
 		/// <summary>
-		/// Gets the name sections.
+		/// Caches the name sections as groups.
 		/// </summary>
-		private void GetNameSections()
+		private void CacheNameSections()
 		{
 			//Set up an randomizer
 			NameSection[] sections = this._database.NameSections;
@@ -269,8 +266,8 @@ namespace WelbeVel.Missions.Impl
 				
 				var sectionGroup = new Group<string>();
 				
-				foreach (var sectionElements in section.Elements) {
-					sectionGroup.Add(sectionElements);
+				foreach (var element in section.Elements) {
+					sectionGroup.Add(element);
 				}
 				
 				this._nameSections[i] = sectionGroup;
@@ -326,8 +323,8 @@ namespace WelbeVel.Missions.Impl
 			// space.
 			var missionSections = randomizer.Get(true);
 			
-			foreach (var sections in missionSections) {
-				builder.Append(sections);
+			foreach (var word in missionSections) {
+				builder.Append(word);
 				builder.Append(" ");
 			}
 			
@@ -357,7 +354,7 @@ namespace WelbeVel.Missions.Impl
 
 			//The _searchDepth against the max amount of Ids
 			//25% of uniqueIds
-			this._searchDepth = SEARCH_DEPTH_PERCENTAGE/ 100 * max;
+			this._searchDepth = SEARCH_DEPTH_PERCENTAGE / MAX_PERCENTAGE * max;
 			
 			//bool wether the generated value is unique
 			bool isUnique = false;
@@ -409,8 +406,6 @@ namespace WelbeVel.Missions.Impl
 			// An XpAndMoney or unknown value adds no reward, so the returned array is empty.
 			var missionAllowedRewardTypes = this._generationRules.GetAllowedRewardTypes();
 
-			int amountOfRewards = 1;
-
 			List<MissionReward> rewards = new List<MissionReward>();
 
 			switch (missionAllowedRewardTypes) {
@@ -442,9 +437,9 @@ namespace WelbeVel.Missions.Impl
 
 		#region Cached Locations
 		/// <summary>
-		/// Gets the cached BeginLocations
+		/// Caches the begin locations as a group.
 		/// </summary>
-		private void GetBeginLocations()
+		private void CacheBeginLocations()
 		{
 			//Fetch the locatiosn
 			LocationData[] beginLocations = this._locationDatabase.BeginLocations;
@@ -458,9 +453,9 @@ namespace WelbeVel.Missions.Impl
 		}
 
 		/// <summary>
-		/// Gets the end locations.
+		/// Caches the end locations as a group.
 		/// </summary>
-		private void GetEndLocations()
+		private void CacheEndLocations()
 		{
 			//Fetch the locatiosn
 			LocationData[] endLocations = this._locationDatabase.EndLocations;
