@@ -123,22 +123,18 @@ public class GenerationRules
 	public int GetRandomMoneyReward(MissionDifficulty difficulty)
 	{
 		float percentage = GetRewardPercentage(difficulty);
-		float moneyMinusPercentage = (percentage / 100) * DEFAULT_REWARD_MONEY_MAX;
+		float money = (percentage / 100) * DEFAULT_REWARD_MONEY_MAX;
 
 		// The cast truncates toward zero, so 0.5% of the maximum would become 0.
-		int moneyResult = (int)moneyMinusPercentage;
-
-		return moneyResult;
+		return (int)money;
 	}
 
 	public int GetRandomXPReward(MissionDifficulty difficulty)
 	{
 		float percentage = GetRewardPercentage(difficulty);
-		float xpMinusPercentage = (percentage / 100) * DEFAULT_REWARD_XP_MAX;
+		float xp = (percentage / 100) * DEFAULT_REWARD_XP_MAX;
 
-		int xpResult = (int)xpMinusPercentage;
-
-		return xpResult;
+		return (int)xp;
 	}
 
 	/// <summary>
