@@ -64,8 +64,7 @@ namespace WelbeVel.Randomise.Impl
 				throw new NullReferenceException("_list");
 			}
 
-			T result = _list[index];
-			return result;
+			return _list[index];
 		}
 
 		/// <summary>

@@ -21,15 +21,13 @@ namespace WelbeVel.Randomise.Impl
 				throw new ArgumentOutOfRangeException("collections");
 			}
 
-			int counter = collections.Length;
+			int count = collections.Length;
 
-			_listOfRandomizers = new Randomizer<T>[counter];
+			_listOfRandomizers = new Randomizer<T>[count];
 
-			for (int i = 0; i < counter; i++)
+			for (int i = 0; i < count; i++)
 			{
-				IGroup<T> currentCollection = collections[i];
-				Randomizer<T> rnd = new Randomizer<T>(currentCollection);
-				_listOfRandomizers[i] = rnd;
+				_listOfRandomizers[i] = new Randomizer<T>(collections[i]);
 			}
 		}
 
@@ -51,14 +49,13 @@ namespace WelbeVel.Randomise.Impl
 		/// </summary>
 		public T[] Get(bool checkForAllreadyGiven)
 		{
-			int counter = _listOfRandomizers.Length;
+			int count = _listOfRandomizers.Length;
 
-			T[] givenItems = new T[counter];
+			T[] givenItems = new T[count];
 
-			for (int i = 0; i < counter; i++)
+			for (int i = 0; i < count; i++)
 			{
-				T currentGiven = _listOfRandomizers[i].Get(checkForAllreadyGiven);
-				givenItems[i] = currentGiven;
+				givenItems[i] = _listOfRandomizers[i].Get(checkForAllreadyGiven);
 			}
 
 			return givenItems;
