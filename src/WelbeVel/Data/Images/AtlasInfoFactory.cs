@@ -8,9 +8,7 @@ namespace WelbeVel.Data.Images {
         }
 
         public IAtlasInfo GetAtlasInfo() {
-            IAtlasInfo atlasInfo = null;
-
-            return atlasInfo;
+            return null;
         }
     }
 

@@ -49,11 +49,11 @@ namespace WelbeVel.Locations.Impl
                 if (locationData == null) throw new NullReferenceException("locationData");
 
                 GameObject go = Instantiate(locationData.Prefab);
-                ILocation locationInter = go.GetComponent<ILocation>();
-                if (locationInter == null) throw new NullReferenceException("location");
+                ILocation location = go.GetComponent<ILocation>();
+                if (location == null) throw new NullReferenceException("location");
 
-                locationInter.Instantiation(locationData);
-                this._locations[i] = locationInter;
+                location.Instantiation(locationData);
+                this._locations[i] = location;
                 go.transform.SetParent(this.transform);
             }
 

@@ -89,7 +89,6 @@ namespace WelbeVel.Locations.Persistence
                 string end = string.Empty;
 
                 LocationData[] localData = singleData.Locations;
-                LocationNames locationNames = null;
                 // If several entries share a type, the last one wins; a missing type leaves an
                 // empty name.
                 foreach (LocationData locationData in localData)
@@ -104,8 +103,7 @@ namespace WelbeVel.Locations.Persistence
                     }
                 }
 
-                locationNames = new LocationNames(id, begin, end);
-                LocationNames[i] = locationNames;
+                LocationNames[i] = new LocationNames(id, begin, end);
             }
         }
 
