@@ -14,7 +14,7 @@ namespace WelbeVel.Missions.Persistence
 		private Progress _progress;
 
 		private float _minValue;
-		private float _MaxValue;
+		private float _maxValue;
 		private float _value;
 
 		private CampaignCategory _category;
@@ -26,7 +26,7 @@ namespace WelbeVel.Missions.Persistence
 		public int ID{get{return this._id;}}
 
 		public float MinValue{get{return this._minValue;}}
-		public float MaxValue{get{return this._MaxValue;}}
+		public float MaxValue{get{return this._maxValue;}}
 
 		public float Value{get{return this._value;}}
 		public float Progress{get{return this._progress.ProgressValue;}}
@@ -36,7 +36,7 @@ namespace WelbeVel.Missions.Persistence
 		{
 			this._id = id;
 			this._minValue = 0;
-			this._MaxValue = category.UnlockMissionsAmount;
+			this._maxValue = category.UnlockMissionsAmount;
 			this._category = category;
 
 			// Progress is computed at construction, so OnCompleted can only fire during later
@@ -47,7 +47,7 @@ namespace WelbeVel.Missions.Persistence
 		public void UpdateProgress()
 		{
 			this._value = GetTotalCompletedMissions();
-			this._progress = new Progress(this._minValue, this._MaxValue, (float)this._value);
+			this._progress = new Progress(this._minValue, this._maxValue, this._value);
 
 			// Fires only when the percentage is exactly 100, so a count above the unlock amount
 			// may not trigger it, depending on whether Progress clamps.

@@ -28,7 +28,7 @@ namespace WelbeVel.Missions.Persistence
             // Progress is incremented before the bounds check, so further calls after completion
             // keep counting up and keep raising the completion event.
             TutorialProgress++;
-            if (Validate())
+            if (IsPastLastMission())
             {
                 TutorialCompleted();
                 return;
@@ -48,7 +48,7 @@ namespace WelbeVel.Missions.Persistence
             return Missions[TutorialProgress];
         }
 
-        private bool Validate()
+        private bool IsPastLastMission()
         {
             if(TutorialProgress >= Missions.Count)
             {
