@@ -156,7 +156,7 @@ public class CompanyManager : Singleton<CompanyManager>
 		parkingSpot = companyInfo.GetParkingspot (difficulty);
 		parkingSpot.gameObject.SetActive (true);
 		// Resets the spot to the not-parked colour after it has been activated.
-		parkingSpot.SetMaterial (difficulty);
+		parkingSpot.SetDifficulty (difficulty);
 		parkingSpot.difficulty = difficulty;
 		parkspotScreen.missionMediation.SetParkSpot ();
 	}

@@ -9,7 +9,7 @@ public class DropOff : MonoBehaviour {
     private int ParkingHelperCounter = 0;
     private int maxHelpers = 2;
     private bool inZone;
-    private bool gotTriggerd;
+    private bool gotTriggered;
     private GameObject playerVehicle;
 
     private bool openGas;
@@ -17,7 +17,7 @@ public class DropOff : MonoBehaviour {
     void OnEnable()
     {
         inZone = false;
-        gotTriggerd = false;
+        gotTriggered = false;
         playerVehicle = null;
         ParkingHelperCounter = 0;
         maxHelpers = HelpersRequired;
@@ -100,13 +100,13 @@ public class DropOff : MonoBehaviour {
     /// </summary>
     void OnTriggerEnter(Collider coll)
     {
-        if(!gotTriggerd)
+        if(!gotTriggered)
         {
             ParkingHelperCounter = Mathf.Clamp(ParkingHelperCounter + 1, 0, maxHelpers);
             if (ParkingHelperCounter == maxHelpers)
             {
                 inZone = true;
-                gotTriggerd = true;
+                gotTriggered = true;
                 Debug.Log("Trigger == true");
                 if (playerVehicle == null)
                 {
@@ -126,7 +126,7 @@ public class DropOff : MonoBehaviour {
 
     void SetTrigger()
     {
-        gotTriggerd = false;
+        gotTriggered = false;
         openGas = false;
         Debug.Log("Trigger == false");
     }

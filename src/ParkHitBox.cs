@@ -5,7 +5,7 @@ using UnityEngine;
 public class ParkHitBox : MonoBehaviour
 {
 
-	public bool isTriggerd { get; set; }
+	public bool IsTriggered { get; set; }
 
 	// Trailer and Truck colliders inside, so the flag clears only when the last one leaves.
 	private int tagged;
@@ -14,7 +14,7 @@ public class ParkHitBox : MonoBehaviour
 	{
 		if (other.tag == "Trailer" || other.tag == "Truck") {
 			tagged++;
-			isTriggerd = true;
+			IsTriggered = true;
 		}
 	}
 
@@ -22,7 +22,7 @@ public class ParkHitBox : MonoBehaviour
 	{
 		if (other.tag == "Trailer" || other.tag == "Truck") {
 			tagged--;
-			isTriggerd = tagged > 0;
+			IsTriggered = tagged > 0;
 		}
 	}
 
@@ -32,6 +32,6 @@ public class ParkHitBox : MonoBehaviour
 	void OnDisable ()
 	{
 		tagged = 0;
-		isTriggerd = false;
+		IsTriggered = false;
 	}
 }

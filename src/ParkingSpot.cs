@@ -34,7 +34,7 @@ public class ParkingSpot : MonoBehaviour
 		OnParked = null;
 	}
 
-	public void SetMaterial (ParkingMissionDifficulty difficulty)
+	public void SetDifficulty (ParkingMissionDifficulty difficulty)
 	{
 		this.difficulty = difficulty;
 		NotParked ();
@@ -58,7 +58,7 @@ public class ParkingSpot : MonoBehaviour
 	{
 		if (other.tag == "Trailer" || other.tag == "Truck") {
 			foreach (var iHitbox in ParkHitBox) {
-				if (!iHitbox.isTriggerd) {
+				if (!iHitbox.IsTriggered) {
 					Debug.Log (iHitbox.name);
 					BadParked (other,false);
 					return;
