@@ -47,7 +47,7 @@ public class EnablerDisabler : MonoBehaviour {
         _objects.Add(go);
     }
 
-    public void Remvoe(GameObject go)
+    public void Remove(GameObject go)
     {
         _objects.Remove(go);
     }
