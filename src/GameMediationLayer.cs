@@ -84,7 +84,7 @@ public class GameMediationLayer : MonoBehaviour
     {
         if (_gameManager != null)
         {
-            _gameManager.OnParkedForTanking -= OnParkedForTaking;
+            _gameManager.OnParkedForTanking -= OnParkedForTanking;
         }
 
         if (EngineController.Instance != null)
@@ -102,14 +102,14 @@ public class GameMediationLayer : MonoBehaviour
         _interfaceManager.gameObject.SetActive(false);
 
 		_gameManager = GameManager.instance;
-		_gameManager.OnParkedForTanking += OnParkedForTaking;
+		_gameManager.OnParkedForTanking += OnParkedForTanking;
 
         DisableIgnitionButton();
 
 
     }
 
-	private void OnParkedForTaking()
+	private void OnParkedForTanking()
 	{
 		_wantToTank = true;
 		EnableIgnitionButton();
