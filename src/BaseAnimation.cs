@@ -11,14 +11,14 @@ public class BaseAnimation : MonoBehaviour
     public UnityEvent OnStarted, OnCompleted, OnRestart;
 
 	private bool _isAnimating;  
-	private float _animatationTime;
+	private float _animationTime;
 	private float _animateUpdateTime;
 	private float _progress;
 	private Coroutine _animateRoutine;
 
 	public bool IsAnimating { get { return _isAnimating; } }
 	public bool Loop { get { return _loop; } }
-	public float AnimationTime { get { return _animatationTime; } }
+	public float AnimationTime { get { return _animationTime; } }
 	public float Progress { get { return _progress; } }
 	public GameObject ThisGameObject { get { return gameObject; } }
 
@@ -36,9 +36,9 @@ public class BaseAnimation : MonoBehaviour
 
 			// Progress is elapsed time over duration and can end slightly above 1 on the last
 			// step, because counter overshoots by up to one frame.
-			_progress = counter / _animatationTime;
+			_progress = counter / _animationTime;
 
-			if(counter >= _animatationTime){
+			if(counter >= _animationTime){
 				_isAnimating = false;
 			}
 
@@ -90,7 +90,7 @@ public class BaseAnimation : MonoBehaviour
 	/// </summary>
 	public virtual void StartAnimation(float animationTime, float customUpdateTime = 0.0f)
 	{
-		_animatationTime = animationTime;
+		_animationTime = animationTime;
 		_animateUpdateTime = customUpdateTime;
         _animateRoutine = StartCoroutine(Animate());
 	}
@@ -109,6 +109,6 @@ public class BaseAnimation : MonoBehaviour
     {
         onRestart();
         ResetAnimation();
-        StartAnimation(_animatationTime, _animateUpdateTime);
+        StartAnimation(_animationTime, _animateUpdateTime);
     }
 }
