@@ -18,14 +18,14 @@ public class ItemPool {
 		if (pool.Count > 0)
 			return pool.Pop();
 
-		return MonoBehaviour.Instantiate(Prefab) as GameObject;
+		return MonoBehaviour.Instantiate(Prefab);
 	}
 
 	/// <summary>
 	/// Returns an item to the pool
 	/// </summary>
 	/// <param name="obj">The item to return.</param>
-	public void Set(GameObject obj) {
+	public void Return(GameObject obj) {
 		// Nothing stops the same object being pushed twice, so one object could be handed out
 		// twice.
 		pool.Push (obj);

@@ -42,7 +42,7 @@ public class MoreGamesManager : Singleton<MoreGamesManager>
         foreach (GameObject item in _shown)
         {
             item.SetActive(false);
-            _pool.Set(item);
+            _pool.Return(item);
         }
         _shown.Clear();
 
