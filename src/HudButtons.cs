@@ -54,12 +54,12 @@ public class HudButtons : MonoBehaviour {
         {
             missionInfo.transform.DOLocalMoveX(missionEndPos, 1.5f).OnComplete(() =>
             {
-                Invoke("WaitForSec", 2.0f);
+                Invoke("HideMissionInfo", 2.0f);
             });
         }
     }
 
-    void WaitForSec()
+    void HideMissionInfo()
     {
         Debug.LogWarning("Remove sliding info");
         missionInfo.transform.DOLocalMoveX(missionStartPos, 3.0f);
