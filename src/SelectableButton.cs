@@ -12,7 +12,7 @@ public class SelectableButton : UIBehaviour
     public Vector2 scalingFactor;
     private Vector2 normSize;
     private RectTransform myRect;
-	private float camDeltaSize;
+	private float lastCameraSize;
 
 	void Start()
     {
@@ -23,7 +23,7 @@ public class SelectableButton : UIBehaviour
 
     public void ScaleOnCamera()
     {
-        camDeltaSize = myCamera.orthographicSize;
+        lastCameraSize = myCamera.orthographicSize;
 
             Debug.Log((myCamera.aspect));
 
@@ -41,7 +41,7 @@ public class SelectableButton : UIBehaviour
     public virtual void Update()
     {
         // Only rescales after the zoom has changed since the last scale.
-        if (myCamera.orthographicSize != camDeltaSize)
+        if (myCamera.orthographicSize != lastCameraSize)
         {
 			ScaleOnCamera();
         }
