@@ -71,9 +71,7 @@ public class TopBar : MonoBehaviour {
 		Level.text = "Level " + (Account.instance.PlayerLevel + 1).ToString();
 
 		// PlayerLevel also indexes the experience table, so it must stay below the table's length.
-		int  num = Constants.instance.ExperienceRequired[Account.instance.PlayerLevel];
-
-		LevelFill.maxValue = num;
+		LevelFill.maxValue = Constants.instance.ExperienceRequired[Account.instance.PlayerLevel];
 		LevelFill.value = Account.instance.Experience;
 
 		License.text = Account.instance.License.ToString() + " License";
