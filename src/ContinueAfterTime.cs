@@ -33,10 +33,10 @@ public class ContinueAfterTime : MonoBehaviour {
             yield return null;
         }
 
-        Action();
+        RaiseContinue();
     }
 
-    private void Action()
+    private void RaiseContinue()
     {
         if (OnContinue != null)
             OnContinue.Invoke(_index);
