@@ -287,25 +287,25 @@ public class InterfaceManager : MonoBehaviour {
 
     public void GearChanged()
     {
-        string tmpString;
+        string gearText;
         // Gear 0 is reverse and 1 is neutral; forward gears show their raw number, so the first
         // forward gear reads "2".
         if (GameData.instance.Gear == 0)
         {
-            tmpString = "R";
+            gearText = "R";
             GameData.instance.curPlayer.ReverseBeeping.Play();
         }
         else if (GameData.instance.Gear == 1)
         {
-            tmpString = "N";
+            gearText = "N";
             GameData.instance.curPlayer.ReverseBeeping.Stop();
         }
         else
         {
-            tmpString = GameData.instance.Gear.ToString();
+            gearText = GameData.instance.Gear.ToString();
             GameData.instance.curPlayer.ReverseBeeping.Stop();
         }
-        Gear.text = tmpString;
+        Gear.text = gearText;
     }
 
     public void Unhook()
@@ -409,14 +409,14 @@ public class InterfaceManager : MonoBehaviour {
     /// A null trailer keeps the previous CurTrailer, so hiding the button does not lose the last
     /// trailer.
     /// </summary>
-    public void TrailerButtons(Trailer Curtrailer, bool Trigger)
+    public void TrailerButtons(Trailer trailer, bool show)
     {
-        if (Curtrailer != null)
+        if (trailer != null)
         {
-            CurTrailer = Curtrailer;
+            CurTrailer = trailer;
         }
 
-        CoupleTrailer.gameObject.SetActive(Trigger);
+        CoupleTrailer.gameObject.SetActive(show);
     }
 
     public void ShowFuelPopup()
