@@ -136,20 +136,20 @@ public class GameManager : MonoBehaviour {
     WorldManager.instance.ClearWorld();
     // The player object and mission trailer are captured first because the references are nulled
     // just below.
-    GameObject tempGO = GameData.instance.curPlayer.gameObject;
-    GameObject tempTrailer = null;
+    GameObject playerObject = GameData.instance.curPlayer.gameObject;
+    GameObject trailerObject = null;
     if(GameData.instance.curMission != null) {
-      tempTrailer = GameData.instance.curMission.curTrailer;
+      trailerObject = GameData.instance.curMission.curTrailer;
     }
     GameData.instance.curMission = null;
     GameData.instance.curPlayer = null;
     GameData.instance.curTrailer = null;
 
-    if(tempGO) {
-      Destroy(tempGO);
+    if(playerObject) {
+      Destroy(playerObject);
     }
-    if(tempTrailer) {
-      Destroy(tempTrailer);
+    if(trailerObject) {
+      Destroy(trailerObject);
     }
     Time.timeScale = 1f;
     TutorialManager.instance.Reset();
@@ -193,8 +193,8 @@ public class GameManager : MonoBehaviour {
   }
   #endregion
   #region GAS Station ---------------------------------------------------------------------------------------------------------------------------
-  public void OpenFuelShop(GasStation GasStation) {
-    gasStation = GasStation;
+  public void OpenFuelShop(GasStation station) {
+    gasStation = station;
     if(OnParkedForTanking != null) {
       OnParkedForTanking();
     }
@@ -250,13 +250,13 @@ public class GameManager : MonoBehaviour {
   /// Health 200 gives 100.
   /// </summary>
   public void SetHookedTrailer() {
-    float m = 1;
+    float healthFactor = 1;
     if(GameData.instance.curMission != null &&
        GameData.instance.curMission.curCategory == MissionManager.MissionCategory.Fragile) {
-      m = 0.5f;
+      healthFactor = 0.5f;
     }
-    GameData.instance.UpdateMaxHealth(GameData.instance.curTrailer.Health * m);
-    GameData.instance.UpdateHealth(GameData.instance.curTrailer.Health * m);
+    GameData.instance.UpdateMaxHealth(GameData.instance.curTrailer.Health * healthFactor);
+    GameData.instance.UpdateHealth(GameData.instance.curTrailer.Health * healthFactor);
   }
   #endregion
   #region OnParkedForTanking ---------------------------------------------------------------------------------------------------------------------------
