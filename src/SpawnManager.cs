@@ -28,7 +28,7 @@ public class SpawnManager : MonoBehaviour {
             npc = pool[index];
             pool.RemoveAt(index);
         } else {
-            npc = Instantiate(NPCPrefabs[Random.Range(0, NPCPrefabs.Count)], transform) as GameObject;
+            npc = Instantiate(NPCPrefabs[Random.Range(0, NPCPrefabs.Count)], transform);
         }
         npc.SetActive(false);
         return npc;

@@ -139,7 +139,7 @@ namespace Traffic
          GameObject spawner = Instantiate(SpawnerPrefab
             , nodePosition
             , Quaternion.identity
-            ) as GameObject; 
+            ); 
          
          // SpawnerPrefab must carry TrafficSystemVehicleSpawner on its root object, or the
          // assignments below have nothing to set.

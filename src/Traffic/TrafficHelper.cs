@@ -131,7 +131,7 @@ namespace Traffic
       private GameObject CreateAndPositionPrefab(Transform t, RoadType roadType)
       {
          // A type other than Normal or Highway yields no prefab.
-         return Instantiate(GetPrefab(roadType), t.position, t.rotation) as GameObject;
+         return Instantiate(GetPrefab(roadType), t.position, t.rotation);
       }
       
       private GameObject GetPrefab(RoadType roadType)

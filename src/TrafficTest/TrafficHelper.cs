@@ -63,7 +63,7 @@ namespace TrafficTest
             {
                 // GetComponentsInChildren includes the object's own Transform, so a count above
                 // one means it has at least one child.
-                var isValid = it.GetComponentsInChildren<Transform>(true).Length > 1 ? true : false;
+                var isValid = it.GetComponentsInChildren<Transform>(true).Length > 1;
 
                 if (isValid)
                 {
@@ -117,9 +117,7 @@ namespace TrafficTest
 
         GameObject CreateAndPositionPrefab(Transform t)
         {
-            var go = Instantiate(_prefab, t.position, t.rotation) as GameObject;
-
-            return go;
+            return Instantiate(_prefab, t.position, t.rotation);
         }
     }
 }

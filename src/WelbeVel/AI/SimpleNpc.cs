@@ -28,15 +28,15 @@ namespace WelbeVel.AI {
         void FixedUpdate() {
 
             // Rays start one unit above the pivot and only hit RayCastLayers.
-            bool isBlocked = Physics.Raycast(transform.position + new Vector3(0, 1), transform.forward, 16, (int)RayCastLayers);
+            bool isBlocked = Physics.Raycast(transform.position + new Vector3(0, 1), transform.forward, 16, RayCastLayers);
             if (isBlocked) {
                 Debug.Log("Something is in front of me!");
                 curSpeed = 0f;
             }
-            if (Physics.Raycast(transform.position + new Vector3(0, 1), Quaternion.AngleAxis(25, transform.up) * transform.forward, 7, (int)RayCastLayers)) {
+            if (Physics.Raycast(transform.position + new Vector3(0, 1), Quaternion.AngleAxis(25, transform.up) * transform.forward, 7, RayCastLayers)) {
                 Debug.Log("Something is right of me!");
             }
-            if (Physics.Raycast(transform.position + new Vector3(0, 1), Quaternion.AngleAxis(-25, transform.up) * transform.forward, 7, (int)RayCastLayers)) {
+            if (Physics.Raycast(transform.position + new Vector3(0, 1), Quaternion.AngleAxis(-25, transform.up) * transform.forward, 7, RayCastLayers)) {
                 Debug.Log("Something is left of me!");
             }
             // While blocked the zero speed stands for this tick.

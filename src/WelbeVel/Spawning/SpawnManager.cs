@@ -35,7 +35,7 @@ namespace WelbeVel.Spawning
 		    // Spawns one instance of each prefab at the world origin, with no rotation, on Awake.
 		    foreach (GameObject trafficVehicle in Traffic)
 		    {
-		        var trafficItem = Instantiate(trafficVehicle, Vector3.zero, Quaternion.identity) as GameObject;
+		        Instantiate(trafficVehicle, Vector3.zero, Quaternion.identity);
 		    }
 		}
 
