@@ -156,7 +156,7 @@ public class CurvyHelper : MonoBehaviour
     }
 
     [ContextMenu("DisableMeshScripts")]
-    private void DisableMeshScript()
+    private void DisableMeshScripts()
     {
         foreach (CreateMesh mesh in CreateMeshScripts)
         {

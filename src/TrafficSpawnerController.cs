@@ -77,8 +77,8 @@ public class TrafficSpawnerController : MonoBehaviour
    {
       foreach (Collider collider in _colliders)
       {
-         bool test = IsInCloseDistanceRange(collider.transform.position);
-         SetState(collider, !test);
+         bool isClose = IsInCloseDistanceRange(collider.transform.position);
+         SetState(collider, !isClose);
       }
    }
 

@@ -184,7 +184,7 @@ namespace Traffic
         /// </summary>
         private List<Connection> CheckOuterConnections()
         {
-            List<Connection> OuterConnections = new List<Connection>();
+            List<Connection> outerConnections = new List<Connection>();
             foreach (Road road in _roads)
             {
                 List<Connection> outer = CheckOuterConnection();
@@ -192,9 +192,9 @@ namespace Traffic
                 {
                     continue;
                 }
-                OuterConnections.AddRange(outer);
+                outerConnections.AddRange(outer);
             }
-            return OuterConnections;
+            return outerConnections;
         }
 
         /// <summary>
@@ -203,7 +203,7 @@ namespace Traffic
         /// </summary>
         private List<Connection> CheckOuterConnection()
         {
-            List<Connection> OuterConnections = new List<Connection>();
+            List<Connection> outerConnections = new List<Connection>();
 
             Debug.Log("Total Connections : " + _connections.Count);
 
@@ -214,17 +214,17 @@ namespace Traffic
                 foreach (TrafficSystemNode connectedNode in connectedNodes)
                 {
                     Debug.Log("ConnectedNode :" + connectedNode);
-                    bool isParentOf = IsChildOf(connectedNode.transform, transform);
-                    Debug.Log(string.Format("Is {0} a child of : {1} ? = {2}", connectedNode, transform, isParentOf));
-                    if (!isParentOf && !isSet)
+                    bool isChild = IsChildOf(connectedNode.transform, transform);
+                    Debug.Log(string.Format("Is {0} a child of : {1} ? = {2}", connectedNode, transform, isChild));
+                    if (!isChild && !isSet)
                     {
                         Debug.Log("connectedNode : " + connectedNode + " : " + isSet);
                         isSet = true;
-                        OuterConnections.Add(connection);
+                        outerConnections.Add(connection);
                     }
                 }
             }
-            return OuterConnections;
+            return outerConnections;
         }
 
         #endregion

@@ -174,14 +174,14 @@ namespace Traffic
         private Connection GetConnection(IDInfo info)
         {
             string name = info.Name;
-            foreach (var _connectionHelper in _connectionHelpers)
+            foreach (var helper in _connectionHelpers)
             {
-                string helperName = _connectionHelper.Name;
+                string helperName = helper.Name;
                 if (name == helperName)
                 {
-                    if (info.ID >= 0 && info.ID <= _connectionHelper.OuterConnections.Count - 1)
+                    if (info.ID >= 0 && info.ID <= helper.OuterConnections.Count - 1)
                     {
-                        return _connectionHelper.OuterConnections[info.ID];
+                        return helper.OuterConnections[info.ID];
                     }
                 }
             }

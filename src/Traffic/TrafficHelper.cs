@@ -165,8 +165,8 @@ namespace Traffic
          {
             // The array includes cgo's own transform, so a count above 1 means at least one child
             // exists.
-            bool test = cgo.GetComponentsInChildren<Transform>(true).Length > 1;
-            if (test)
+            bool hasChildren = cgo.GetComponentsInChildren<Transform>(true).Length > 1;
+            if (hasChildren)
             {
                parents.Add (cgo.gameObject);
                

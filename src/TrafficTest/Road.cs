@@ -91,9 +91,9 @@ namespace TrafficTest
                 Destroy(rend);
             }
 
-            foreach (var feltr in _cachedMeshFilters)
+            foreach (var filter in _cachedMeshFilters)
             {
-                Destroy(feltr);
+                Destroy(filter);
             }
         }
 

@@ -18,7 +18,7 @@ namespace WelbeVel.AI.Api {
         /// <summary>
         /// Implementations receive the velocity from CalculateVelocity here, not a position.
         /// </summary>
-        public abstract void Move(Vector3 targetPosition);
+        public abstract void Move(Vector3 velocity);
         public abstract void RotateTowards(Vector3 direction);
         public abstract void CapSpeed();
         public abstract void SetMaxSpeed(float maxSpeed);

@@ -47,8 +47,8 @@ namespace WelbeVel.AI.Impl {
                 return;
             }
 
-            var targetSpeed = CalculateVelocity(transform.position);
-            _carController.Move(targetSpeed);
+            var velocity = CalculateVelocity(transform.position);
+            _carController.Move(velocity);
             _carController.RotateTowards(_targetDirection);
             _carController.UpdateWheelRotation();
         }

@@ -26,8 +26,8 @@ namespace WelbeVel.AI.Impl {
                 return;
             }
 
-            var targetSpeed = _carController.CalculateVelocity(transform.position);
-            _carController.Move(targetSpeed);
+            var velocity = _carController.CalculateVelocity(transform.position);
+            _carController.Move(velocity);
             _carController.RotateTowards(_carController.TargetDirection);
         }
 

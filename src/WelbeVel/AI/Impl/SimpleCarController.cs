@@ -44,9 +44,9 @@ namespace WelbeVel.AI.Impl {
             _startPoint = transform.position;
         }
         
-        public override void Move(Vector3 targetPosition) {
+        public override void Move(Vector3 velocity) {
             // The argument is a world velocity in units per second, scaled here by the frame time.
-            transform.Translate(targetPosition * Time.deltaTime, Space.World);
+            transform.Translate(velocity * Time.deltaTime, Space.World);
         }
 
         public override Vector3 CalculateVelocity(Vector3 currentPosition) {

@@ -39,7 +39,7 @@ namespace WelbeVel.Traffic.Lights.Impl
             // type.
             if (_enterAffector.Has(affector.AffectorType))
             {
-                onDetection(affector.AffectorType, Detection.Enter);
+                RaiseDetection(affector.AffectorType, Detection.Enter);
             }
         }
 
@@ -54,11 +54,11 @@ namespace WelbeVel.Traffic.Lights.Impl
 
             if (_exitAffector.Has(affector.AffectorType))
             {
-                onDetection(affector.AffectorType, Detection.Exit);
+                RaiseDetection(affector.AffectorType, Detection.Exit);
             }
         }
 
-        private void onDetection(AffectorType affector, Detection detection)
+        private void RaiseDetection(AffectorType affector, Detection detection)
         {
             if(OnDetection != null)
             {

@@ -43,7 +43,7 @@ namespace WelbeVel.Traffic.Lights.Impl
 
                 // Every entry subscribes again, so leaving is needed to keep handlers from
                 // stacking.
-                trafficLight.OnTrafficLightStateChanged += OnTrafficLighStateChanged;
+                trafficLight.OnTrafficLightStateChanged += OnTrafficLightStateChanged;
 
             }
         }
@@ -55,11 +55,11 @@ namespace WelbeVel.Traffic.Lights.Impl
             if (trafficLight != null)
             {
                 // Unsubscribing on exit stops a distant light from steering this car.
-                trafficLight.OnTrafficLightStateChanged -= OnTrafficLighStateChanged;
+                trafficLight.OnTrafficLightStateChanged -= OnTrafficLightStateChanged;
             }
         }
 
-        private void OnTrafficLighStateChanged(TrafficLightState state)
+        private void OnTrafficLightStateChanged(TrafficLightState state)
         {
             HandleLightState(state);
         }
