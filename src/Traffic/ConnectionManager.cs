@@ -96,7 +96,7 @@ namespace Traffic
             ReLinkConnections();
         }
 
-        #region OnEnable
+        #region Setup
 
         /// <summary>
         /// Needs each helper's OuterConnections already filled; an empty or null list yields no

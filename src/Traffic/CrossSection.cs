@@ -129,7 +129,7 @@ namespace Traffic
             List<LaneSection> rightsA = new List<LaneSection>();
             List<LaneSection> rightsB = new List<LaneSection>();
 
-            #region Check Up A
+            #region Check Up
 
             if (directionA == RoadDirection.Up)
             {
@@ -138,8 +138,6 @@ namespace Traffic
                     bool isFirst = i == firstIndexA;
                     bool isLast = i == lastIndexA;
                     RoadSection roadSection = sectionsA[i];
-                    int indexNext = i + 1;
-                    int indexPrev = i - 1;
 
                     LaneSection left = roadSection.LeftSection;
                     LaneSection right = roadSection.RightSection;
@@ -160,8 +158,6 @@ namespace Traffic
                     bool isFirst = i == firstIndexB;
                     bool isLast = i == lastIndexB;
                     RoadSection roadSection = sectionsB[i];
-                    int indexNext = i + 1;
-                    int indexPrev = i - 1;
 
                     LaneSection left = roadSection.LeftSection;
                     LaneSection right = roadSection.RightSection;
@@ -174,7 +170,7 @@ namespace Traffic
             }
             #endregion
 
-            #region Check Down B
+            #region Check Down
 
             if (directionA == RoadDirection.Down)
             {
@@ -183,8 +179,6 @@ namespace Traffic
                     bool isFirst = i == firstIndexA;
                     bool isLast = i == lastIndexA;
                     RoadSection roadSection = sectionsA[i];
-                    int indexNext = i - 1;
-                    int indexPrev = i + 1;
 
                     LaneSection left = roadSection.LeftSection;
                     LaneSection right = roadSection.RightSection;
@@ -204,8 +198,6 @@ namespace Traffic
                     bool isFirst = i == firstIndexB;
                     bool isLast = i == lastIndexB;
                     RoadSection roadSection = sectionsB[i];
-                    int indexNext = i - 1;
-                    int indexPrev = i + 1;
 
                     LaneSection left = roadSection.LeftSection;
                     LaneSection right = roadSection.RightSection;
