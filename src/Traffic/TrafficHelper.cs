@@ -131,7 +131,7 @@ namespace Traffic
       private GameObject CreateAndPositionPrefab(Transform t, RoadType roadType)
       {
          // A type other than Normal or Highway yields no prefab.
-         return Instantiate(GetPrefab(roadType), t.position, t.rotation) as GameObject;
+         return Instantiate(GetPrefab(roadType), t.position, t.rotation);
       }
       
       private GameObject GetPrefab(RoadType roadType)
@@ -165,8 +165,8 @@ namespace Traffic
          {
             // The array includes cgo's own transform, so a count above 1 means at least one child
             // exists.
-            bool test = cgo.GetComponentsInChildren<Transform>(true).Length > 1;
-            if (test)
+            bool hasChildren = cgo.GetComponentsInChildren<Transform>(true).Length > 1;
+            if (hasChildren)
             {
                parents.Add (cgo.gameObject);
                
