@@ -42,13 +42,13 @@ public class CheckStat : MonoBehaviour {
     /// </summary>
     private void CheckIfCanUpgrade()
     {
-        bool _checkIfCanUpgrade = _garage.CheckIfCanUpgrade(_upgradeType);
+        bool canUpgrade = _garage.CheckIfCanUpgrade(_upgradeType);
 
-        if(!_checkIfCanUpgrade)
+        if(!canUpgrade)
         {
             DisableToggle();
         }
-        if(_checkIfCanUpgrade)
+        if(canUpgrade)
         {
             EnableToggle();
         }
