@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public class Customization : MonoBehaviour 
 {
-	private GarageManager GarageManager;
+	private GarageManager garageManager;
 	
 	private GameObject currentVehiclePreview;
 	
@@ -40,7 +40,7 @@ public class Customization : MonoBehaviour
 
 	void OnEnable ()
 	{
-		GarageManager = FindObjectOfType<GarageManager>();
+		garageManager = FindObjectOfType<GarageManager>();
 
 		// Caches the selected truck's Stats from the database; later purchases write to this
 		// object, so it must match the garage selection at enable time.
@@ -121,7 +121,7 @@ public class Customization : MonoBehaviour
 				BuyHardCur =! BuyHardCur;
 		}
 
-		GarageManager.UpdateValues();
+		garageManager.UpdateValues();
 	}
 
 	/// <summary>

@@ -466,9 +466,9 @@ public class Garage : MonoBehaviour {
          statContainerGroup.SetShopReady();
     }
 
-    public void SetTruckTo(int NewCurrtruck)
+    public void SetTruckTo(int truckIndex)
     {
-        curTruck = NewCurrtruck;
+        curTruck = truckIndex;
         SelectTruck();
     }
 
