@@ -5,7 +5,7 @@ public class UpgradeSelectButton : MonoBehaviour
 {
 	private Button button;
 	public Garage garage;
-	int updateType;
+	int upgradeType;
 
 
 
@@ -18,17 +18,17 @@ public class UpgradeSelectButton : MonoBehaviour
 	{
 		// Listener is added on enable and removed on disable so repeated enables never add a
 		// second one.
-		button.onClick.AddListener(Onclick);
+		button.onClick.AddListener(OnClick);
 	}
 
-	void Onclick()
+	void OnClick()
 	{
-		garage.SetSelectedUpdate(updateType);
+		garage.SetSelectedUpdate(upgradeType);
 	}
 
 	void OnDisable()
 	{
-		button.onClick.RemoveListener(Onclick);
+		button.onClick.RemoveListener(OnClick);
 	}
 
 	/// <summary>
@@ -38,7 +38,7 @@ public class UpgradeSelectButton : MonoBehaviour
 	public void SetButton(int buttonType, Garage garage)
 	{
 		this.garage = garage;
-		updateType = buttonType;
+		upgradeType = buttonType;
 	}
 
 	
