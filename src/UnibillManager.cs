@@ -111,10 +111,10 @@ public class UnibillManager : MonoBehaviour
 		clicksPerHourCounter = 1;
 		cooldownStarted = true;
 
-        var myDictionary = new Dictionary<string, string>();
+        var userData = new Dictionary<string, string>();
 
         // Schedules a return reminder for when the three-hour cooldown ends.
-        NativeNotification.CreateNotification(123, null, null, "There are still companies that need your assistent, come back and help them for a big shiny new truck", "Do you accept this mission?", myDictionary, false, new Color(0, 0, 0, 0), true, null, true, 60*60*3);
+        NativeNotification.CreateNotification(123, null, null, "There are still companies that need your assistent, come back and help them for a big shiny new truck", "Do you accept this mission?", userData, false, new Color(0, 0, 0, 0), true, null, true, 60*60*3);
 
 		PlayerPrefs.SetInt("cooldownStarted", System.Convert.ToInt32(cooldownStarted));
 		PlayerPrefs.SetInt("cooldownStartTime", cooldownStartTime);

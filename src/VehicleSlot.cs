@@ -29,15 +29,15 @@ public class VehicleSlot : MonoBehaviour {
         }
 
         // A truck can only be equipped when it is unlocked and not already in use.
-        Stats temptruck = Database.instance.AllTrucks[truckIndex].myStats;
+        Stats truck = Database.instance.AllTrucks[truckIndex].myStats;
 
-        if (temptruck.inUse || !temptruck.Unlocked)
+        if (truck.inUse || !truck.Unlocked)
         {
             Debug.Log("cannot equip");
         }
         else
         {
-            if (!temptruck.inUse && temptruck.Unlocked)
+            if (!truck.inUse && truck.Unlocked)
             {
                 EmployeeManager.instance.EquipTruck(truckIndex, EmployeeManager.instance.currSelectedSlot.myData);
             }

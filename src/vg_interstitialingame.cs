@@ -119,11 +119,11 @@ public class vg_interstitialingame : MonoBehaviour
 		yield return www;
 		Debug.Log("click command " + blink);
 		// A link of the form "IAP:<id>" names an in-app product; any other link is only logged.
-		string[] addcomarray = blink.Split(':');
+		string[] linkParts = blink.Split(':');
 		
-		if(addcomarray[0] == "IAP")
+		if(linkParts[0] == "IAP")
 		{
-			Debug.Log("show inapp -> " + addcomarray[1]);
+			Debug.Log("show inapp -> " + linkParts[1]);
 		}
 		closenow();
 	}
