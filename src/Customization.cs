@@ -107,7 +107,7 @@ public class Customization : MonoBehaviour
 		{
 				confirmPurchase.HandlePayment(3000, 
 				true, 
-				new System.Action(BoughtColor));
+				BoughtColor);
 
 				BuySoftCur =! BuySoftCur;
 		}
@@ -116,7 +116,7 @@ public class Customization : MonoBehaviour
 		{
 				confirmPurchase.HandlePayment(300, 
 				false, 
-				new System.Action(BoughtColor));
+				BoughtColor);
 
 				BuyHardCur =! BuyHardCur;
 		}

@@ -94,7 +94,7 @@ public class Garage : MonoBehaviour {
         PreviewInstances = new GameObject[Database.instance.AllTrucks.Count];
         for (int t = 0; t < PreviewInstances.Length; t++)
         {
-            GameObject Instance = (GameObject)Instantiate(Database.instance.AllTrucks[t].gameObject);
+            GameObject Instance = Instantiate(Database.instance.AllTrucks[t].gameObject);
             PreviewInstances[t] = Instance;
 
             // Previews must not play sound, take over the audio listener, fall or collide, so

@@ -169,9 +169,9 @@ public class StatContainerGroup : MonoBehaviour {
 	{
 		// Keys are the stats name followed by 0, 1 or 2 for engine, tires and exhaust;
 		// LoadPlayerPref must read the same keys.
-		PlayerPrefs.SetInt(currentStats.Name + 0.ToString(), currentStats.EngineUpgradeCounter);
-		PlayerPrefs.SetInt(currentStats.Name + 1.ToString(), currentStats.TiresUpgradeCounter);
-		PlayerPrefs.SetInt(currentStats.Name + 2.ToString(), currentStats.ExhaustUpgradeCounter);
+		PlayerPrefs.SetInt(currentStats.Name + 0, currentStats.EngineUpgradeCounter);
+		PlayerPrefs.SetInt(currentStats.Name + 1, currentStats.TiresUpgradeCounter);
+		PlayerPrefs.SetInt(currentStats.Name + 2, currentStats.ExhaustUpgradeCounter);
 		PlayerPrefs.Save();
 	}
 }

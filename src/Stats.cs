@@ -65,8 +65,8 @@ public class Stats : MonoBehaviour
     public void LoadPlayerPref() {
         // Keys are Name plus a slot digit: 0 engine, 1 tires, 2 exhaust. A missing key reads as 0,
         // and trucks with the same Name share counters.
-        EngineUpgradeCounter = PlayerPrefs.GetInt(Name + "" + 0, 0);
-        TiresUpgradeCounter = PlayerPrefs.GetInt(Name + "" + 1, 0);
-        ExhaustUpgradeCounter = PlayerPrefs.GetInt(Name + "" + 2, 0);
+        EngineUpgradeCounter = PlayerPrefs.GetInt(Name + 0, 0);
+        TiresUpgradeCounter = PlayerPrefs.GetInt(Name + 1, 0);
+        ExhaustUpgradeCounter = PlayerPrefs.GetInt(Name + 2, 0);
     }
 }

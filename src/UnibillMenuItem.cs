@@ -27,7 +27,7 @@ public class UnibillMenuItem : MonoBehaviour
 		if (Price != null)
 			Price.text = myPack.Price.ToString();
 		if (Reward != null)
-			Reward.text = "X" + MenuManager.instance.ConvertToMoney(myPack.Reward).ToString();
+			Reward.text = "X" + MenuManager.instance.ConvertToMoney(myPack.Reward);
 		if (Reward != null)
 			Reward.gameObject.SetActive(myPack.Reward != 0);
 		if (Icon != null)
