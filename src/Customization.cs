@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public class Customization : MonoBehaviour 
 {
-	private GarageManager GarageManager;
+	private GarageManager garageManager;
 	
 	private GameObject currentVehiclePreview;
 	
@@ -40,7 +40,7 @@ public class Customization : MonoBehaviour
 
 	void OnEnable ()
 	{
-		GarageManager = FindObjectOfType<GarageManager>();
+		garageManager = FindObjectOfType<GarageManager>();
 
 		// Caches the selected truck's Stats from the database; later purchases write to this
 		// object, so it must match the garage selection at enable time.
@@ -107,7 +107,7 @@ public class Customization : MonoBehaviour
 		{
 				confirmPurchase.HandlePayment(3000, 
 				true, 
-				new System.Action(BoughtColor));
+				BoughtColor);
 
 				BuySoftCur =! BuySoftCur;
 		}
@@ -116,12 +116,12 @@ public class Customization : MonoBehaviour
 		{
 				confirmPurchase.HandlePayment(300, 
 				false, 
-				new System.Action(BoughtColor));
+				BoughtColor);
 
 				BuyHardCur =! BuyHardCur;
 		}
 
-		GarageManager.UpdateValues();
+		garageManager.UpdateValues();
 	}
 
 	/// <summary>
