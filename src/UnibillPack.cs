@@ -27,7 +27,7 @@ public class UnibillPack : MonoBehaviour
 
     public string[] otherPackNames;
 
-    #region Purchase
+    #region IAmInputs
     public void InitiatePurchase()
 	{
 		UnibillManager.instance.BuyPack(this);

@@ -41,7 +41,7 @@ public class UnlockButton : MonoBehaviour
 			return;
 
 		// Opens the payment confirmation; the callback runs only after payment succeeds.
-		ConfirmPurchase.instance.HandlePayment(price, softBuy, OnPaid);
+		ConfirmPurchase.instance.HandlePayment(price, softBuy, MyCallBack);
 	}
 
 	public void buyEmployeeSlot()
@@ -49,10 +49,10 @@ public class UnlockButton : MonoBehaviour
 		if (FadeManager.instance.inTransition)
 			return;
 
-		ConfirmPurchase.instance.HandlePayment(price, softBuy, OnPaid);
+		ConfirmPurchase.instance.HandlePayment(price, softBuy, MyCallBack);
 	}
 
-	void OnPaid()
+	void MyCallBack()
 	{
 		// Hides this button and its counterpart, so a paired soft and hard price button are both
 		// used up by one purchase.
