@@ -175,31 +175,21 @@ namespace WelbeVel.Missions.Impl
 		/// <param name="amount">Amount of missions to generate.</param>
 		public void GenerateMultipleMissionsByDifficulty(MissionDifficulty difficulty, int amount, bool useIndexAsID = false)
 		{
-			// Time.deltaTime does not change during the loop, so no wait is kept between missions:
-			// each pass makes one, also while Time.deltaTime is 0.
+			// One mission a pass, with no wait on frame time (it runs while paused too).
 			int counter = 0;
-
-			float counterTime = 0; 
-			float waitTime = 0f;
 
 			while(counter < amount)
 			{
-				counterTime += Time.deltaTime;
+				//Make a new random - so that we dont generate the same Ids again and again.
+				_random = new System.Random(_random.Next());
+				// The new Random is seeded from the previous one, so two made in quick
+				// succession still give different ID sequences.
 
-				if(counterTime >= waitTime)
-				{
-					//Make a new random - so that we dont generate the same Ids again and again.
-					_random = new System.Random(_random.Next());
-					// The new Random is seeded from the previous one, so two made in quick
-					// succession still give different ID sequences.
-					counterTime = 0;
+				//Generates the locations (begin + end)
+				//Selects a random location
+				GenerateMissionByDifficulty(difficulty, useIndexAsID);
 
-					//Generates the locations (begin + end)
-					//Selects a random location
-					GenerateMissionByDifficulty(difficulty, useIndexAsID);
-
-					counter++;
-				}
+				counter++;
 			}
 		}
 
